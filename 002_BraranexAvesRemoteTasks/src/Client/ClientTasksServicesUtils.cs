@@ -1,0 +1,26 @@
+namespace Braranex.Aves.RemoteTasks.Client
+{
+    using System;
+    using System.Windows.Forms;
+
+    public static class ClientTasksServicesUtils
+    {
+        /// <summary>
+        /// Svuota la Clipboard: imposta il contenuto in "empty".
+        /// </summary>
+        public static void FreeClipboard()
+        {
+            // Failures, such as the clipboard being held by another process, are silently ignored.
+            try
+            {
+                string clipContet = "empty";
+                // Overwrites only the custom entry with the marker text, leaving other clipboard
+                // formats untouched.
+                Clipboard.SetData("ART.RQ", clipContet);
+            }
+            catch (Exception)
+            { }
+        }
+        
+    }
+}

@@ -1,0 +1,52 @@
+namespace Braranex.Aves.RemoteTasks.ServerConnector.ClientRequests.Archiviation
+{
+	using System.Collections.Generic;
+	using System.Linq;
+
+	using Braranex.Aves.RemoteTasks.TasksModules;
+
+
+    /// <summary>
+    /// Custom configuration of the archiviation operation when executed on client. <br />
+    /// This configuration can be specified for archiviation operations only on client, you can implementing your custom client archiviation configuration or using the other official built in objects that implements this interface like CustomArchiviationConfig <br />
+    /// This instance can be provided as configuration for a requests only if the decorated ArchiviationOperationIdentificationInfo provides a CustomConfigurationPossibility that allows it.
+    /// </summary>
+    public class CustomArchiviationConfig : IArchiviationConfig, IRequestConfig
+    {
+		/// <summary>
+		/// This config adds no operation parameters, so it contributes nothing to the task's
+		/// Configuration.
+		/// </summary>
+		public CustomArchiviationConfig()
+		{
+
+		}
+
+		#region IArchiviationConfig Members
+
+		/// <summary>
+		/// Always succeeds with an empty message.
+		/// </summary>
+		public bool Validate(out string errorMessage)
+		{
+			errorMessage = string.Empty;
+			return true;
+		}
+
+		#endregion
+
+		#region IRequestConfig Members
+
+		/// <summary>
+		/// Always returns an empty array.
+		/// </summary>
+		public TaskModuleOperationParameter[] ToModuleOperationParameters()
+		{
+			List<TaskModuleOperationParameter> discoveredParameters = new List<TaskModuleOperationParameter>();
+
+			return discoveredParameters.ToArray();
+		}
+
+		#endregion
+	}
+}

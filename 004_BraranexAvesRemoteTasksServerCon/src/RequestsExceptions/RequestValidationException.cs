@@ -1,0 +1,33 @@
+using System;
+using Braranex.Aves.RemoteTasks.ServerConnector.ServerRequests.SendEmail;
+
+namespace Braranex.Aves.RemoteTasks.ServerConnector.RequestsExceptions
+{
+    /// <summary>
+    /// Defines an exception to throw for invalid request values.
+    /// </summary>
+    public class RequestValidationException : Exception
+    {
+        private string _MessageStr;
+
+        /// <summary>
+        /// This property is never assigned in this class and stays null.
+        /// </summary>
+        public SendEmailRequest Request { get; private set; }
+
+        /// <summary>
+        /// Initialize a new instance with given invalidity message.
+        /// </summary>
+        public RequestValidationException(string invalidityMessage)
+        {
+            // The text is kept in a private field because Message below hides the base property;
+            // the base Exception message is left at its default.
+            this._MessageStr = invalidityMessage;
+        }
+
+        /// <summary>
+        /// Gets detailed exception message overloading default message property.
+        /// </summary>
+        public new string Message { get { return String.Format("Validation failure for request:{0}{1}", Environment.NewLine, this._MessageStr); } }
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using Braranex.Aves.RemoteTasks.TasksModules;
+using Braranex.SDK;
+
+namespace Braranex.Aves.RemoteTasks.ServerConnector.ServerRequests.SendFax
+{
+    /// <summary>
+    /// Fax carrier that needs only a publish directory.
+    /// </summary>
+    public class DigitalDoxFaxCarrierConfig : IFaxCarrierConfig
+    {
+        #region IRequestConfig Members
+
+        public Boolean Validate(out String errorMessage)
+        {
+            errorMessage = String.Empty;
+
+            if (this.PublishDirectory.IsEmpty())
+            {
+                errorMessage = "PublishDirectory property cannot be null or empty";
+                return false;
+            }
+
+            return true;
+        }
+
+        #endregion
+
+        #region IRequestConfig Members
+
+        /// <summary>
+        /// Sends one parameter, "publishDirPath"; a null directory cannot get here once Validate
+        /// has passed.
+        /// </summary>
+        public TaskModuleOperationParameter[] ToModuleOperationParameters()
+        {
+            return new List<TaskModuleOperationParameter>()
+            { 
+                new TaskModuleOperationParameter("publishDirPath", this.PublishDirectory),
+            }.ToArray();
+        }
+
+        #endregion
+
+        public String PublishDirectory
+        {
+            get;
+            set;
+        }
+
+       
+    }
+}

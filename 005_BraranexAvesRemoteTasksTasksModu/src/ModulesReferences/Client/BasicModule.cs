@@ -1,0 +1,54 @@
+using System;
+
+
+namespace Braranex.Aves.RemoteTasks.TasksModules.ModulesReferences.Client
+{
+    /// <summary>
+    /// Any use of this class fails to compile because of the Obsolete error flag; it shares its
+    /// name with the server BasicModule, so the namespace is what distinguishes them.
+    /// </summary>
+    [Obsolete("Non utilizzare questa classe: Utilizzare quella presente in: Braranex.Aves.RemoteTasks.TasksModules.TasksModulesReferences.Client", true)]
+    public static class BasicModule
+    {
+        private static ModuleOperationIdentificationInfo _archiviationOperation;
+        public static ModuleOperationIdentificationInfo ArchiveOperation { get { return _archiviationOperation; } }
+
+        private static ModuleOperationIdentificationInfo _copyToOperation;
+        public static ModuleOperationIdentificationInfo CopyToOperation { get { return _copyToOperation; } }
+
+        private static ModuleOperationIdentificationInfo _printOperation;
+        public static ModuleOperationIdentificationInfo PrintOperation { get { return _printOperation; } }
+
+        private static ModuleOperationIdentificationInfo _showMessageOperation;
+        public static ModuleOperationIdentificationInfo ShowMessageOperation { get { return _showMessageOperation; } }
+
+        private static ModuleOperationIdentificationInfo _showOperation;
+        public static ModuleOperationIdentificationInfo ShowOperation { get { return _showOperation; } }
+
+        private static ModuleOperationIdentificationInfo _navigateToOperation;
+        public static ModuleOperationIdentificationInfo NavigateToOperation { get { return _navigateToOperation; } }
+
+        private static ModuleOperationIdentificationInfo _mailToOperation;
+        public static ModuleOperationIdentificationInfo MailToOperation { get { return _mailToOperation; } }
+
+        private static ModuleOperationIdentificationInfo _uploadFilesOperation;
+        public static ModuleOperationIdentificationInfo UploadFilesOperation { get { return _uploadFilesOperation; } }
+
+        /// <summary>
+        /// All client operations share module "Basic" with the values 1 and 3; "ARCHIVE" and
+        /// "UPLOAD_FILES" reuse the server codes under different numbers.
+        /// </summary>
+        static BasicModule()
+        {
+            _archiviationOperation = new ModuleOperationIdentificationInfo("Basic", 1, 3, "ARCHIVE");
+            // The property is named CopyToOperation, but the wire code is just "COPY".
+            _copyToOperation = new ModuleOperationIdentificationInfo("Basic", 1, 3, "COPY");
+            _printOperation = new ModuleOperationIdentificationInfo("Basic", 1, 3, "PRINT");
+            _showMessageOperation = new ModuleOperationIdentificationInfo("Basic", 1, 3, "SHOW_MESSAGE");
+            _showOperation = new ModuleOperationIdentificationInfo("Basic", 1, 3, "SHOW");
+            _navigateToOperation = new ModuleOperationIdentificationInfo("Basic", 1, 3, "NAVIGATE_TO");
+            _mailToOperation = new ModuleOperationIdentificationInfo("Basic", 1, 3, "MAIL_TO");
+            _uploadFilesOperation = new ModuleOperationIdentificationInfo("Basic", 1, 3, "UPLOAD_FILES");
+        }
+    }
+}

@@ -1,0 +1,5 @@
+namespace Braranex.DeployingKit.SupportLibrary.Exceptions
+{
+    public class InvalidInstallationPackageException : BaseException { public InvalidInstallationPackageException(string message) : base(message) { } }
+
+}

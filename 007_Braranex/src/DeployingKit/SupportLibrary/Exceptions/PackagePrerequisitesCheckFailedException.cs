@@ -1,0 +1,5 @@
+namespace Braranex.DeployingKit.SupportLibrary.Exceptions
+{
+    public class PackagePrerequisitesCheckFailedException : BaseException { public PackagePrerequisitesCheckFailedException(string message) : base(message) { } }
+
+}

@@ -1,0 +1,39 @@
+using System;
+using System.Net.NetworkInformation;
+
+
+namespace Braranex.SDK.SystemInformations
+{
+	/// <summary>
+	/// Fornisce servizi relativi alle informazioni sulla macchina in esecuzione
+	/// </summary>
+	public static class Machine
+	{
+		/// <summary>
+		/// Restituisce il 'Mac Address' di una macchina
+		/// </summary>
+		/// <returns>Mac address</returns>
+		public static String GetMACAddress()
+		{
+			// Lista delle interfacce di rete
+			var nIfaces = NetworkInterface.GetAllNetworkInterfaces();
+
+			// Measn Mac address
+			string macAddress = String.Empty;
+
+			// Cicla le interfacce
+			foreach (var niface in nIfaces)
+			{
+				// Se il mac address è già stato recuperato salta al
+				// successivo ciclo
+				if (macAddress != String.Empty) { continue; }
+
+				// Takes the first interface in enumeration order, whatever its type or state. An
+				// interface with an empty address lets the search move on to the next one.
+				macAddress = niface.GetPhysicalAddress().ToString();
+			}
+
+			return macAddress;
+		}
+	}
+}
