@@ -589,7 +589,7 @@ namespace Braranex.DeployingKit.SupportLibrary
                 else if (source is DirectoryUpdateSource)
                 {
                     DirectoryUpdateSource httpSource = (DirectoryUpdateSource)source;
-                    if (!File.Exists(packageUri.AbsoluteUri)) { return false; }
+                    if (!File.Exists(packageUri.LocalPath)) { return false; }
                     result = true;
                 }
             }
@@ -638,9 +638,9 @@ namespace Braranex.DeployingKit.SupportLibrary
                 else if (source is DirectoryUpdateSource)
                 {
                     DirectoryUpdateSource dirSource = (DirectoryUpdateSource)source;
-                    if (File.Exists(packageUri.AbsoluteUri))
+                    if (File.Exists(packageUri.LocalPath))
                     {
-                        File.Copy(packageUri.AbsoluteUri, localPackagePath, true);
+                        File.Copy(packageUri.LocalPath, localPackagePath, true);
                     }
                 }
 
@@ -663,7 +663,7 @@ namespace Braranex.DeployingKit.SupportLibrary
                     HttpUpdateSource httpSource = (HttpUpdateSource)source;
 
                     string xmlContent;
-                    using (var webClient = new AdvancedWebClient(requestTimeout, "text/xml", httpSource.PackageSummaryFilePath))
+                    using (var webClient = new AdvancedWebClient(requestTimeout, "text/xml", new string[] { httpSource.PackageSummaryFilePath }))
                     {
                         if (httpSource.Credentials != null) { webClient.Credentials = httpSource.Credentials; }
                         if (httpSource.Proxy != null) { webClient.Proxy = httpSource.Proxy; }
@@ -691,7 +691,7 @@ namespace Braranex.DeployingKit.SupportLibrary
                     DirectoryUpdateSource dirSource = (DirectoryUpdateSource)source;
                     if (dirSource.PackageSummaryFilePath.IsEmpty()) { return null; }
                     if (!File.Exists(dirSource.PackageSummaryFilePath)) { return null; }
-                    return new PackageUpdateSummaryFileResponse(ObjectsUtils.GetInstanceFromXML<PackageSummaryFile>(File.ReadAllText(dirSource.Uri, Encoding.UTF8)));
+                    return new PackageUpdateSummaryFileResponse(ObjectsUtils.GetInstanceFromXML<PackageSummaryFile>(File.ReadAllText(dirSource.PackageSummaryFilePath, Encoding.UTF8)));
                 }
 
                 return new PackageUpdateSummaryFileResponse(PackageUpdateSummaryFileResponse.Results.UnknownError);

@@ -21,7 +21,7 @@ namespace Braranex.DeployingKit.SupportLibrary.InternalSDK.CommonsUtils
             BySevenDigitIndex = 10,
 		}
 
-		public static void CopyAsSubDirectory(string DirectoryPath, string DestinationPath, bool Overwrite, bool Recoursive)
+		public static void CopyAsSubDirectory(this string DirectoryPath, string DestinationPath, bool Overwrite, bool Recoursive)
 		{
 			// Copies into a child named after the source folder: C:\A\Pkg into C:\B lands in
 			// C:\B\Pkg.

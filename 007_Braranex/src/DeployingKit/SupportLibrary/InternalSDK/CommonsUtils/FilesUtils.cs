@@ -281,7 +281,7 @@ namespace Braranex.DeployingKit.SupportLibrary.InternalSDK.CommonsUtils
 		/// <param name="sourceFile">File da copiare</param>
 		/// <param name="destinationDir">Cartella della destinazione</param>
 		/// <param name="overwrite">Indica se sovrascrivere l'eventuale file esistente</param>
-		public static bool CopyTo(string sourceFile, string destinationDir, bool overwrite)
+		public static bool CopyTo(this string sourceFile, string destinationDir, bool overwrite)
 		{
 			return CopyTo(sourceFile, destinationDir, false, overwrite, false, null);
 		}
