@@ -66,7 +66,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 			// A null exception adds no entry at all.
 			if (exception == null)
 				return;
-			_logs.Add(new RemoteTaskModuleLogItem(GetInfo(), LogTypes.ERROR, exception.ToString()));
+			_logs.Add(new RemoteTaskModuleLogItem(GetInfo(), LogTypes.Error, exception.ToString()));
 		}
 
 		/// <summary>
@@ -94,7 +94,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 			}
 
 			// Added even when formatting failed, so every call leaves exactly one entry.
-			_logs.Add(new RemoteTaskModuleLogItem(GetInfo(), LogTypes.ERROR, cMessage));
+			_logs.Add(new RemoteTaskModuleLogItem(GetInfo(), LogTypes.Error, cMessage));
 		}
 
 		/// <summary>
@@ -115,7 +115,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 			{
 			}
 
-			_logs.Add(new RemoteTaskModuleLogItem(GetInfo(), LogTypes.ERROR, cMessage));
+			_logs.Add(new RemoteTaskModuleLogItem(GetInfo(), LogTypes.Error, cMessage));
 
 		}
 
@@ -137,7 +137,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 			{
 			}
 
-			_logs.Add(new RemoteTaskModuleLogItem(GetInfo(), LogTypes.ALERT, cMessage));
+			_logs.Add(new RemoteTaskModuleLogItem(GetInfo(), LogTypes.Warning, cMessage));
 		}
 
 		/// <summary>
@@ -158,7 +158,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 			{
 			}
 
-			_logs.Add(new RemoteTaskModuleLogItem(GetInfo(), LogTypes.DEBUG, cMessage));
+			_logs.Add(new RemoteTaskModuleLogItem(GetInfo(), LogTypes.Debug, cMessage));
 		}
 
 		/// <summary>
@@ -179,7 +179,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 			{
 			}
 
-			_logs.Add(new RemoteTaskModuleLogItem(GetInfo(), LogTypes.INFO, cMessage));
+			_logs.Add(new RemoteTaskModuleLogItem(GetInfo(), LogTypes.Info, cMessage));
 		}
 
 	}

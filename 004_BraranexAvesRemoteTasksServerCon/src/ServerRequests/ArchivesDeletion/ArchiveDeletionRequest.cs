@@ -16,7 +16,7 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector.ServerRequests.ArchivesDelet
 		/// </summary>
 		public ArchiveDeletionRequest(string baseArchiviationDirectoryPath, string archiviationSubPath, string archiveName)
 		{
-			string archiveFilePath = CommonsUtils.PathsUtils.CombineWinPath(baseArchiviationDirectoryPath, archiviationSubPath, archiveName);
+			string archiveFilePath = SDK.CommonsUtils.PathsUtils.CombineWinPath(baseArchiviationDirectoryPath, archiviationSubPath, archiveName);
 			InitializeClass(archiveFilePath);
 		}
 

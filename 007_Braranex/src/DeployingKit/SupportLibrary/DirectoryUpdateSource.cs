@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using Braranex.DeployingKit.SupportLibrary.InternalSDK.CommonsUtils;
+using Braranex.SDK.CommonsUtils;
 
 
 namespace Braranex.DeployingKit.SupportLibrary

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Net;
-using Braranex.DeployingKit.SupportLibrary.InternalSDK.CommonsUtils;
+using Braranex.SDK.CommonsUtils;
 
 
 namespace Braranex.DeployingKit.SupportLibrary

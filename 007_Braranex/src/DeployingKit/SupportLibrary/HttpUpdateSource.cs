@@ -1,5 +1,5 @@
 using Braranex.DeployingKit.SupportLibrary.Enums;
-using Braranex.DeployingKit.SupportLibrary.InternalSDK.CommonsUtils;
+using Braranex.SDK.CommonsUtils;
 using System;
 using System.Net;
 

@@ -1,7 +1,7 @@
 using Ionic.Zip;
 using Braranex.DeployingKit.SupportLibrary.Packages;
-using Braranex.DeployingKit.SupportLibrary.InternalSDK;
-using Braranex.DeployingKit.SupportLibrary.InternalSDK.CommonsUtils;
+using Braranex.SDK;
+using Braranex.SDK.CommonsUtils;
 using Braranex.DeployingKit.SupportLibrary.InternalSDK.Net;
 using System;
 using System.Collections.Generic;

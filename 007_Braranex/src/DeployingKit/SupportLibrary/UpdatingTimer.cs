@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Timers;
-using Braranex.DeployingKit.SupportLibrary.InternalSDK;
+using Braranex.SDK;
 
 
 namespace Braranex.DeployingKit.SupportLibrary
@@ -128,7 +128,7 @@ namespace Braranex.DeployingKit.SupportLibrary
 				
 				// Direct subfiles deletion
 				var files = TempInstallationDataDir.GetFiles();
-				files.ForEach(f => Braranex.DeployingKit.SupportLibrary.InternalSDK.CommonsUtils.FilesUtils.TryToDelete(f.FullName, true));
+				files.ForEach(f => Braranex.SDK.CommonsUtils.FilesUtils.TryToDelete(f.FullName, true));
 
 
 				// Subfolders deletion (force = true)
@@ -136,7 +136,7 @@ namespace Braranex.DeployingKit.SupportLibrary
 				foreach (var dir in dirs)
 				{
 					if ((!tempDirIsMarkedForDeletion(dir)) && now.Subtract(dir.LastWriteTime).TotalHours <= 12) { continue; }
-					Braranex.DeployingKit.SupportLibrary.InternalSDK.CommonsUtils.DirectoriesUtils.TryToDelete(dir.FullName, true);
+					Braranex.SDK.CommonsUtils.DirectoriesUtils.TryToDelete(dir.FullName, true);
 				}
 				
 				return true;
@@ -151,7 +151,7 @@ namespace Braranex.DeployingKit.SupportLibrary
 			d.Refresh();
 			if (d.Exists == false) { return false; }
 
-			FileInfo toDeleteFileTag = new FileInfo(InternalSDK.CommonsUtils.PathsUtils.CombineWinPath(d.FullName, "~TODELETE"));
+			FileInfo toDeleteFileTag = new FileInfo(Braranex.SDK.CommonsUtils.PathsUtils.CombineWinPath(d.FullName, "~TODELETE"));
 			return toDeleteFileTag.Exists;
 		}
 	} 

@@ -563,6 +563,11 @@ namespace Braranex.SDK.Logging
                 sb.AppendFormat("{0};", WindowsIdentity.GetCurrent().Name);
             }
 
+            if (this.Settings.WriteHostname)
+            {
+                sb.AppendFormat("{0};", System.Environment.MachineName);
+            }
+
             string cleanedMessage = log.Message;
 
             // An optional replacement for ';' in the message. If it is set, the field separator is

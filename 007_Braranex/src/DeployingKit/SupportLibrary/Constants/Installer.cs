@@ -1,5 +1,5 @@
 using System;
-using Braranex.DeployingKit.SupportLibrary.InternalSDK.CommonsUtils;
+using Braranex.SDK.CommonsUtils;
 
 namespace Braranex.DeployingKit.SupportLibrary.Constants
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Xml.Serialization;
 
-using Braranex.DeployingKit.SupportLibrary.InternalSDK;
+using Braranex.SDK;
 
 namespace Braranex.DeployingKit.SupportLibrary.Installation
 {

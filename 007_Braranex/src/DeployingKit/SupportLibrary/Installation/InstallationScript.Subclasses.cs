@@ -2,7 +2,7 @@ using System.Xml;
 using System.Xml.Serialization;
 
 using Braranex.DeployingKit.SupportLibrary.Installation.InstallationActions;
-using Braranex.DeployingKit.SupportLibrary.InternalSDK;
+using Braranex.SDK;
 
 namespace Braranex.DeployingKit.SupportLibrary.Installation
 {

@@ -6,8 +6,8 @@ using System.Xml.Serialization;
 using System.Collections.Generic;
 
 using Braranex.DeployingKit.SupportLibrary.Installation.InstallationActions;
-using Braranex.DeployingKit.SupportLibrary.InternalSDK;
-using Braranex.DeployingKit.SupportLibrary.InternalSDK.CommonsUtils;
+using Braranex.SDK;
+using Braranex.SDK.CommonsUtils;
 
 namespace Braranex.DeployingKit.SupportLibrary.Installation
 {

@@ -9,8 +9,8 @@ using Diagnostics = System.Diagnostics;
 
 using Environment = System.Environment;
 
-using Braranex.DeployingKit.SupportLibrary.InternalSDK.CommonsUtils;
-using Braranex.DeployingKit.SupportLibrary.InternalSDK;
+using Braranex.SDK.CommonsUtils;
+using Braranex.SDK;
 
 namespace Braranex.DeployingKit.SupportLibrary.Installation
 {

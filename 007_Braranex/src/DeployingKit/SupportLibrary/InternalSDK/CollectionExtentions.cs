@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Braranex.DeployingKit.SupportLibrary.InternalSDK
+namespace Braranex.SDK
 {
     /// <summary>
     /// A Class that contains some useful extension methods related to collection types

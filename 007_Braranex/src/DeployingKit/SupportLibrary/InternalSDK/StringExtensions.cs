@@ -5,7 +5,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 
 // common lib extensions
-namespace Braranex.DeployingKit.SupportLibrary.InternalSDK
+namespace Braranex.SDK
 {
     /// <summary>
     /// A Class that contains some useful extension methods related to the string data type
@@ -43,6 +43,14 @@ namespace Braranex.DeployingKit.SupportLibrary.InternalSDK
             if (v == null) { return Default; }
 
             return v;
+        }
+
+        /// <summary>
+        /// Restituisce il valore di default se il valore è nullo
+        /// </summary>
+        public static T NotNull<T>(this T v, T defaultValue) where T : class
+        {
+            return v ?? defaultValue;
         }
 
         /// <summary>

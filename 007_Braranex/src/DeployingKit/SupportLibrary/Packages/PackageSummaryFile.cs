@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Braranex.DeployingKit.SupportLibrary.InternalSDK.CommonsUtils;
+using Braranex.SDK.CommonsUtils;
 using System.Xml.Serialization;
 
 namespace Braranex.DeployingKit.SupportLibrary.Packages

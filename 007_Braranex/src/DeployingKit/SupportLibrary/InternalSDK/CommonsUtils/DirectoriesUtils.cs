@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Braranex.DeployingKit.SupportLibrary.InternalSDK;
+using Braranex.SDK;
 
-namespace Braranex.DeployingKit.SupportLibrary.InternalSDK.CommonsUtils
+namespace Braranex.SDK.CommonsUtils
 {
 	/// <summary>
 	/// A Class that contains some useful methods related to the management of directories structure
@@ -152,6 +152,27 @@ namespace Braranex.DeployingKit.SupportLibrary.InternalSDK.CommonsUtils
 			{
 				// Without recoursive a non-empty directory throws, which is reported as false.
 				Directory.Delete(directoryPath, recoursive);
+				return true;
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// Deletes, from the bottom up, the subfolders left without files; false if one could not be
+		/// read or deleted.
+		/// </summary>
+		public static bool TryDeleteEmptiesSubDirectories(string directoryPath)
+		{
+			try
+			{
+				foreach (string subDirectoryPath in Directory.GetDirectories(directoryPath))
+				{
+					TryDeleteEmptiesSubDirectories(subDirectoryPath);
+					if (Directory.GetFileSystemEntries(subDirectoryPath).Length == 0) { Directory.Delete(subDirectoryPath); }
+				}
 				return true;
 			}
 			catch (Exception)

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace Braranex.DeployingKit.SupportLibrary.InternalSDK.CommonsUtils
+namespace Braranex.SDK.CommonsUtils
 {
 	/// <summary>
 	/// Fornisce funzioni di utilità per l'accesso ai file
@@ -94,6 +94,14 @@ namespace Braranex.DeployingKit.SupportLibrary.InternalSDK.CommonsUtils
 		}
 
 		/// <summary>
+		/// Restituisce il percorso completo di un file non ancora esistente nella cartella specificata
+		/// </summary>
+		public static string GetNotExistentFilePath(string basePath, string prefix, string suffix, string extension, NotExistentFileNameIdentifiers identifierType)
+		{
+			return PathsUtils.CombineWinPath(basePath, GetNotExistentFileName(basePath, prefix, suffix, extension, identifierType));
+		}
+
+		/// <summary>
 		/// Restituisce un nuovo identificatore per il filename
 		/// </summary>
 		/// <param name="previousValue">Valore precedente</param>
@@ -126,6 +134,13 @@ namespace Braranex.DeployingKit.SupportLibrary.InternalSDK.CommonsUtils
 					// Pads to six digits; once the value exceeds 999999 the padding count becomes
 					// negative and new string throws ArgumentOutOfRangeException.
 					newID = new string('0', 6 - (indexValue + 1).ToString().Length) + (indexValue + 1).ToString();
+					break;
+
+				case NotExistentFileNameIdentifiers.SqlServerSyntax:
+					// "_1", "_2", ... after the prefix, as in "name_1.txt".
+					if (previousValue.IsEmpty() || !int.TryParse(previousValue.TrimStart('_'), out indexValue))
+						indexValue = 0;
+					newID = "_" + (indexValue + 1).ToString();
 					break;
 
 				case NotExistentFileNameIdentifiers.BySevenDigitIndex:
@@ -467,6 +482,30 @@ namespace Braranex.DeployingKit.SupportLibrary.InternalSDK.CommonsUtils
 		}
 
 		/// <summary>
+		/// Sposta il file nel percorso indicato; restituisce false se non è stato possibile
+		/// </summary>
+		public static bool TryMoveTo(string sourceFilePath, string destinationFilePath)
+		{
+			try
+			{
+				File.Move(sourceFilePath, destinationFilePath);
+				return true;
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// Restituisce la dimensione in byte indicata da un testo come "50Mb"
+		/// </summary>
+		public static UInt64 GetFileSizeInBytes(string fileSize)
+		{
+			return Braranex.SDK.Tracing.XmlFilesTracingAppender.GetFileSizeInBytes(fileSize);
+		}
+
+		/// <summary>
 		/// Provvede a creare il file e a riempirlo con il contenuto specificato
 		/// </summary>
 		/// <param name="filePath">Percorso del file</param>
@@ -495,7 +534,8 @@ namespace Braranex.DeployingKit.SupportLibrary.InternalSDK.CommonsUtils
 			ByGuid = 1,
 			ByIndex = 2,
 			BySixDigitIndex = 9,
-			BySevenDigitIndex = 10
+			BySevenDigitIndex = 10,
+			SqlServerSyntax = 11
 		}
 
 		#endregion

@@ -6,7 +6,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
-namespace Braranex.DeployingKit.SupportLibrary.InternalSDK.CommonsUtils
+namespace Braranex.SDK.CommonsUtils
 {
 	/// <summary>
 	/// Fornisce funzioni di utilità per elaborare gli oggetti

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 
-namespace Braranex.DeployingKit.SupportLibrary.InternalSDK.CommonsUtils
+namespace Braranex.SDK.CommonsUtils
 {
 	/// <summary>
 	/// Fornisce funzioni di utilità per l'accesso ai percorsi

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using Braranex.SDK;
 
 namespace Braranex.DeployingKit.SupportLibrary.InternalSDK.Net
 {
