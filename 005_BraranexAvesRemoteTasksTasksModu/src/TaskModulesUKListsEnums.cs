@@ -22,6 +22,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 
         UnknownError = -1,
         DataNotFound = -2,
+        Exception = -3,
 
         ModuleNotValid = -1101,
         ModuleNotFound = -1102,

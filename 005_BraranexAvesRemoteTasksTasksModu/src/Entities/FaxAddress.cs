@@ -118,6 +118,8 @@ namespace Braranex.Aves.RemoteTasks.TasksModules.Entities
                     faxNumber = value.MiddlePart(prefix1 + 1, postfix - 1).Trim();
                 }
 
+                ret.DisplayName = displayName;
+
                 // Cerco il prefisso internazionale
                 if (faxNumber.StartsWith("+"))
                 {

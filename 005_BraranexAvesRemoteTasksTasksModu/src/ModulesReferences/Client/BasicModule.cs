@@ -1,13 +1,13 @@
 using System;
 
 
-namespace Braranex.Aves.RemoteTasks.TasksModules.ModulesReferences.Client
+namespace Braranex.Aves.RemoteTasks.TasksModules
 {
+    public static partial class TasksModulesReferences { public static partial class Client {
     /// <summary>
-    /// Any use of this class fails to compile because of the Obsolete error flag; it shares its
-    /// name with the server BasicModule, so the namespace is what distinguishes them.
+    /// Shares its name with the server BasicModule, so the nesting class is what distinguishes
+    /// them.
     /// </summary>
-    [Obsolete("Non utilizzare questa classe: Utilizzare quella presente in: Braranex.Aves.RemoteTasks.TasksModules.TasksModulesReferences.Client", true)]
     public static class BasicModule
     {
         private static ModuleOperationIdentificationInfo _archiviationOperation;
@@ -34,6 +34,15 @@ namespace Braranex.Aves.RemoteTasks.TasksModules.ModulesReferences.Client
         private static ModuleOperationIdentificationInfo _uploadFilesOperation;
         public static ModuleOperationIdentificationInfo UploadFilesOperation { get { return _uploadFilesOperation; } }
 
+        private static ModuleOperationIdentificationInfo _downloadFilesOperation;
+        public static ModuleOperationIdentificationInfo DownloadFilesOperation { get { return _downloadFilesOperation; } }
+
+        private static ModuleOperationIdentificationInfo _helpDeskNavigationToOperation;
+        public static ModuleOperationIdentificationInfo HelpDeskNavigationToOperation { get { return _helpDeskNavigationToOperation; } }
+
+        private static ModuleOperationIdentificationInfo _newsNavigationToOperation;
+        public static ModuleOperationIdentificationInfo NewsNavigationToOperation { get { return _newsNavigationToOperation; } }
+
         /// <summary>
         /// All client operations share module "Basic" with the values 1 and 3; "ARCHIVE" and
         /// "UPLOAD_FILES" reuse the server codes under different numbers.
@@ -49,6 +58,10 @@ namespace Braranex.Aves.RemoteTasks.TasksModules.ModulesReferences.Client
             _navigateToOperation = new ModuleOperationIdentificationInfo("Basic", 1, 3, "NAVIGATE_TO");
             _mailToOperation = new ModuleOperationIdentificationInfo("Basic", 1, 3, "MAIL_TO");
             _uploadFilesOperation = new ModuleOperationIdentificationInfo("Basic", 1, 3, "UPLOAD_FILES");
+            _downloadFilesOperation = new ModuleOperationIdentificationInfo("Basic", 1, 3, "DOWNLOAD_FILES");
+            _helpDeskNavigationToOperation = new ModuleOperationIdentificationInfo("Basic", 1, 3, "HELPDESK_NAVIGATE_TO");
+            _newsNavigationToOperation = new ModuleOperationIdentificationInfo("Basic", 1, 3, "NEWS_NAVIGATE_TO");
         }
     }
+    } }
 }

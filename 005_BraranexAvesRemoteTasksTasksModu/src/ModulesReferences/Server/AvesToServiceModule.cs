@@ -1,13 +1,11 @@
 using System;
 
-namespace Braranex.Aves.RemoteTasks.TasksModules.ModulesReferences.Server
+namespace Braranex.Aves.RemoteTasks.TasksModules
 {
+    public static partial class TasksModulesReferences { public static partial class Server {
     /// <summary>
-    /// The Obsolete flag with error set to true makes any reference a compile error; the
-    /// identifiers below are kept only so they can still be compared against the replacement
-    /// classes.
+    /// The identifiers below can be compared against the other modules' ones.
     /// </summary>
-    [Obsolete("Non utilizzare questa classe: Utilizzare quella presente in: Braranex.Aves.RemoteTasks.TasksModules.TasksModulesReferences.Server", true)]
     public static class AvesToServiceModule
     {
         private static ModuleOperationIdentificationInfo _sendDoxFaxOperation;
@@ -36,4 +34,5 @@ namespace Braranex.Aves.RemoteTasks.TasksModules.ModulesReferences.Server
             _sendKpnqMailOperation = new ModuleOperationIdentificationInfo("AvesToService", 1, 0, "SEND_KPNQ_MAIL");
         }
     }
+    } }
 }

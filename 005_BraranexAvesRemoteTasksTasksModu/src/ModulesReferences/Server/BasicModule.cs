@@ -1,12 +1,11 @@
 using System;
 
-namespace Braranex.Aves.RemoteTasks.TasksModules.ModulesReferences.Server
+namespace Braranex.Aves.RemoteTasks.TasksModules
 {
+    public static partial class TasksModulesReferences { public static partial class Server {
     /// <summary>
-    /// Any use of this class fails to compile because of the Obsolete error flag; the Client
-    /// namespace has a class with the same name.
+    /// The Client class has a class with the same name.
     /// </summary>
-    [Obsolete("Non utilizzare questa classe: Utilizzare quella presente in: Braranex.Aves.RemoteTasks.TasksModules.TasksModulesReferences.Server", true)]
     public static class BasicModule
     {
         private static ModuleOperationIdentificationInfo _archiviationOperation;
@@ -40,4 +39,5 @@ namespace Braranex.Aves.RemoteTasks.TasksModules.ModulesReferences.Server
         }
 
     }
+    } }
 }

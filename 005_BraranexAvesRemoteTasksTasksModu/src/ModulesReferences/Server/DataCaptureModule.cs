@@ -1,11 +1,8 @@
 using System;
 
-namespace Braranex.Aves.RemoteTasks.TasksModules.ModulesReferences.Server
+namespace Braranex.Aves.RemoteTasks.TasksModules
 {
-    /// <summary>
-    /// Any use of this class fails to compile because of the Obsolete error flag.
-    /// </summary>
-    [Obsolete("Non utilizzare questa classe: Utilizzare quella presente in: Braranex.Aves.RemoteTasks.TasksModules.TasksModulesReferences.Server", true)]
+    public static partial class TasksModulesReferences { public static partial class Server {
     public static class DataCaptureModule
     {
         private static ModuleOperationIdentificationInfo _dataCaptureOperation;
@@ -17,4 +14,5 @@ namespace Braranex.Aves.RemoteTasks.TasksModules.ModulesReferences.Server
             _dataCaptureOperation = new ModuleOperationIdentificationInfo("DataCapture", 1, 0, "DATA_CAPTURE");
         }
     }
+    } }
 }

@@ -1,0 +1,66 @@
+using System;
+using System.ServiceModel;
+using Braranex.SDK.Net;
+using Braranex.SDK.Net.WCF;
+using Xunit;
+
+namespace Braranex.Tests.SDKNet
+{
+    [ServiceContract]
+    public interface IEchoService
+    {
+        [OperationContract]
+        string Echo(string text);
+    }
+
+    public class EchoService : IEchoService
+    {
+        public string Echo(string text) { return "echo:" + text; }
+    }
+
+    public class WcfTests
+    {
+        static WcfTests() { System.Threading.ThreadPool.SetMinThreads(32, 32); }
+
+        [Fact]
+        public void TcpService_IsCalledByItsTcpClient()
+        {
+            var host = ServiceHostFactory.GetNewAsTcpService<IEchoService>(typeof(EchoService), "net.tcp://localhost:50411/echo", "tcp", false, true, true);
+            try
+            {
+                var client = ClientProxyFactory.CreateNewTcpClient<IEchoService>("net.tcp://localhost:50411/echo/", BindingFactory.GetTcpBinding(false, null), null);
+                Assert.Equal("echo:tcp", client.Echo("tcp"));
+                ((ICommunicationObject)client).Abort();
+            }
+            finally { host.Abort(); }
+        }
+
+        [Fact]
+        public void BasicHttpService_IsCalledByItsHttpClient()
+        {
+            var host = ServiceHostFactory.GetNewAsBasicHttpService<IEchoService>(typeof(EchoService), "http://localhost:50412/echo", "http", "http://localhost:50412/meta", false, true, true);
+            try
+            {
+                var client = ClientProxyFactory.CreateNewBasicHttpClient<IEchoService>("http://localhost:50412/echo", BindingFactory.GetBasicHttpBinding(false), null);
+                Assert.Equal("echo:http", client.Echo("http"));
+                ((ICommunicationObject)client).Abort();
+            }
+            finally { host.Abort(); }
+        }
+
+        [Fact]
+        public void CheckUrlExistence_AnswersFalseForAUrlNotServed()
+        {
+            Exception error;
+            using (var dir = new TempDir())
+            using (var server = new LocalHttpServer(dir.Path, 50413))
+            {
+                dir.Write("page.xml", "<a/>");
+                Assert.True(HttpHelpers.CheckUrlExistence(server.Url + "page.xml", null, null, out error));
+                Assert.False(HttpHelpers.CheckUrlExistence(server.Url + "missing.xml", null, null, out error));
+                Assert.IsType<System.Net.WebException>(error);
+            }
+            Assert.False(HttpHelpers.CheckUrlExistence("http://localhost:50414/", null, null, out error));
+        }
+    }
+}
