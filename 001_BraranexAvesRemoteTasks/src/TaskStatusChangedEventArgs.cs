@@ -19,10 +19,22 @@ namespace Braranex.Aves.RemoteTasks
             get { return _Status; }
         }
 
+        private string _Message;
+        public string Message
+        {
+            get { return _Message; }
+        }
+
         public TaskStatusChangedEventArgs(string taskId, DTOs.TaskExecutionStatus status) 
         {
             this._TaskId = taskId;
             this._Status = status;
+        }
+
+        public TaskStatusChangedEventArgs(string taskId, DTOs.TaskExecutionStatus status, string message)
+            : this(taskId, status)
+        {
+            this._Message = message;
         }
     }
 }

@@ -12,4 +12,24 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector
 
         TaskModuleOperationParameter[] ToModuleOperationParameters();
     }
+
+    /// <summary>
+    /// The configuration of an archiviation request.
+    /// </summary>
+    public interface IArchiviationConfig : IRequestConfig { }
+
+    /// <summary>
+    /// The configuration of the carrier that sends a mail.
+    /// </summary>
+    public interface IMailCarrierConfig : IRequestConfig { }
+
+    /// <summary>
+    /// The configuration of the carrier that sends a fax.
+    /// </summary>
+    public interface IFaxCarrierConfig : IRequestConfig { }
+
+    /// <summary>
+    /// The configuration of a publishing request.
+    /// </summary>
+    public interface IPublishConfig : IRequestConfig { }
 }

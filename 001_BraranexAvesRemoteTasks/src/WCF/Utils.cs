@@ -4,7 +4,6 @@ namespace Braranex.Aves.RemoteTasks.WCF
 	using System.ServiceModel;
     using Braranex.SDK;
     using Braranex.SDK.CommonsUtils;
-    using Braranex.Aves.RemoteTasks.LegacyTools.ExternalServices.DataContracts;
     using Braranex.Aves.RemoteTasks.WCF.Contracts;
 
 	/// <summary>

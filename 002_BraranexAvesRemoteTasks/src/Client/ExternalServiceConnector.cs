@@ -229,7 +229,7 @@ namespace Braranex.Aves.RemoteTasks.Client
 
         switch (beginTaskResult.Header.ResultCode)
         {
-          case DTOs.ResultCodes.AuthenticationTokenInvalid:
+          case DTOs.ResultCodes.AutenticationFailedDueToInvalidToken:
             throw new InvalidAuthenticationTokenException();
 
           case DTOs.ResultCodes.OK:
@@ -266,7 +266,7 @@ namespace Braranex.Aves.RemoteTasks.Client
 
           switch (uploadAttachmentResult.Header.ResultCode)
           {
-            case DTOs.ResultCodes.AuthenticationTokenInvalid:
+            case DTOs.ResultCodes.AutenticationFailedDueToInvalidToken:
               throw new InvalidAuthenticationTokenException();
 
             case DTOs.ResultCodes.OK:
@@ -291,7 +291,7 @@ namespace Braranex.Aves.RemoteTasks.Client
 
         switch (confirmTaskResult.Header.ResultCode)
         {
-          case DTOs.ResultCodes.AuthenticationTokenInvalid:
+          case DTOs.ResultCodes.AutenticationFailedDueToInvalidToken:
             throw new InvalidAuthenticationTokenException();
 
           case DTOs.ResultCodes.OK:
@@ -377,7 +377,7 @@ namespace Braranex.Aves.RemoteTasks.Client
           //prepares the server task execution status changed handler
           TaskExecutionStatusChangedHandler onServerExecutionStatusChanged = new TaskExecutionStatusChangedHandler(delegate(TaskStatusChangedEventArgs e)
           {
-            if (e.Status == DTOs.TaskExecutionStatus.ServiceError)
+            if (e.Status == DTOs.TaskExecutionStatus.TaskExecutionFailed)
               result = false;
 
             serverTaskExecutedLock.Set(); //set the unlocking
@@ -422,7 +422,7 @@ namespace Braranex.Aves.RemoteTasks.Client
 
         switch (beginTaskResult.Header.ResultCode)
         {
-          case DTOs.ResultCodes.AuthenticationTokenInvalid:
+          case DTOs.ResultCodes.AutenticationFailedDueToInvalidToken:
             throw new InvalidAuthenticationTokenException();
 
           case DTOs.ResultCodes.OK:
@@ -463,7 +463,7 @@ namespace Braranex.Aves.RemoteTasks.Client
           //checks the response
           switch (uploadAttachmentResult.Header.ResultCode)
           {
-            case DTOs.ResultCodes.AuthenticationTokenInvalid:
+            case DTOs.ResultCodes.AutenticationFailedDueToInvalidToken:
               throw new InvalidAuthenticationTokenException();
 
             case DTOs.ResultCodes.OK:
@@ -490,7 +490,7 @@ namespace Braranex.Aves.RemoteTasks.Client
 
         switch (confirmTaskResult.Header.ResultCode)
         {
-          case DTOs.ResultCodes.AuthenticationTokenInvalid:
+          case DTOs.ResultCodes.AutenticationFailedDueToInvalidToken:
             throw new InvalidAuthenticationTokenException();
 
           case DTOs.ResultCodes.OK:
@@ -568,7 +568,7 @@ namespace Braranex.Aves.RemoteTasks.Client
 
       switch (acquireTokenResult.Header.ResultCode)
       {
-        case DTOs.ResultCodes.AuthenticationFailed:
+        case DTOs.ResultCodes.AutenticationFailedDueToInvalidCredentials:
           throw new InvalidCredentialsException();
 
         case DTOs.ResultCodes.OK:

@@ -18,4 +18,19 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector.RequestsExceptions
 		public UnknownExternalException() : base("Unexpected error during the execution of external operations") { }
 		public UnknownExternalException(Exception innerException) : base("Unexpected error during the execution of external operations", innerException) { }
 	}
+
+	public class UnknownServiceRequestException : ServiceRequestFailedException
+	{
+		public UnknownServiceRequestException() : base("The service gave no result or an unexpected one") { }
+	}
+
+	public class InvalidAuthenticationTokenException : ServiceRequestFailedException
+	{
+		public InvalidAuthenticationTokenException() : base("The authentication token is not valid") { }
+	}
+
+	public class InvalidCredentialsException : ServiceRequestFailedException
+	{
+		public InvalidCredentialsException() : base("The username or the password is not valid") { }
+	}
 }

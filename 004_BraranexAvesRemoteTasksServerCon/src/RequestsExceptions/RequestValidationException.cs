@@ -13,7 +13,7 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector.RequestsExceptions
         /// <summary>
         /// This property is never assigned in this class and stays null.
         /// </summary>
-        public SendEmailRequest Request { get; private set; }
+        public SendMailRequest Request { get; private set; }
 
         /// <summary>
         /// Initialize a new instance with given invalidity message.

@@ -24,6 +24,8 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector.ServerRequests.Publishing
             set;
         }
 
+        public CustomPublishConfig() { }
+
         public CustomPublishConfig(GroupingModes groupingMode, string destinationDirectoryPath)
         {
             this.GroupingMode = groupingMode;

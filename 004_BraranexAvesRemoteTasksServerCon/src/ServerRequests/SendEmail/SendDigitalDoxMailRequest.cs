@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Braranex.Aves.RemoteTasks.ServerConnector.Entities;
 using Braranex.Aves.RemoteTasks.ServerConnector.RequestsExceptions;
-using Braranex.Aves.RemoteTasks.ServerConnector.ServerRequests.CreateBatches;
-using Braranex.Aves.RemoteTasks.ServerConnector.ServerRequests.UploadBatches;
 using Braranex.SDK;
 using Braranex.Aves.RemoteTasks.TasksModules;
 

@@ -1,0 +1,15 @@
+using System.Runtime.Serialization;
+
+namespace Braranex.Aves.RemoteTasks.DTOs.Requests
+{
+    [DataContract]
+    public class AbortClientTaskDTO : IAuthenticatedRequestDTO
+    {
+        [DataMember]
+        public string AuthorizationToken { get; set; }
+        [DataMember]
+        public string TaskID { get; set; }
+
+        public AbortClientTaskDTO() { }
+    }
+}

@@ -1,0 +1,40 @@
+using System;
+using System.IO;
+using System.ServiceModel;
+using Braranex.Aves.RemoteTasks.Client;
+using Braranex.Aves.RemoteTasks.ServerConnector;
+
+namespace Braranex.Tests.RemoteTasks
+{
+    /// <summary>The stand-in of the remote tasks service, hosted in the test process, with a connector to it.</summary>
+    public sealed class StandIn : IDisposable
+    {
+        public const string Username = "operator", Password = "s3cret";
+        private static int _nextPort = 50500;
+        private readonly ServiceHost _host;
+        public TempDir Data { get; private set; }
+        public int[] Ports { get; private set; }
+        public string ServiceUri { get; private set; }
+        public string StreamingServiceUri { get; private set; }
+        public Braranex.Stubs.RemoteTasksService.RemoteTasksService Service { get { return (Braranex.Stubs.RemoteTasksService.RemoteTasksService)_host.SingletonInstance; } }
+
+        public StandIn()
+        {
+            Data = new TempDir();
+            int port = System.Threading.Interlocked.Add(ref _nextPort, 4);
+            Ports = new[] { port, port + 1, port + 2, port + 3 };
+            _host = Braranex.Stubs.RemoteTasksService.RemoteTasksService.Open(Ports, Username, Password, Data.Path);
+            ServiceUri = Braranex.Aves.RemoteTasks.WCF.Utils.GetExternalServiceUri("net.tcp://localhost:" + port);
+            StreamingServiceUri = Braranex.Aves.RemoteTasks.WCF.Utils.GetExternalStreamingServiceUri("net.tcp://localhost:" + (port + 1));
+        }
+
+        public ExternalServiceConnector Connector()
+        {
+            return ExternalServiceConnector.GetNew(AvesRequestsServiceConnectorSettings.GetNew("Tests", "1.0", ServiceUri, StreamingServiceUri, null, "SCHEMA", "COMPANY"));
+        }
+
+        public string Attachment(string taskID, string fileName) { return Path.Combine(Data.Path, "attachments", taskID, fileName); }
+
+        public void Dispose() { _host.Abort(); Data.Dispose(); }
+    }
+}
