@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.ServiceModel;
+using System.ServiceModel.Description;
 using System.Threading;
 using Braranex.Aves.RemoteTasks.DTOs;
 using Braranex.Aves.RemoteTasks.DTOs.Requests;
@@ -29,6 +30,7 @@ namespace Braranex.Stubs.RemoteTasksService
 
         public class TaskRecord
         {
+            public string AuthorizationToken;
             public bool IsClientTask;
             public string ModuleName;
             public TaskModuleCompactVersionDTO ModuleVersion;
@@ -66,6 +68,8 @@ namespace Braranex.Stubs.RemoteTasksService
         {
             ThreadPool.SetMinThreads(32, 32);
             var host = new ServiceHost(new RemoteTasksService(username, password, dataDirectoryPath));
+            // The connectors leave their sessions open: the default limit would soon refuse new ones.
+            host.Description.Behaviors.Add(new ServiceThrottlingBehavior { MaxConcurrentSessions = 10000, MaxConcurrentCalls = 1000, MaxConcurrentInstances = 10000 });
             host.AddServiceEndpoint(typeof(IExternalRequestsService), BindingFactory.GetTcpBinding(false, null), Braranex.Aves.RemoteTasks.WCF.Utils.GetExternalServiceUri("net.tcp://localhost:" + ports[0]));
             host.AddServiceEndpoint(typeof(IExternalStreamingRequestsService), BindingFactory.GetTcpBinding(true, null), Braranex.Aves.RemoteTasks.WCF.Utils.GetExternalStreamingServiceUri("net.tcp://localhost:" + ports[1]));
             host.AddServiceEndpoint(typeof(IInternalRequestsServiceWithCallback), BindingFactory.GetTcpBinding(false, null), Braranex.Aves.RemoteTasks.WCF.Utils.GetInternalServiceUri("net.tcp://localhost:" + ports[2]));
@@ -121,7 +125,7 @@ namespace Braranex.Stubs.RemoteTasksService
         {
             if (!validToken(token)) { return null; }
             string taskID = Guid.NewGuid().ToString("N");
-            Tasks[taskID] = new TaskRecord { IsClientTask = isClientTask, ModuleName = moduleName, ModuleVersion = moduleVersion, OperationName = operationName,
+            Tasks[taskID] = new TaskRecord { AuthorizationToken = token, IsClientTask = isClientTask, ModuleName = moduleName, ModuleVersion = moduleVersion, OperationName = operationName,
                                              ConfigurationSerialized = configuration, ParametersSerialized = parameters };
             return taskID;
         }

@@ -14,7 +14,7 @@ namespace Braranex.Tests.RemoteTasks
         [Fact]
         public void Tokens_AreAcquiredAndReleased()
         {
-            using (var standIn = new StandIn())
+            var standIn = StandIn.Shared;
             using (var connector = standIn.Connector())
             {
                 Assert.Throws<InvalidCredentialsException>(() => connector.AcquireAuthenticationToken(StandIn.Username, "wrong"));
@@ -31,7 +31,7 @@ namespace Braranex.Tests.RemoteTasks
         [Fact]
         public void AppendServerTaskAndWaitExecution_ReturnsOnceTheServiceCallsBack()
         {
-            using (var standIn = new StandIn())
+            var standIn = StandIn.Shared;
             using (var connector = standIn.Connector())
             using (var dir = new TempDir())
             {
@@ -41,7 +41,7 @@ namespace Braranex.Tests.RemoteTasks
 
                 Assert.True(connector.AppendServerTaskAndWaitExecution(token, new DataCaptureRequest("KEY1", file).ToTask(), out error));
 
-                var task = standIn.Service.Tasks.Single();
+                var task = standIn.TasksOf(token).Single();
                 Assert.Equal("DataCapture", task.Value.ModuleName);
                 Assert.Equal("DATA_CAPTURE", task.Value.OperationName);
                 Assert.Contains(TaskExecutionStatus.TaskExecutionSucceeded, task.Value.Statuses);

@@ -6,9 +6,14 @@ using Braranex.Aves.RemoteTasks.ServerConnector;
 
 namespace Braranex.Tests.RemoteTasks
 {
-    /// <summary>The stand-in of the remote tasks service, hosted in the test process, with a connector to it.</summary>
-    public sealed class StandIn : IDisposable
+    /// <summary>
+    /// The stand-in of the remote tasks service, hosted once in the test process (Mono's net.tcp
+    /// listener can fail after its host is aborted, so it is never stopped), with a connector to it.
+    /// </summary>
+    public sealed class StandIn
     {
+        private static readonly Lazy<StandIn> _shared = new Lazy<StandIn>(() => new StandIn());
+        public static StandIn Shared { get { return _shared.Value; } }
         public const string Username = "operator", Password = "s3cret";
         private static int _nextPort = 50500;
         private readonly ServiceHost _host;
@@ -18,7 +23,7 @@ namespace Braranex.Tests.RemoteTasks
         public string StreamingServiceUri { get; private set; }
         public Braranex.Stubs.RemoteTasksService.RemoteTasksService Service { get { return (Braranex.Stubs.RemoteTasksService.RemoteTasksService)_host.SingletonInstance; } }
 
-        public StandIn()
+        private StandIn()
         {
             Data = new TempDir();
             int port = System.Threading.Interlocked.Add(ref _nextPort, 4);
@@ -35,6 +40,10 @@ namespace Braranex.Tests.RemoteTasks
 
         public string Attachment(string taskID, string fileName) { return Path.Combine(Data.Path, "attachments", taskID, fileName); }
 
-        public void Dispose() { _host.Abort(); Data.Dispose(); }
+        /// <summary>The tasks begun with the token, by their IDs.</summary>
+        public System.Collections.Generic.Dictionary<string, Braranex.Stubs.RemoteTasksService.RemoteTasksService.TaskRecord> TasksOf(string token)
+        {
+            return System.Linq.Enumerable.ToDictionary(System.Linq.Enumerable.Where(Service.Tasks, t => t.Value.AuthorizationToken == token), t => t.Key, t => t.Value);
+        }
     }
 }

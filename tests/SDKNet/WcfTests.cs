@@ -25,27 +25,20 @@ namespace Braranex.Tests.SDKNet
         [Fact]
         public void TcpService_IsCalledByItsTcpClient()
         {
-            var host = ServiceHostFactory.GetNewAsTcpService<IEchoService>(typeof(EchoService), "net.tcp://localhost:50411/echo", "tcp", false, true, true);
-            try
-            {
-                var client = ClientProxyFactory.CreateNewTcpClient<IEchoService>("net.tcp://localhost:50411/echo/", BindingFactory.GetTcpBinding(false, null), null);
-                Assert.Equal("echo:tcp", client.Echo("tcp"));
-                ((ICommunicationObject)client).Abort();
-            }
-            finally { host.Abort(); }
+            // The hosts stay open: aborting a net.tcp host under Mono can end the process from a listener thread.
+            ServiceHostFactory.GetNewAsTcpService<IEchoService>(typeof(EchoService), "net.tcp://localhost:50411/echo", "tcp", false, true, true);
+            var client = ClientProxyFactory.CreateNewTcpClient<IEchoService>("net.tcp://localhost:50411/echo/", BindingFactory.GetTcpBinding(false, null), null);
+            Assert.Equal("echo:tcp", client.Echo("tcp"));
+            ((ICommunicationObject)client).Abort();
         }
 
         [Fact]
         public void BasicHttpService_IsCalledByItsHttpClient()
         {
-            var host = ServiceHostFactory.GetNewAsBasicHttpService<IEchoService>(typeof(EchoService), "http://localhost:50412/echo", "http", "http://localhost:50412/meta", false, true, true);
-            try
-            {
-                var client = ClientProxyFactory.CreateNewBasicHttpClient<IEchoService>("http://localhost:50412/echo", BindingFactory.GetBasicHttpBinding(false), null);
-                Assert.Equal("echo:http", client.Echo("http"));
-                ((ICommunicationObject)client).Abort();
-            }
-            finally { host.Abort(); }
+            ServiceHostFactory.GetNewAsBasicHttpService<IEchoService>(typeof(EchoService), "http://localhost:50412/echo", "http", "http://localhost:50412/meta", false, true, true);
+            var client = ClientProxyFactory.CreateNewBasicHttpClient<IEchoService>("http://localhost:50412/echo", BindingFactory.GetBasicHttpBinding(false), null);
+            Assert.Equal("echo:http", client.Echo("http"));
+            ((ICommunicationObject)client).Abort();
         }
 
         [Fact]
