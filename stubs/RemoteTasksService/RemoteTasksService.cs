@@ -22,7 +22,7 @@ namespace Braranex.Stubs.RemoteTasksService
     /// serves the modules of DATA_DIR/modules and the client settings of DATA_DIR/clientSettings.xml,
     /// and prints a line for each call.
     /// </summary>
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple, IncludeExceptionDetailInFaults = true)]
+    [ServiceBehavior(AddressFilterMode = AddressFilterMode.Any, InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple, IncludeExceptionDetailInFaults = true)]
     public class RemoteTasksService : IExternalRequestsService, IExternalStreamingRequestsService, IInternalRequestsServiceWithCallback, IInternalStreamingRequestsService
     {
         /// <summary>The key the connectors encrypt the credentials with.</summary>
@@ -61,20 +61,29 @@ namespace Braranex.Stubs.RemoteTasksService
         }
 
         /// <summary>
-        /// Hosts a new service: each of the four services on net.tcp://localhost:ITS_PORT/ under its
-        /// usual path (one port each: Mono's net.tcp listeners cannot share one).
+        /// Hosts a new service: the external service and its streaming service on
+        /// net.tcp://localhost:EXTERNAL_PORT/, the internal ones on net.tcp://localhost:INTERNAL_PORT/,
+        /// each under its usual path.
         /// </summary>
-        public static ServiceHost Open(int[] ports, string username, string password, string dataDirectoryPath)
+        public static ServiceHost Open(int externalPort, int internalPort, string username, string password, string dataDirectoryPath)
         {
             ThreadPool.SetMinThreads(32, 32);
             var host = new ServiceHost(new RemoteTasksService(username, password, dataDirectoryPath));
             // The connectors leave their sessions open: the default limit would soon refuse new ones.
             host.Description.Behaviors.Add(new ServiceThrottlingBehavior { MaxConcurrentSessions = 10000, MaxConcurrentCalls = 1000, MaxConcurrentInstances = 10000 });
-            host.AddServiceEndpoint(typeof(IExternalRequestsService), BindingFactory.GetTcpBinding(false, null), Braranex.Aves.RemoteTasks.WCF.Utils.GetExternalServiceUri("net.tcp://localhost:" + ports[0]));
-            host.AddServiceEndpoint(typeof(IExternalStreamingRequestsService), BindingFactory.GetTcpBinding(true, null), Braranex.Aves.RemoteTasks.WCF.Utils.GetExternalStreamingServiceUri("net.tcp://localhost:" + ports[1]));
-            host.AddServiceEndpoint(typeof(IInternalRequestsServiceWithCallback), BindingFactory.GetTcpBinding(false, null), Braranex.Aves.RemoteTasks.WCF.Utils.GetInternalServiceUri("net.tcp://localhost:" + ports[2]));
-            host.AddServiceEndpoint(typeof(IInternalStreamingRequestsService), BindingFactory.GetTcpBinding(true, null), Braranex.Aves.RemoteTasks.WCF.Utils.GetInternalStreamingServiceUri("net.tcp://localhost:" + ports[3]));
+            int[] ports = { PortSharer.FreePort(), PortSharer.FreePort(), PortSharer.FreePort(), PortSharer.FreePort() };
+            // Each endpoint keeps its public address and listens on its private port.
+            Func<string, int, Uri> at = (address, port) => new Uri(address.Replace(":" + externalPort + "/", ":" + port + "/").Replace(":" + internalPort + "/", ":" + port + "/"));
+            string external = "net.tcp://localhost:" + externalPort + "/", @internal = "net.tcp://localhost:" + internalPort + "/";
+            string[] addresses = { Braranex.Aves.RemoteTasks.WCF.Utils.GetExternalServiceUri(external), Braranex.Aves.RemoteTasks.WCF.Utils.GetExternalStreamingServiceUri(external),
+                                   Braranex.Aves.RemoteTasks.WCF.Utils.GetInternalServiceUri(@internal), Braranex.Aves.RemoteTasks.WCF.Utils.GetInternalStreamingServiceUri(@internal) };
+            host.AddServiceEndpoint(typeof(IExternalRequestsService), BindingFactory.GetTcpBinding(false, null), new Uri(addresses[0]), at(addresses[0], ports[0]));
+            host.AddServiceEndpoint(typeof(IExternalStreamingRequestsService), BindingFactory.GetTcpBinding(true, null), new Uri(addresses[1]), at(addresses[1], ports[1]));
+            host.AddServiceEndpoint(typeof(IInternalRequestsServiceWithCallback), BindingFactory.GetTcpBinding(false, null), new Uri(addresses[2]), at(addresses[2], ports[2]));
+            host.AddServiceEndpoint(typeof(IInternalStreamingRequestsService), BindingFactory.GetTcpBinding(true, null), new Uri(addresses[3]), at(addresses[3], ports[3]));
             host.Open();
+            PortSharer.Start(externalPort, address => address.TrimEnd('/').EndsWith("art.external_streamed/v1") ? ports[1] : ports[0]);
+            PortSharer.Start(internalPort, address => address.TrimEnd('/').EndsWith("art.internal_streamed/v1") ? ports[3] : ports[2]);
             return host;
         }
 

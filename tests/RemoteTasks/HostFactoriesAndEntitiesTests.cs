@@ -48,7 +48,7 @@ namespace Braranex.Tests.RemoteTasks
         public void InternalClientsOfBothHostFactories_ReachTheServiceOverTcp()
         {
             var standIn = StandIn.Shared;
-            string uri = Wcf.Utils.GetInternalServiceUri("net.tcp://localhost:" + standIn.Ports[2]), streamingUri = Wcf.Utils.GetInternalStreamingServiceUri("net.tcp://localhost:" + standIn.Ports[3]);
+            string uri = Wcf.Utils.GetInternalServiceUri("net.tcp://localhost:" + standIn.Ports[1]), streamingUri = Wcf.Utils.GetInternalStreamingServiceUri("net.tcp://localhost:" + standIn.Ports[1]);
 
             var callback = new Callback();
             var settings = new Wcf.ClientHostFactorySettings(uri, streamingUri, new InstanceContext(callback));

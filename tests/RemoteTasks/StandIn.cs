@@ -15,7 +15,6 @@ namespace Braranex.Tests.RemoteTasks
         private static readonly Lazy<StandIn> _shared = new Lazy<StandIn>(() => new StandIn());
         public static StandIn Shared { get { return _shared.Value; } }
         public const string Username = "operator", Password = "s3cret";
-        private static int _nextPort = 50500;
         private readonly ServiceHost _host;
         public TempDir Data { get; private set; }
         public int[] Ports { get; private set; }
@@ -26,11 +25,10 @@ namespace Braranex.Tests.RemoteTasks
         private StandIn()
         {
             Data = new TempDir();
-            int port = System.Threading.Interlocked.Add(ref _nextPort, 4);
-            Ports = new[] { port, port + 1, port + 2, port + 3 };
-            _host = Braranex.Stubs.RemoteTasksService.RemoteTasksService.Open(Ports, Username, Password, Data.Path);
-            ServiceUri = Braranex.Aves.RemoteTasks.WCF.Utils.GetExternalServiceUri("net.tcp://localhost:" + port);
-            StreamingServiceUri = Braranex.Aves.RemoteTasks.WCF.Utils.GetExternalStreamingServiceUri("net.tcp://localhost:" + (port + 1));
+            Ports = new[] { 50501, 50502 };
+            _host = Braranex.Stubs.RemoteTasksService.RemoteTasksService.Open(Ports[0], Ports[1], Username, Password, Data.Path);
+            ServiceUri = Braranex.Aves.RemoteTasks.WCF.Utils.GetExternalServiceUri("net.tcp://localhost:" + Ports[0]);
+            StreamingServiceUri = Braranex.Aves.RemoteTasks.WCF.Utils.GetExternalStreamingServiceUri("net.tcp://localhost:" + Ports[0]);
         }
 
         public ExternalServiceConnector Connector()
