@@ -295,7 +295,7 @@ namespace Braranex.Aves.RemoteTasks.Client.DataCapture
                             }
                             catch (Exception ex)
                             {
-                                Logs.AppendError("Servizio cattura dati, errore recupero token autenticazione ART", ex);
+                                Logs.AppendError("Servizio cattura dati, errore rilascio token autenticazione ART", ex);
                             }
                         }
                     }
@@ -326,7 +326,7 @@ namespace Braranex.Aves.RemoteTasks.Client.DataCapture
             }
             catch (Exception ex)
             {
-                Logs.AppendError("Servizio cattura dati, errore rilascio token autenticazione ART", ex);
+                Logs.AppendError("Servizio cattura dati, errore recupero token autenticazione ART", ex);
                 return false;
             }
         }

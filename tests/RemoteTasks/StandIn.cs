@@ -12,8 +12,12 @@ namespace Braranex.Tests.RemoteTasks
     /// </summary>
     public sealed class StandIn
     {
-        private static readonly Lazy<StandIn> _shared = new Lazy<StandIn>(() => new StandIn());
+        private static readonly Lazy<StandIn> _shared = new Lazy<StandIn>(() => new StandIn(50501, Username, Password));
         public static StandIn Shared { get { return _shared.Value; } }
+
+        /// <summary>One that accepts the credentials the data-capture service sends.</summary>
+        private static readonly Lazy<StandIn> _forDataCapture = new Lazy<StandIn>(() => new StandIn(50511, "guestClient", "<password>"));
+        public static StandIn ForDataCapture { get { return _forDataCapture.Value; } }
         public const string Username = "operator", Password = "s3cret";
         private readonly ServiceHost _host;
         public TempDir Data { get; private set; }
@@ -22,11 +26,11 @@ namespace Braranex.Tests.RemoteTasks
         public string StreamingServiceUri { get; private set; }
         public Braranex.Stubs.RemoteTasksService.RemoteTasksService Service { get { return (Braranex.Stubs.RemoteTasksService.RemoteTasksService)_host.SingletonInstance; } }
 
-        private StandIn()
+        private StandIn(int port, string username, string password)
         {
             Data = new TempDir();
-            Ports = new[] { 50501, 50502 };
-            _host = Braranex.Stubs.RemoteTasksService.RemoteTasksService.Open(Ports[0], Ports[1], Username, Password, Data.Path);
+            Ports = new[] { port, port + 1 };
+            _host = Braranex.Stubs.RemoteTasksService.RemoteTasksService.Open(Ports[0], Ports[1], username, password, Data.Path);
             ServiceUri = Braranex.Aves.RemoteTasks.WCF.Utils.GetExternalServiceUri("net.tcp://localhost:" + Ports[0]);
             StreamingServiceUri = Braranex.Aves.RemoteTasks.WCF.Utils.GetExternalStreamingServiceUri("net.tcp://localhost:" + Ports[0]);
         }
