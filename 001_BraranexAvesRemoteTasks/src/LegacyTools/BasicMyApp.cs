@@ -55,6 +55,8 @@ namespace Braranex.Aves.RemoteTasks.LegacyTools
         /// </summary>
         static public void Initialize(string applicationTitle)
         {
+            BasicMyApp._applicationTitle = applicationTitle;
+
             // GetEntryAssembly can return null when the entry point is not managed code, and then
             // this line throws.
             BasicMyApp._avesProgDirectoryPath = new FileInfo(Assembly.GetEntryAssembly().Location).DirectoryName;
@@ -76,8 +78,8 @@ namespace Braranex.Aves.RemoteTasks.LegacyTools
 
 
         /// <summary>
-        /// The message box uses ApplicationTitle as its caption, and no shown code assigns it, so
-        /// the caption can be null.
+        /// The message box uses ApplicationTitle as its caption, which Initialize sets; before it,
+        /// the caption is null.
         /// </summary>
         public static void ShowAlertMessage(string message)
         {

@@ -2,7 +2,6 @@ namespace Braranex.Aves.RemoteTasks.LegacyTools.WCF.V1
 {
 	using System;
 	using System.ServiceModel;
-	using Braranex.Aves.RemoteTasks.LegacyTools.InternalServices.DataContracts;
 	using Braranex.Aves.RemoteTasks.LegacyTools.DTOs.Results;
 	using Braranex.Aves.RemoteTasks.LegacyTools.WCF.V1.Contracts;
 
