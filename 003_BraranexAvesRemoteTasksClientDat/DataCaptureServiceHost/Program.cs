@@ -12,12 +12,12 @@ namespace Braranex.Aves.RemoteTasks.Client.DataCapture
     /// </summary>
     internal static class Program
     {
-        private static int Main(string[] args)
+        private static void Main(string[] args)
         {
             if (args.Length != 1)
             {
                 Console.Error.WriteLine("usage: Aves.RemoteTasks.DataCaptureService.exe SETTINGS_DIR");
-                return 2;
+                Environment.Exit(2);
             }
 
             var logs = LoggingService.GetNew(LogVerbosityLevels.Verbose);
@@ -35,7 +35,8 @@ namespace Braranex.Aves.RemoteTasks.Client.DataCapture
             service.Stop();
             Console.WriteLine("Data capture service stopped");
             logs.Dispose();
-            return 0;
+            // The connectors' callback channels can leave threads running: they end with the process.
+            Environment.Exit(0);
         }
     }
 }

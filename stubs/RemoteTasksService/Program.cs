@@ -24,7 +24,8 @@ namespace Braranex.Stubs.RemoteTasksService
 
             // Without a console (stdin at its end), it serves until it is killed.
             if (Console.ReadLine() == null) { Thread.Sleep(Timeout.Infinite); }
-            host.Abort();
+            // Its listeners' threads end with the process.
+            Environment.Exit(0);
             return 0;
         }
     }

@@ -68,7 +68,7 @@ namespace Braranex.Tests.DataCapture
                 finally
                 {
                     program.StandardInput.WriteLine();
-                    Assert.True(program.WaitForExit(20000));
+                    if (!program.WaitForExit(20000)) { program.Kill(); Assert.True(false, "the program did not stop"); }
                 }
                 Assert.Contains("Data capture service stopped", program.StandardOutput.ReadToEnd());
             }
