@@ -72,19 +72,22 @@ namespace Braranex.Stubs.RemoteTasksService
             // The connectors leave their sessions open: the default limit would soon refuse new ones.
             host.Description.Behaviors.Add(new ServiceThrottlingBehavior { MaxConcurrentSessions = 10000, MaxConcurrentCalls = 1000, MaxConcurrentInstances = 10000 });
             int[] ports = { PortSharer.FreePort(), PortSharer.FreePort(), PortSharer.FreePort(), PortSharer.FreePort() };
-            // Each endpoint keeps its public address and listens on its private port.
-            Func<string, int, Uri> at = (address, port) => new Uri(address.Replace(":" + externalPort + "/", ":" + port + "/").Replace(":" + internalPort + "/", ":" + port + "/"));
-            string external = "net.tcp://localhost:" + externalPort + "/", @internal = "net.tcp://localhost:" + internalPort + "/";
-            string[] addresses = { Braranex.Aves.RemoteTasks.WCF.Utils.GetExternalServiceUri(external), Braranex.Aves.RemoteTasks.WCF.Utils.GetExternalStreamingServiceUri(external),
-                                   Braranex.Aves.RemoteTasks.WCF.Utils.GetInternalServiceUri(@internal), Braranex.Aves.RemoteTasks.WCF.Utils.GetInternalStreamingServiceUri(@internal) };
-            host.AddServiceEndpoint(typeof(IExternalRequestsService), BindingFactory.GetTcpBinding(false, null), new Uri(addresses[0]), at(addresses[0], ports[0]));
-            host.AddServiceEndpoint(typeof(IExternalStreamingRequestsService), BindingFactory.GetTcpBinding(true, null), new Uri(addresses[1]), at(addresses[1], ports[1]));
-            host.AddServiceEndpoint(typeof(IInternalRequestsServiceWithCallback), BindingFactory.GetTcpBinding(false, null), new Uri(addresses[2]), at(addresses[2], ports[2]));
-            host.AddServiceEndpoint(typeof(IInternalStreamingRequestsService), BindingFactory.GetTcpBinding(true, null), new Uri(addresses[3]), at(addresses[3], ports[3]));
+            addEndpoint(host, typeof(IExternalRequestsService), false, Braranex.Aves.RemoteTasks.WCF.Utils.GetExternalServiceUri, externalPort, ports[0]);
+            addEndpoint(host, typeof(IExternalStreamingRequestsService), true, Braranex.Aves.RemoteTasks.WCF.Utils.GetExternalStreamingServiceUri, externalPort, ports[1]);
+            addEndpoint(host, typeof(IInternalRequestsServiceWithCallback), false, Braranex.Aves.RemoteTasks.WCF.Utils.GetInternalServiceUri, internalPort, ports[2]);
+            addEndpoint(host, typeof(IInternalStreamingRequestsService), true, Braranex.Aves.RemoteTasks.WCF.Utils.GetInternalStreamingServiceUri, internalPort, ports[3]);
             host.Open();
             PortSharer.Start(externalPort, address => address.TrimEnd('/').EndsWith("art.external_streamed/v1") ? ports[1] : ports[0]);
             PortSharer.Start(internalPort, address => address.TrimEnd('/').EndsWith("art.internal_streamed/v1") ? ports[3] : ports[2]);
             return host;
+        }
+
+        /// <summary>
+        /// The endpoint keeps the address its clients are given and listens on its private port.
+        /// </summary>
+        private static void addEndpoint(ServiceHost host, Type contract, bool streamed, Func<string, string> uriOf, int publicPort, int privatePort)
+        {
+            host.AddServiceEndpoint(contract, BindingFactory.GetTcpBinding(streamed, null), new Uri(uriOf("net.tcp://localhost:" + publicPort)), new Uri(uriOf("net.tcp://localhost:" + privatePort)));
         }
 
         private static void log(string format, params object[] args)

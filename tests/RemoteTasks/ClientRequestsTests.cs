@@ -63,7 +63,7 @@ namespace Braranex.Tests.RemoteTasks
         {
             lock (_staWork)
             {
-                if (_staWork.Count == 0 && _staThread == null)
+                if (_staThread == null)
                 {
                     _staThread = new Thread(() => { foreach (var work in _staWork.GetConsumingEnumerable()) { work(); } }) { IsBackground = true };
                     _staThread.SetApartmentState(ApartmentState.STA);

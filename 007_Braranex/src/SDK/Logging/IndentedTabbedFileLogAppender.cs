@@ -50,14 +50,7 @@ namespace Braranex.SDK.Logging
 
         public bool PersistLog(ILogItem logInfo)
         {
-            switch (logInfo.LogType)
-            {
-                case LogTypes.Fatal: { if (!_parentLoggingService.FatalLogEnabled) { return false; } break; }
-                case LogTypes.Error: { if (!_parentLoggingService.ErrorLogEnabled) { return false; } break; }
-                case LogTypes.Info: { if (!_parentLoggingService.InfoLogEnabled) { return false; } break; }
-                case LogTypes.Warning: { if (!_parentLoggingService.AlertLogEnabled) { return false; } break; }
-                case LogTypes.Debug: { if (!_parentLoggingService.DebugLogEnabled) { return false; } break; }
-            }
+            if (!LoggingService.IsEnabled(_parentLoggingService, logInfo.LogType)) { return false; }
 
             var text = new StringBuilder();
             text.AppendFormat("{0:yyyy-MM-dd}\t{0:HH:mm:ss.fff}\t{1}\t", logInfo.DateAndTime, logInfo.LogType.ToString().ToUpper());

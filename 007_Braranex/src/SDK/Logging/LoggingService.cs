@@ -84,6 +84,21 @@ namespace Braranex.SDK.Logging
             lock (_appenders) { _appenders.Clear(); }
         }
 
+        /// <summary>
+        /// Whether the service lets entries of the log type through.
+        /// </summary>
+        internal static bool IsEnabled(ILoggingService service, LogTypes logType)
+        {
+            switch (logType)
+            {
+                case LogTypes.Fatal: return service.FatalLogEnabled;
+                case LogTypes.Error: return service.ErrorLogEnabled;
+                case LogTypes.Warning: return service.AlertLogEnabled;
+                case LogTypes.Info: return service.InfoLogEnabled;
+                default: return service.DebugLogEnabled;
+            }
+        }
+
         private static string format(string message, object[] args)
         {
             return (args == null || args.Length == 0) ? message : string.Format(message, args);
@@ -91,9 +106,7 @@ namespace Braranex.SDK.Logging
 
         private void append(LogTypes logType, string message)
         {
-            bool enabled = logType == LogTypes.Fatal ? FatalLogEnabled : logType == LogTypes.Error ? ErrorLogEnabled :
-                           logType == LogTypes.Warning ? AlertLogEnabled : logType == LogTypes.Info ? InfoLogEnabled : DebugLogEnabled;
-            if (!enabled) { return; }
+            if (!IsEnabled(this, logType)) { return; }
 
             var item = new LogItem(logType, message);
             lock (_appenders)
