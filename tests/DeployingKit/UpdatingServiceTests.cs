@@ -14,7 +14,7 @@ namespace Braranex.Tests.DeployingKit
     public class UpdatingServiceTests
     {
         private const string Summary = "<?xml version=\"1.0\" encoding=\"utf-8\"?><PackageSummary FileVersion=\"1\"><Name>App</Name><Versions>{0}</Versions></PackageSummary>";
-        private const string Versions = "<Version Value=\"1.2.0.0\" /><Version Value=\"1.0.0.0\" /><Version Value=\"1.1.0.0\" />";
+        private const string Versions = "<Version Value=\"1.2.0.0\" /><Version Value=\"1.0.0.0\" /><Version Value=\"1.1.0.0\" Hidden=\"true\" />";
 
         internal const string Script = "<?xml version=\"1.0\" encoding=\"utf-8\"?><installationScript version=\"1.0\">" +
             "<prerequisites><destinationMustExists>true</destinationMustExists></prerequisites><installationProcedure>" +
@@ -63,7 +63,8 @@ namespace Braranex.Tests.DeployingKit
                     {
                         var result = service.CheckForUpdates();
                         Assert.Equal(UpdatesCheckResult.UpdatesCheckResults.NewVersionAvailable, result.Result);
-                        Assert.Equal(new Version(1, 2, 0, 0), result.NextAvailableVersion);
+                        Assert.Equal(new Version(1, 1, 0, 0), result.NextAvailableVersion);
+                        Assert.True(result.NextAvailableVersionIsHidden);
                         Assert.Equal(new Version(1, 2, 0, 0), result.LatestAvailableVersion);
                     }
                 }
@@ -146,6 +147,24 @@ namespace Braranex.Tests.DeployingKit
                 Assert.Throws<PackageInstallationInitializationFailed>(() => service.Install());
                 Assert.Contains(service.Logs, l => l.Message == "Collecting data...");
                 Assert.False(Directory.Exists(destination));
+            }
+        }
+
+        [Fact]
+        public void Install_WithTheDestinationGoneBeforeThePrerequisitesCheck_FailsWithThatCheck()
+        {
+            using (var dir = new TempDir())
+            {
+                dir.Write("pkg/package/Data/app.txt", "new");
+                dir.Write("script.xml", Script);
+                Directory.CreateDirectory(dir.Combine("dest"));
+                Process.Start("mkfifo", dir.Combine("pkg", "package", "installScript.xml")).WaitForExit();
+                // the script's pipe opens once Install has found the destination, which then goes
+                Process.Start(new ProcessStartInfo("sh", "-c \"exec 3>pkg/package/installScript.xml && rmdir dest && cat script.xml >&3\"") { UseShellExecute = false, WorkingDirectory = dir.Path });
+                var service = new InstallationService(new InstallationServiceSettings() { SourcePackageDirectoryPath = dir.Combine("pkg"), DestinationPath = dir.Combine("dest") });
+
+                Assert.Throws<PackagePrerequisitesCheckFailedException>(() => service.Install());
+                Assert.False(Directory.Exists(dir.Combine("dest")));
             }
         }
 

@@ -355,9 +355,9 @@ namespace Braranex.DeployingKit.SupportLibrary
                     }
                 }
 
-                // SE la versione corrente è la più recente --> nessun aggiornamento 
-                // ('NOTA: foundNextAvailableVersion viene messo a falso solo se la versione successiva è la più recente)
-                if (!foundNextAvailableVersion)
+                // SE il ciclo non ha trovato la versione successiva --> la successiva è la più recente
+                // (o quella che richiede una versione minima)
+                if (checkResult.NextAvailableVersion == null)
                 {
                     // verifico se la versione successiva è la più recente
                     foreach (var currPkgVer in packageUpdateFile.Versions)

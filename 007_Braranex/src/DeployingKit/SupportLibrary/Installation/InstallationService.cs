@@ -67,8 +67,8 @@ namespace Braranex.DeployingKit.SupportLibrary.Installation
 
         public void Install()
         {
-            // Stays null until the prerequisites pass, so a rollback after a failed prerequisite
-            // check receives null.
+            // Set once the script is loaded, so a rollback after a failed prerequisite check has
+            // its procedure.
             CollectedInstallationData collectedData = null;
 
             AppendInfoLog("Collecting data...");
@@ -97,11 +97,11 @@ namespace Braranex.DeployingKit.SupportLibrary.Installation
 
             try
             {
+                collectedData = newCollectedData;
+
                 AppendInfoLog("Checking prerequistes...");
 
                 checkPrerequisites(newCollectedData);
-
-                collectedData = newCollectedData;
 
                 AppendInfoLog("Running installation procedure...");
 
