@@ -20,6 +20,9 @@ namespace Braranex.Tests
             return full;
         }
         public void Dispose() { try { Directory.Delete(Path, true); } catch (IOException) { } }
+
+        /// <summary>20,000 characters of the text repeated: more than a binding's default reader quotas let through.</summary>
+        public static string Large(string text) { return new System.Text.StringBuilder().Insert(0, text + " ", 20000 / (text.Length + 1) + 1).ToString(0, 20000); }
     }
 
     /// <summary>Serves the files of a folder on localhost, with text/xml for .xml files.</summary>

@@ -1,6 +1,7 @@
 using System;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
+using System.Xml;
 using Braranex.Aves.RemoteTasks.WCF.Contracts;
 
 namespace Braranex.Aves.RemoteTasks.ServerConnector
@@ -196,6 +197,7 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector
                 tmpBinding.MaxBufferSize = Int32.MaxValue;
                 tmpBinding.MaxBufferPoolSize = 0;
                 tmpBinding.MaxReceivedMessageSize = 2147483647;
+                tmpBinding.ReaderQuotas = XmlDictionaryReaderQuotas.Max;
 
                 tmpBinding.ReceiveTimeout = new TimeSpan(0, 10, 0);
                 tmpBinding.OpenTimeout = new TimeSpan(0, 1, 0);

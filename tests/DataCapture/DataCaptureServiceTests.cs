@@ -49,7 +49,7 @@ namespace Braranex.Tests.DataCapture
                 try
                 {
                     Assert.True(Wait.Until(() => File.Exists(dir.Combine("in1", "Backup", "before.txt")), 30000));
-                    dir.Write("in2/dropped.txt", "dropped");
+                    dir.Write("in2/dropped.txt", TempDir.Large("dropped"));
                     dir.Write("in1/again.txt", "again");
 
                     Assert.True(Wait.Until(() => File.Exists(dir.Combine("in2", "Backup", "dropped.txt")) && File.Exists(dir.Combine("in1", "Backup", "again_1.txt")), 30000));
@@ -63,6 +63,7 @@ namespace Braranex.Tests.DataCapture
                     var uploaded = tasks.Select(t => new { Key = CaptureKeyOf(t.Value), Files = Directory.GetFiles(Path.Combine(standIn.Data.Path, "attachments", t.Key)).Select(Path.GetFileName).Single() }).ToList();
                     Assert.Contains(uploaded, u => u.Key == "INVOICES" && u.Files == "before.txt");
                     Assert.Contains(uploaded, u => u.Key == "ORDERS" && u.Files == "dropped.txt");
+                    Assert.Equal(TempDir.Large("dropped"), File.ReadAllText(standIn.Attachment(tasks.Single(t => CaptureKeyOf(t.Value) == "ORDERS").Key, "dropped.txt")));
                     Assert.Contains(uploaded, u => u.Key == "INVOICES" && u.Files == "again.txt");
                 }
                 finally

@@ -24,18 +24,18 @@ namespace Braranex.Tests.RemoteTasks
 {
     public class ClientRequestsTests
     {
-        private static ClientTaskRequest Task(string kind, string file)
+        private static ClientTaskRequest Task(string kind, string[] files)
         {
             switch (kind)
             {
                 case "ShowMessage": return ShowMessageRequest.GetNew("Title", "Message", MessageTypes.Alert).ToTask();
-                case "ShowFile": return new ShowFileRequest(new[] { file }, new[] { ".tmp" }).ToTask();
+                case "ShowFile": return new ShowFileRequest(files, new[] { ".tmp" }).ToTask();
                 case "MailTo": return new MailToRequest(new[] { "a@example.com" }, "Subject", "Body").ToTask();
                 case "NavigateTo": return new NavigateToRequest("http://localhost/page").ToTask();
                 case "HelpDeskNavigation": return new HelpDeskNavigationRequest("http://localhost/hd", "user", "pass").ToTask();
                 case "NewsNavigation": return new NewsNavigationRequest("http://localhost/news").ToTask();
                 case "Archiviation": return new ArchiviationRequest(new CustomArchiviationConfig(), "/archive", "name", true).ToTask();
-                case "DownloadFiles": return new DownloadFilesRequest("Save", new[] { file }).ToTask();
+                case "DownloadFiles": return new DownloadFilesRequest("Save", files).ToTask();
                 default: return new UploadFilesRequest("Choose", "/uploaded", false).ToTask();
             }
         }
@@ -100,9 +100,9 @@ namespace Braranex.Tests.RemoteTasks
                 using (var dir = new TempDir())
                 {
                     ClientTasksServicesUtils.FreeClipboard();
-                    var file = dir.Write("document.pdf", "content");
+                    var files = new[] { dir.Write("document.pdf", TempDir.Large("content")), dir.Write("second.pdf", TempDir.Large("second")) };
                     var token = connector.AcquireAuthenticationToken(StandIn.Username, StandIn.Password);
-                    var task = Task(kind, file);
+                    var task = Task(kind, files);
 
                     connector.AppendClientTask(token, task);
 
@@ -110,7 +110,8 @@ namespace Braranex.Tests.RemoteTasks
                     Assert.Equal("Basic", record.Value.ModuleName);
                     Assert.Equal(operation, record.Value.OperationName);
                     Assert.True(record.Value.Confirmed);
-                    Assert.Equal(task.Attachments.Count == 1, File.Exists(standIn.Attachment(record.Key, "document.pdf")));
+                    Assert.Equal(kind == "ShowFile" || kind == "DownloadFiles" ? 2 : 0, task.Attachments.Count);
+                    foreach (var file in task.Attachments) { Assert.Equal(File.ReadAllText(file), File.ReadAllText(standIn.Attachment(record.Key, Path.GetFileName(file)))); }
 
                     Assert.True(PumpUntil(() => clipboardRequest() != null && clipboardRequest() != "empty", 5000));
                     Assert.Contains("<TaskID>" + record.Key + "</TaskID>", clipboardRequest());
@@ -148,22 +149,26 @@ namespace Braranex.Tests.RemoteTasks
                     var moduleDir = Path.Combine(standIn.Data.Path, "modules", "Sample", "1_0");
                     Directory.CreateDirectory(moduleDir);
                     foreach (var file in Directory.GetFiles(Path.Combine(TasksModules.TasksModulesTests.ModulesDir, "Sample", "1_0"))) { File.Copy(file, Path.Combine(moduleDir, Path.GetFileName(file)), true); }
+                    File.WriteAllText(Path.Combine(moduleDir, "notes.txt"), TempDir.Large("Sample module notes"));
                     File.WriteAllText(Path.Combine(standIn.Data.Path, "clientSettings.xml"), "<settings />");
                     var token = connector.AcquireAuthenticationToken(StandIn.Username, StandIn.Password);
-                    connector.AppendClientTask(token, new DownloadFilesRequest("Save", new[] { dir.Write("report.txt", "report body") }).ToTask());
+                    connector.AppendClientTask(token, new DownloadFilesRequest("Save", new[] { dir.Write("report.txt", TempDir.Large("report body")), dir.Write("second.txt", TempDir.Large("second body")) }).ToTask());
                     var taskID = standIn.TasksOf(token).Single().Key;
 
                     var task = connector.GetClientTask(new GetClientTaskDTO { AuthorizationToken = token, TaskID = taskID });
                     Assert.Equal(ResultCodes.OK, task.Header.ResultCode);
                     Assert.Equal("DOWNLOAD_FILES", task.OperationName);
                     Assert.Equal("Save", new Braranex.Aves.RemoteTasks.TasksModules.TaskModuleOperationParametersCollection().With(p => p.LoadFromSerializedValue(task.ParametersSerialized)).GetValue("dialogTitle", null));
-                    Assert.Equal("report.txt", task.Attachments.Single().FileName);
+                    Assert.Equal(new[] { "report.txt", "second.txt" }, task.Attachments.Select(a => a.FileName).OrderBy(n => n, StringComparer.Ordinal));
                     Assert.Equal(ResultCodes.InvalidTaskId, connector.GetClientTask(new GetClientTaskDTO { AuthorizationToken = token, TaskID = "missing" }).Header.ResultCode);
 
-                    using (var download = connector.DownloadClientTaskAttachment(new DownloadClientTaskAttachmentDTO { AuthorizationToken = token, TaskID = taskID, FileName = "report.txt" }))
+                    foreach (var name in new[] { "report", "second" })
                     {
-                        Assert.Equal(ResultCodes.OK, download.Header.ResultCode);
-                        Assert.Equal("report body", new StreamReader(download.FileStream).ReadToEnd());
+                        using (var download = connector.DownloadClientTaskAttachment(new DownloadClientTaskAttachmentDTO { AuthorizationToken = token, TaskID = taskID, FileName = name + ".txt" }))
+                        {
+                            Assert.Equal(ResultCodes.OK, download.Header.ResultCode);
+                            Assert.Equal(TempDir.Large(name + " body"), new StreamReader(download.FileStream).ReadToEnd());
+                        }
                     }
 
                     var module = connector.GetClientTaskModule(new GetClientTaskModuleDTO { AuthorizationToken = token, ModuleName = "Sample", ModuleVersion = new TaskModuleCompactVersionDTO(1, 0) });
@@ -171,7 +176,7 @@ namespace Braranex.Tests.RemoteTasks
                     Assert.Equal(new[] { "Sample.Module.dll", "notes.txt" }, module.Files.Select(f => f.FileName).OrderBy(n => n, StringComparer.Ordinal));
                     using (var download = connector.DownloadClientTaskModuleAttachment(new DownloadClientTaskModuleAttachmentDTO { AuthorizationToken = token, ModuleName = "Sample", ModuleVersion = new TaskModuleCompactVersionDTO(1, 0), FileName = "notes.txt" }))
                     {
-                        Assert.Equal("Sample module notes", new StreamReader(download.FileStream).ReadToEnd().Trim());
+                        Assert.Equal(TempDir.Large("Sample module notes"), new StreamReader(download.FileStream).ReadToEnd());
                     }
                     Assert.Equal(ResultCodes.TaskModuleNotAvailable, connector.GetClientTaskModule(new GetClientTaskModuleDTO { AuthorizationToken = token, ModuleName = "Other", ModuleVersion = new TaskModuleCompactVersionDTO(1, 0) }).Header.ResultCode);
 

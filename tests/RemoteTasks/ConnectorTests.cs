@@ -36,7 +36,7 @@ namespace Braranex.Tests.RemoteTasks
             using (var dir = new TempDir())
             {
                 var token = connector.AcquireAuthenticationToken(StandIn.Username, StandIn.Password);
-                var file = dir.Write("capture.txt", "captured data");
+                var file = dir.Write("capture.txt", TempDir.Large("captured data"));
                 Exception error;
 
                 Assert.True(connector.AppendServerTaskAndWaitExecution(token, new DataCaptureRequest("KEY1", file).ToTask(), out error));
@@ -45,7 +45,7 @@ namespace Braranex.Tests.RemoteTasks
                 Assert.Equal("DataCapture", task.Value.ModuleName);
                 Assert.Equal("DATA_CAPTURE", task.Value.OperationName);
                 Assert.Contains(TaskExecutionStatus.TaskExecutionSucceeded, task.Value.Statuses);
-                Assert.Equal("captured data", File.ReadAllText(standIn.Attachment(task.Key, "capture.txt")));
+                Assert.Equal(TempDir.Large("captured data"), File.ReadAllText(standIn.Attachment(task.Key, "capture.txt")));
             }
         }
     }

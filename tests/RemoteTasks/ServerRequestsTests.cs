@@ -18,33 +18,34 @@ namespace Braranex.Tests.RemoteTasks
 {
     public class ServerRequestsTests
     {
-        /// <summary>Each server request, valid, with the one file it attaches (null for none).</summary>
-        internal static IServerRequest Request(string kind, string file)
+        /// <summary>Each server request, valid, with the files it attaches: both where it takes several, else the first.</summary>
+        internal static IServerRequest Request(string kind, params string[] files)
         {
+            var file = files[0];
             var sender = new EMailAddress("Office", "office@example.com");
             switch (kind)
             {
                 case "DataCapture": return new DataCaptureRequest("KEY", file);
-                case "SendSmtpMail": return Mail(new SendSmtpMailRequest(new SmtpMailCarrierConfig { SmtpServerHost = "smtp.example.com" }, "OP1"), sender, file);
-                case "SendKpnqMail": return Mail(new SendKpnqMailRequest(new KpnqMailCarrierConfig { PublishDirectory = "/pub", SmtpServerHost = "smtp.example.com" }, "OP1"), sender, file);
-                case "SendDigitalDoxMail": return Mail(new SendDigitalDoxMailRequest(new DigitalDoxMailCarrierConfig { PublishDirectory = "/pub", SmtpServerHost = "smtp.example.com" }, "OP1"), sender, file);
+                case "SendSmtpMail": return Mail(new SendSmtpMailRequest(new SmtpMailCarrierConfig { SmtpServerHost = "smtp.example.com" }, "OP1"), sender, files);
+                case "SendKpnqMail": return Mail(new SendKpnqMailRequest(new KpnqMailCarrierConfig { PublishDirectory = "/pub", SmtpServerHost = "smtp.example.com" }, "OP1"), sender, files);
+                case "SendDigitalDoxMail": return Mail(new SendDigitalDoxMailRequest(new DigitalDoxMailCarrierConfig { PublishDirectory = "/pub", SmtpServerHost = "smtp.example.com" }, "OP1"), sender, files);
                 case "SendFaxDigitalDox": return Fax(new DigitalDoxFaxCarrierConfig { PublishDirectory = "/pub" }, file);
                 case "SendFaxKpnq": return Fax(new KpnqFaxCarrierConfig { PublishDirectory = "/pub" }, file);
                 case "SendFaxMyFax": return Fax(new MyFaxFaxCarrierConfig { SmtpServerHost = "smtp.example.com", Sender = sender }, file);
                 case "Publish": return new PublishRequest(new CustomPublishConfig(GroupingModes.PerMonth, "/published"), "OP1") { AttachmentFilePath = file };
-                case "Archiviation": return new ArchiviationRequest(new CustomArchiviationConfig(), false, "/archive", "name", new[] { file });
+                case "Archiviation": return new ArchiviationRequest(new CustomArchiviationConfig(), false, "/archive", "name", files);
                 case "ArchiveDeletion": return new ArchiveDeletionRequest("/archive", "2026", "name.zip");
-                default: return new UploadFilesRequest("OP1") { DestinationPath = "/uploaded", AttachmentFilesPaths = new[] { file } };
+                default: return new UploadFilesRequest("OP1") { DestinationPath = "/uploaded", AttachmentFilesPaths = files };
             }
         }
 
-        private static SendMailRequest Mail(SendMailRequest request, EMailAddress sender, string file)
+        private static SendMailRequest Mail(SendMailRequest request, EMailAddress sender, string[] files)
         {
             request.Sender = sender;
             request.Recipients.Add(new EMailAddress("Customer", "customer@example.com"));
             request.Subject = "Invoice";
             request.Body = "See the attachment";
-            request.AttachmentsFilesPath.Add(file);
+            request.AttachmentsFilesPath.AddRange(files);
             return request;
         }
 
@@ -73,13 +74,13 @@ namespace Braranex.Tests.RemoteTasks
             using (var connector = standIn.Connector())
             using (var dir = new TempDir())
             {
-                var file = dir.Write("document.pdf", "content of " + kind);
+                var files = new[] { dir.Write("document.pdf", TempDir.Large("content of " + kind)), dir.Write("second.pdf", TempDir.Large("second of " + kind)) };
                 var token = connector.AcquireAuthenticationToken(StandIn.Username, StandIn.Password);
-                var task = Request(kind, file).ToTask();
+                var task = Request(kind, files).ToTask();
                 Exception error;
 
                 Assert.True(connector.AppendServerTaskAndWaitExecution(token, task, out error));
-                Assert.True(connector.AppendServerTask(token, Request(kind, file).ToTask(), out error));
+                Assert.True(connector.AppendServerTask(token, Request(kind, files).ToTask(), out error));
 
                 Assert.Equal(2, standIn.TasksOf(token).Count);
                 foreach (var record in standIn.TasksOf(token))
@@ -87,9 +88,10 @@ namespace Braranex.Tests.RemoteTasks
                     Assert.Equal(module, record.Value.ModuleName);
                     Assert.Equal(operation, record.Value.OperationName);
                     Assert.Equal(task.Parameters.Serialize(), record.Value.ParametersSerialized);
-                    Assert.Equal(task.Attachments.Count > 0, File.Exists(standIn.Attachment(record.Key, "document.pdf")));
+                    Assert.Equal(task.Attachments.Count, Directory.Exists(Path.Combine(standIn.Data.Path, "attachments", record.Key)) ? Directory.GetFiles(Path.Combine(standIn.Data.Path, "attachments", record.Key)).Length : 0);
+                    foreach (var file in task.Attachments) { Assert.Equal(File.ReadAllText(file), File.ReadAllText(standIn.Attachment(record.Key, Path.GetFileName(file)))); }
                 }
-                Assert.Equal(kind != "ArchiveDeletion", task.Attachments.Count == 1);
+                Assert.Equal(kind == "ArchiveDeletion" ? 0 : kind.StartsWith("SendFax") || kind == "DataCapture" || kind == "Publish" ? 1 : 2, task.Attachments.Count);
             }
         }
 

@@ -209,7 +209,6 @@ namespace Braranex.Aves.RemoteTasks.Client
           new InstanceContext(new NullExternalRequestsServiceCallback()));
 
         IExternalRequestsService serviceClient = ClientHostFactory.CreateExternalServiceClient(clientHostFactorySettings);
-        IExternalStreamingRequestsService streamingServiceClient = ClientHostFactory.CreateExternalStreamingServiceClient(clientHostFactorySettings);
 
         //prepares the start request parameters
         BeginClientTaskDTO beginTaskRequest = new BeginClientTaskDTO();
@@ -248,6 +247,8 @@ namespace Braranex.Aves.RemoteTasks.Client
 
           //resolves the task data file
           FileInfo fi = new FileInfo(attachmentFilename);
+
+          IExternalStreamingRequestsService streamingServiceClient = ClientHostFactory.CreateExternalStreamingServiceClient(clientHostFactorySettings);
 
           //prepares the upload request
           UploadClientTaskAttachmentDTO uploadTaskAttachmentRequest = new UploadClientTaskAttachmentDTO();
@@ -367,7 +368,7 @@ namespace Braranex.Aves.RemoteTasks.Client
 
         String taskID;
         IExternalRequestsService serviceClient;
-        IExternalStreamingRequestsService streamingServiceClient;
+        ClientHostFactorySettings clientHostFactorySettings;
 
         //optionally prepares the execution syncronization
         if (waitForExecution)
@@ -385,23 +386,21 @@ namespace Braranex.Aves.RemoteTasks.Client
 
           InstanceContext context = new InstanceContext(new ExternalServiceCallback(onServerExecutionStatusChanged));
 
-          ClientHostFactorySettings clientHostFactorySettings = new ClientHostFactorySettings(
+          clientHostFactorySettings = new ClientHostFactorySettings(
             _serviceSettings.ServiceUri,
             _serviceSettings.StreamingServiceUri,
             context);
 
           serviceClient = ClientHostFactory.CreateExternalServiceClient(clientHostFactorySettings);
-          streamingServiceClient = ClientHostFactory.CreateExternalStreamingServiceClient(clientHostFactorySettings);
         } //if (waitForExecution)
         else
         {
-          ClientHostFactorySettings clientHostFactorySettings = new ClientHostFactorySettings(
+          clientHostFactorySettings = new ClientHostFactorySettings(
             _serviceSettings.ServiceUri,
             _serviceSettings.StreamingServiceUri,
             new InstanceContext(new NullExternalRequestsServiceCallback()));
 
           serviceClient = ClientHostFactory.CreateExternalServiceClient(clientHostFactorySettings);
-          streamingServiceClient = ClientHostFactory.CreateExternalStreamingServiceClient(clientHostFactorySettings);
         } //else
 
         //prepares the start request parameters
@@ -443,6 +442,8 @@ namespace Braranex.Aves.RemoteTasks.Client
 
           //resolves the task data file
           FileInfo fi = new FileInfo(attachmentFilename);
+
+          IExternalStreamingRequestsService streamingServiceClient = ClientHostFactory.CreateExternalStreamingServiceClient(clientHostFactorySettings);
 
           //prepares the upload request
           UploadServerTaskAttachmentDTO uploadTaskAttachmentRequest = new UploadServerTaskAttachmentDTO();

@@ -1,6 +1,7 @@
 using System;
 using System.Net.Security;
 using System.ServiceModel;
+using System.Xml;
 
 namespace Braranex.SDK.Net.WCF
 {
@@ -108,6 +109,7 @@ namespace Braranex.SDK.Net.WCF
             _netTcpBinding.MaxBufferSize = int.MaxValue;
             _netTcpBinding.MaxBufferPoolSize = 2147483647;
             _netTcpBinding.MaxReceivedMessageSize = 2147483647;
+            _netTcpBinding.ReaderQuotas = XmlDictionaryReaderQuotas.Max;
             _netTcpBinding.ReceiveTimeout = new TimeSpan(0, 10, 0);
             _netTcpBinding.OpenTimeout = new TimeSpan(0, 1, 0);
             _netTcpBinding.SendTimeout = new TimeSpan(0, 10, 0);
