@@ -60,7 +60,7 @@ namespace Braranex.Tests.DataCapture
 
                     var tasks = standIn.Service.Tasks.Where(t => t.Value.ModuleName == "DataCapture").ToList();
                     Assert.Equal(tasksBefore + 3, tasks.Count);
-                    var uploaded = tasks.Select(t => new { Key = CaptureKeyOf(t.Value), Files = Directory.GetFiles(Path.Combine(standIn.Data.Path, "attachments", t.Key)).Select(Path.GetFileName).Single() }).ToList();
+                    var uploaded = tasks.Select(t => new { Key = CaptureKeyOf(t.Value), Files = standIn.Attachments(t.Key).Single() }).ToList();
                     Assert.Contains(uploaded, u => u.Key == "INVOICES" && u.Files == "before.txt");
                     Assert.Contains(uploaded, u => u.Key == "ORDERS" && u.Files == "dropped.txt");
                     Assert.Equal(TempDir.Large("dropped"), File.ReadAllText(standIn.Attachment(tasks.Single(t => CaptureKeyOf(t.Value) == "ORDERS").Key, "dropped.txt")));

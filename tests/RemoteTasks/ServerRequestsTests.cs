@@ -88,7 +88,7 @@ namespace Braranex.Tests.RemoteTasks
                     Assert.Equal(module, record.Value.ModuleName);
                     Assert.Equal(operation, record.Value.OperationName);
                     Assert.Equal(task.Parameters.Serialize(), record.Value.ParametersSerialized);
-                    Assert.Equal(task.Attachments.Count, Directory.Exists(Path.Combine(standIn.Data.Path, "attachments", record.Key)) ? Directory.GetFiles(Path.Combine(standIn.Data.Path, "attachments", record.Key)).Length : 0);
+                    Assert.Equal(task.Attachments.Count, standIn.Attachments(record.Key).Length);
                     foreach (var file in task.Attachments) { Assert.Equal(File.ReadAllText(file), File.ReadAllText(standIn.Attachment(record.Key, Path.GetFileName(file)))); }
                 }
                 Assert.Equal(kind == "ArchiveDeletion" ? 0 : kind.StartsWith("SendFax") || kind == "DataCapture" || kind == "Publish" ? 1 : 2, task.Attachments.Count);

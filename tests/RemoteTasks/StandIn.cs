@@ -42,6 +42,13 @@ namespace Braranex.Tests.RemoteTasks
 
         public string Attachment(string taskID, string fileName) { return Path.Combine(Data.Path, "attachments", taskID, fileName); }
 
+        /// <summary>The names of the files saved for the task, none when it has no attachments folder.</summary>
+        public string[] Attachments(string taskID)
+        {
+            var dir = Attachment(taskID, "");
+            return Directory.Exists(dir) ? Array.ConvertAll(Directory.GetFiles(dir), Path.GetFileName) : new string[0];
+        }
+
         /// <summary>The tasks begun with the token, by their IDs.</summary>
         public System.Collections.Generic.Dictionary<string, Braranex.Stubs.RemoteTasksService.RemoteTasksService.TaskRecord> TasksOf(string token)
         {
