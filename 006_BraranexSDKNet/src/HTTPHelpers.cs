@@ -19,7 +19,7 @@ namespace Braranex.SDK.Net
         public static Boolean CheckUrlExistence(String url, ProxySettings proxySettings, out Exception raisedException)
         {
             if (proxySettings == null) return CheckUrlExistence (url, null, null, -1, out raisedException);
-            return CheckUrlExistence(url, proxySettings.Credentials, proxySettings.GetNewWebProxy(), -1, out raisedException);
+            return CheckUrlExistence(url, null, proxySettings.GetNewWebProxy(), -1, out raisedException);
         }
 
         public static Boolean CheckUrlExistence(String url, NetworkCredential credentials, IWebProxy proxy, out Exception raisedException)

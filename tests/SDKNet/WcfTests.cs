@@ -42,6 +42,48 @@ namespace Braranex.Tests.SDKNet
         }
 
         [Fact]
+        public void HttpService_WithoutAMetadataAddress_IsHostedAndCalled()
+        {
+            var settings = new ServiceHostCreationSettings { OpenAfterCreation = true, Endpoints = new EndpointsCollection() };
+            settings.Endpoints.AddEndpoint(new Uri("http://localhost:50415/echo"), "http", BindingFactory.GetBasicHttpBinding(false));
+            ServiceHostFactory.CreateNew<IEchoService>(typeof(EchoService), settings);
+            var client = ClientProxyFactory.CreateNewBasicHttpClient<IEchoService>("http://localhost:50415/echo", BindingFactory.GetBasicHttpBinding(false), null);
+            Assert.Equal("echo:plain", client.Echo("plain"));
+            ((ICommunicationObject)client).Abort();
+        }
+
+        [Fact]
+        public void CheckUrlExistence_KeepsTheProxyCredentialsFromTheCheckedServer()
+        {
+            // The proxy is bypassed for the local server, which asks for authentication.
+            var proxy = new ProxySettings(false, true, "http://localhost:50417/", new System.Net.NetworkCredential("proxyUser", "proxyPassword"));
+            var authorizations = new System.Collections.Generic.List<string>();
+            using (var listener = new System.Net.HttpListener())
+            {
+                listener.Prefixes.Add("http://localhost:50416/");
+                listener.Start();
+                new System.Threading.Thread(() =>
+                {
+                    try
+                    {
+                        while (true)
+                        {
+                            var context = listener.GetContext();
+                            authorizations.Add(context.Request.Headers["Authorization"]);
+                            if (context.Request.Headers["Authorization"] == null) { context.Response.StatusCode = 401; context.Response.AddHeader("WWW-Authenticate", "Basic realm=\"target\""); }
+                            context.Response.Close();
+                        }
+                    }
+                    catch (Exception) { }
+                }) { IsBackground = true }.Start();
+                Exception error;
+                Assert.False(HttpHelpers.CheckUrlExistence("http://localhost:50416/page", proxy, out error));
+            }
+            Assert.NotEmpty(authorizations);
+            Assert.All(authorizations, Assert.Null);
+        }
+
+        [Fact]
         public void CheckUrlExistence_AnswersFalseForAUrlNotServed()
         {
             Exception error;

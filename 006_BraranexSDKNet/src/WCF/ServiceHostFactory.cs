@@ -37,7 +37,7 @@ namespace Braranex.SDK.Net.WCF
                 }
             }
 
-            if (_httpSchema)
+            if (_httpSchema && settings.MetadataServiceUri != null)
             {
                  //adding the metadata
                 ServiceMetadataBehavior serviceBehavior = new ServiceMetadataBehavior();
