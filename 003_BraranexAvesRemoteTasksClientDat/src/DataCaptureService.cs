@@ -131,15 +131,16 @@ namespace Braranex.Aves.RemoteTasks.Client.DataCapture
 
             this._timer.Elapsed += (s, e) =>
                 {
-                    // The queue exists only between Start and Stop. Stop sets it to null while a
-                    // tick may still be running.
-                    if (_queue.Count == 0)
+                    // The queue exists only between Start and Stop; a tick that runs after Stop
+                    // set it to null finds no queue.
+                    var queue = _queue;
+                    if (queue == null || queue.Count == 0)
                     {
                         return;
                     }
 
                     RequestInfo requestInfo;
-                    if (_queue.TryDequeue(out requestInfo))
+                    if (queue.TryDequeue(out requestInfo))
                     {
                         Logs.AppendInfo(
                             "Servizio cattura dati, Avvio schedulazione della richiesta di upload al server per la cattura con chiave '{0}' per il file '{1}'",
@@ -242,10 +243,9 @@ namespace Braranex.Aves.RemoteTasks.Client.DataCapture
                                         }
                                         else
                                         {
-                                            // The base name runs up to the last dot. A name with
-                                            // no dot gives LastIndexOf -1, and Substring then
-                                            // throws; the outer catch only logs it.
-                                            var newPath = FilesUtils.GetNotExistentFilePath(backupFolderPath, fileInfo.Name.Substring(0, fileInfo.Name.LastIndexOf('.')), string.Empty, fileInfo.Extension, FilesUtils.NotExistentFileNameIdentifiers.SqlServerSyntax);
+                                            // The base name runs up to the last dot, or is the whole
+                                            // name when it has none.
+                                            var newPath = FilesUtils.GetNotExistentFilePath(backupFolderPath, Path.GetFileNameWithoutExtension(fileInfo.Name), string.Empty, fileInfo.Extension, FilesUtils.NotExistentFileNameIdentifiers.SqlServerSyntax);
 
                                             if (!FilesUtils.TryMoveTo(req.FilePath, newPath))
                                             {
@@ -336,12 +336,14 @@ namespace Braranex.Aves.RemoteTasks.Client.DataCapture
         #region Event Handler
 
         /// <summary>
-        /// Builds a fresh queue and watcher map on each call. Files already in a folder are queued
-        /// before its watcher starts, so a file created in between may be queued twice. Always
-        /// returns true, even when starting fails; a failure is only logged.
+        /// Builds a fresh queue and watcher map on each call, stopping a previous start first. Files
+        /// already in a folder are queued before its watcher starts, so a file created in between
+        /// may be queued twice. Returns false when starting fails, after logging the failure.
         /// </summary>
         public bool Start()
         {
+            if (this._isStarted) this.Stop();
+
             this._queue = new ConcurrentQueue<RequestInfo>();
             this._watcher = new Dictionary<FileSystemWatcher, MonitoringData>();
 
@@ -375,7 +377,7 @@ namespace Braranex.Aves.RemoteTasks.Client.DataCapture
                                 var monitoringData = new MonitoringData(monitorPathInfo, capture.WcfSettings);
 
                                 var filter = StringExtensions.IsEmpty(monitorPathInfo.SearchPattern) ? "*.*" : monitorPathInfo.SearchPattern;
-                                var watcher = new FileSystemWatcher(monitorPathInfo.Path, filter) { IncludeSubdirectories = false };
+                                var watcher = new FileSystemWatcher(monitorPathInfo.Path, filter) { IncludeSubdirectories = false, NotifyFilter = NotifyFilters.FileName };
 
                                 foreach (var file in monitorDir.GetFiles(filter, SearchOption.TopDirectoryOnly))
                                 {
@@ -424,6 +426,7 @@ namespace Braranex.Aves.RemoteTasks.Client.DataCapture
             catch (Exception ex)
             {
                 this._logs.AppendError("Errore durante l'avvio del servizio di cattura dati", ex);
+                return false;
             }
 
             return true;
@@ -431,8 +434,7 @@ namespace Braranex.Aves.RemoteTasks.Client.DataCapture
 
         /// <summary>
         /// Does nothing unless Start ran with settings enabled. Disposing the watchers stops new
-        /// events, but a timer tick already running can still reach the queue after it is set to
-        /// null.
+        /// events, and a timer tick that runs afterwards finds no queue.
         /// </summary>
         public bool Stop()
         {
