@@ -124,7 +124,8 @@ namespace Braranex.Tests.DeployingKit
                 Assert.Contains("closing", output);
                 Assert.Contains("result CompletedSuccesfully", output);
                 Assert.True(Wait.Until(() => File.Exists(Path.Combine(destination, "ran.txt")), 30000), output);
-                Assert.Equal("version 1.2.0.0", File.ReadAllText(Path.Combine(destination, "app.txt")));
+                // the next version after the current 1.0.0.0 is installed, not the latest 1.2.0.0
+                Assert.Equal("version 1.1.0.0", File.ReadAllText(Path.Combine(destination, "app.txt")));
                 Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(destination, "sub", "b.txt")));
                 Assert.False(File.Exists(Path.Combine(destination, "old.tmp")));
                 Assert.False(Directory.Exists(Path.Combine(destination, "obsolete")));

@@ -508,7 +508,7 @@ namespace Braranex.DeployingKit.SupportLibrary
                     // sono stati trovati aggiornamenti
                     case UpdatesCheckResult.UpdatesCheckResults.NewVersionAvailable:
                     case UpdatesCheckResult.UpdatesCheckResults.RollbackToLatestVersion:
-                        return UpdateToSpecificVersion(checkResult.LatestAvailableVersion, enableLogging);
+                        return UpdateToSpecificVersion(checkResult.NextAvailableVersion ?? checkResult.LatestAvailableVersion, enableLogging);
 
                     case UpdatesCheckResult.UpdatesCheckResults.UpdatesCheckCancelled:
                         return new UpdateResult(UpdateResult.UpdateResults.UpdateCancelled);
