@@ -157,6 +157,8 @@ namespace Braranex.DeployingKit.SupportLibrary
         private bool _UpdateInProgress;
 
         private bool _UpdatesCheckInProgress;
+
+        private readonly object _UpdatesCheckLock = new object();
         
         private int _UpdatesCheckTimeout = 60000;
 
@@ -273,9 +275,12 @@ namespace Braranex.DeployingKit.SupportLibrary
 
         public UpdatesCheckResult CheckForUpdates()
         {
-            if (_UpdatesCheckInProgress) { return new UpdatesCheckResult(UpdatesCheckResult.UpdatesCheckResults.UpdatesCheckCancelled); }
-            
-            _UpdatesCheckInProgress = true;
+            lock (_UpdatesCheckLock)
+            {
+                if (_UpdatesCheckInProgress) { return new UpdatesCheckResult(UpdatesCheckResult.UpdatesCheckResults.UpdatesCheckCancelled); }
+
+                _UpdatesCheckInProgress = true;
+            }
             try
             {
                 var packageUpdateFileRes = GetPackageUpdatesSummaryFile(_UpdateSource, _UpdatesCheckTimeout);
@@ -289,7 +294,7 @@ namespace Braranex.DeployingKit.SupportLibrary
                 }
 
                 var packageUpdateFile = packageUpdateFileRes.File;
-                packageUpdateFile.Versions.Sort(PackageVersionComparer.New());
+                if (packageUpdateFile.Versions != null) { packageUpdateFile.Versions.Sort(PackageVersionComparer.New()); }
 
                 // ottengo la versione corrente e quella del pacchetto
                 var currentVersion = _BaseAssembly.GetName().Version;
@@ -428,7 +433,7 @@ namespace Braranex.DeployingKit.SupportLibrary
                 DirectoriesUtils.TryToCreate(updateTempDirPath);
 
                 // download pacchetto
-                DownloadPackage(version, updateTempDirPath);
+                if (DownloadPackage(version, updateTempDirPath) == null) { throw new Exception("The package cannot be downloaded"); }
 
                 OnUpdateProgress(2, UpdateProgressEventArgs.ProgressSteps.PackageDownloading, 100);
                 OnUpdateProgress(3, UpdateProgressEventArgs.ProgressSteps.InstallationInProgress, 0);
@@ -667,7 +672,7 @@ namespace Braranex.DeployingKit.SupportLibrary
                     {
                         if (httpSource.Credentials != null) { webClient.Credentials = httpSource.Credentials; }
                         if (httpSource.Proxy != null) { webClient.Proxy = httpSource.Proxy; }
-                        xmlContent = new StreamReader(webClient.OpenRead(httpSource.PackageSummaryFilePath)).ReadToEnd();
+                        using (var reader = new StreamReader(webClient.OpenRead(httpSource.PackageSummaryFilePath))) { xmlContent = reader.ReadToEnd(); }
                     }
 
                     return new PackageUpdateSummaryFileResponse(ObjectsUtils.GetInstanceFromXML<PackageSummaryFile>(xmlContent));
@@ -681,7 +686,7 @@ namespace Braranex.DeployingKit.SupportLibrary
                     {
                         if (ftpSource.Credentials != null) { webClient.Credentials = ftpSource.Credentials; }
                         if (ftpSource.Proxy != null) { webClient.Proxy = ftpSource.Proxy; }
-                        xmlContent = new StreamReader(webClient.OpenRead(ftpSource.PackageSummaryFilePath)).ReadToEnd();
+                        using (var reader = new StreamReader(webClient.OpenRead(ftpSource.PackageSummaryFilePath))) { xmlContent = reader.ReadToEnd(); }
                     }
 
                     return new PackageUpdateSummaryFileResponse(ObjectsUtils.GetInstanceFromXML<PackageSummaryFile>(xmlContent));
@@ -689,8 +694,8 @@ namespace Braranex.DeployingKit.SupportLibrary
                 else if (source is DirectoryUpdateSource)
                 {
                     DirectoryUpdateSource dirSource = (DirectoryUpdateSource)source;
-                    if (dirSource.PackageSummaryFilePath.IsEmpty()) { return null; }
-                    if (!File.Exists(dirSource.PackageSummaryFilePath)) { return null; }
+                    if (dirSource.PackageSummaryFilePath.IsEmpty()) { return new PackageUpdateSummaryFileResponse(PackageUpdateSummaryFileResponse.Results.UnknownError); }
+                    if (!File.Exists(dirSource.PackageSummaryFilePath)) { return new PackageUpdateSummaryFileResponse(PackageUpdateSummaryFileResponse.Results.UnknownError); }
                     return new PackageUpdateSummaryFileResponse(ObjectsUtils.GetInstanceFromXML<PackageSummaryFile>(File.ReadAllText(dirSource.PackageSummaryFilePath, Encoding.UTF8)));
                 }
 

@@ -31,7 +31,9 @@ namespace Braranex.DeployingKit.SupportLibrary
 
 		public void Dispose()
 		{
+			if (_disposed) { return; }
 			this.Stop();
+			this._internalTimer.Dispose();
 			this._internalTimer = null;
 			this._updatingService = null;
 			_disposed = true;
@@ -42,7 +44,7 @@ namespace Braranex.DeployingKit.SupportLibrary
 
 		#region Public methods
 
-		public bool IsRunning { get { return this._internalTimer.Enabled; } }
+		public bool IsRunning { get { return !_disposed && this._internalTimer.Enabled; } }
 
 		public void UpdateSettings(UpdatingService updatingService)
 		{

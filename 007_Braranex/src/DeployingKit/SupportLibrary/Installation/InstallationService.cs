@@ -282,11 +282,11 @@ namespace Braranex.DeployingKit.SupportLibrary.Installation
 
                 // The program is started without waiting for it to finish, so "completed" means
                 // only that it started. Its exit code is never checked.
-                Diagnostics.Process.Start(new Diagnostics.ProcessStartInfo()
+                using (Diagnostics.Process.Start(new Diagnostics.ProcessStartInfo()
                                             {
                                                 FileName = file.FullName,
                                                 Arguments = specificAction.Arguments
-                                            });
+                                            })) { }
 
                 AppendDebugLog("Installation action (Run executable) - Succesfully completed");
             }
