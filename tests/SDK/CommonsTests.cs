@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.NetworkInformation;
+using System.Threading;
+using Braranex.DeployingKit.SupportLibrary.InternalSDK.Net;
 using Braranex.SDK.Collections;
 using Braranex.SDK.Dynamic.Model;
 using Braranex.SDK.Security;
@@ -18,6 +22,47 @@ namespace Braranex.Tests.SDK
         {
             public string Name { get; set; }
             public int Age;
+            public DateTime? Born { get; set; }
+            public const string Kind = "person";
+        }
+
+        /// <summary>Calls a static method of the library's internal utilities.</summary>
+        private static object Call(string typeName, string method, Type[] types, params object[] args)
+        {
+            return typeof(Commons).Assembly.GetType(typeName).GetMethod(method, types).Invoke(null, args);
+        }
+
+        /// <summary>
+        /// Answers on localhost: /redirect redirects to /other, any other path answers "x" as text/plain.
+        /// </summary>
+        private sealed class TinyHttpServer : IDisposable
+        {
+            private readonly HttpListener _listener = new HttpListener();
+            public string Url { get; private set; }
+
+            public TinyHttpServer(int port)
+            {
+                Url = "http://localhost:" + port + "/";
+                _listener.Prefixes.Add(Url);
+                _listener.Start();
+                new Thread(() =>
+                {
+                    while (_listener.IsListening)
+                    {
+                        HttpListenerContext context;
+                        try { context = _listener.GetContext(); } catch (Exception) { return; }
+                        var path = context.Request.Url.AbsolutePath;
+                        if (path == "/redirect") { context.Response.Redirect(Url + "other"); context.Response.Close(); continue; }
+                        context.Response.ContentType = "text/plain";
+                        var data = System.Text.Encoding.UTF8.GetBytes("x");
+                        context.Response.ContentLength64 = data.Length;
+                        context.Response.OutputStream.Write(data, 0, data.Length);
+                        context.Response.Close();
+                    }
+                }) { IsBackground = true }.Start();
+            }
+
+            public void Dispose() { _listener.Close(); }
         }
 
         [Fact]
@@ -29,6 +74,15 @@ namespace Braranex.Tests.SDK
 
             Assert.Equal(new[] { "Cy", null, "Ann", "Bob" }, people.Select(p => p.Name));
             Assert.Throws<InvalidOperationException>(() => people.Sort(new PropertyComparer<Person>(new List<PropertyCompareInfo> { new PropertyCompareInfo("Missing", ListSortDirection.Ascending) })));
+        }
+
+        [Fact]
+        public void PropertyComparer_SortsNullDatesBeforeTheOthers()
+        {
+            var people = new List<Person> { new Person { Name = "Bob", Born = new DateTime(1990, 1, 1) }, new Person { Name = "Ann" }, new Person { Name = "Cy", Born = new DateTime(1980, 1, 1) } };
+            people.Sort(new PropertyComparer<Person>(new List<PropertyCompareInfo> { new PropertyCompareInfo("Born", ListSortDirection.Ascending) }));
+
+            Assert.Equal(new[] { "Ann", "Cy", "Bob" }, people.Select(p => p.Name));
         }
 
         [Fact]
@@ -53,6 +107,8 @@ namespace Braranex.Tests.SDK
         [InlineData("first.last+tag@mail.example.org", true)]
         [InlineData("no-at-sign.example.com", false)]
         [InlineData("someone@", false)]
+        [InlineData("write to someone@example.com today", false)]
+        [InlineData("<someone@example.com>", false)]
         [InlineData("", false)]
         [InlineData(null, false)]
         public void IsValidEmailAddress_TellsGoodAddressesFromBad(string address, bool valid)
@@ -78,6 +134,53 @@ namespace Braranex.Tests.SDK
             Assert.NotEqual(first, encryptor.Encrypt("user namf", "KEY_ONE"));
             Assert.DoesNotContain("user", first);
             Assert.Equal(16, Convert.FromBase64String(first).Length);
+        }
+
+        [Fact]
+        public void AdvancedWebClient_RefusesARedirectToAnUnlistedAddressWithNoContentTypeSet()
+        {
+            using (var server = new TinyHttpServer(50331))
+            using (var client = new AdvancedWebClient(5000, null, new[] { server.Url + "redirect" }))
+            {
+                Assert.Throws<WebException>(() => client.DownloadString(server.Url + "redirect"));
+            }
+        }
+
+        [Fact]
+        public void FilesUtils_CopyToTellsACopyWithNoAttributesToApplyDone()
+        {
+            using (var dir = new TempDir())
+            {
+                var source = dir.Write("a.txt", "data");
+                Directory.CreateDirectory(dir.Combine("dest"));
+
+                Assert.True((bool)Call("Braranex.SDK.CommonsUtils.FilesUtils", "CopyTo", new[] { typeof(string), typeof(string), typeof(bool) }, source, dir.Combine("dest"), true));
+                Assert.Equal("data", File.ReadAllText(dir.Combine("dest", "a.txt")));
+            }
+        }
+
+        [Theory]
+        [InlineData("1,5", true)]
+        [InlineData("-+5", false)]
+        public void IsNumericInRange_ReadsEitherSeparatorAndTellsANonNumberOutOfRange(string value, bool inRange)
+        {
+            Assert.Equal(inRange, Call("Braranex.SDK.StringExtensions", "IsNumericInRange", new[] { typeof(string), typeof(double), typeof(double) }, value, 1.0, 2.0));
+        }
+
+        [Fact]
+        public void IsIntegerInRange_TellsDigitsBeyondInt32OutOfRange()
+        {
+            Assert.Equal(false, Call("Braranex.SDK.StringExtensions", "IsIntegerInRange", new[] { typeof(string), typeof(int), typeof(int) }, "99999999999", 0, 10));
+        }
+
+        [Fact]
+        public void ObjectsUtils_CopyMembersLeavesConstantsAlone()
+        {
+            var copy = new Person();
+            Call("Braranex.SDK.CommonsUtils.ObjectsUtils", "CopyMembers", new[] { typeof(object), typeof(object), typeof(Type) }, new Person { Name = "Ann", Age = 30 }, copy, typeof(Person));
+
+            Assert.Equal("Ann", copy.Name);
+            Assert.Equal(30, copy.Age);
         }
     }
 }

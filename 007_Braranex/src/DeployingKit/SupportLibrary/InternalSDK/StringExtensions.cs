@@ -547,7 +547,8 @@ namespace Braranex.SDK
                 }
             }
 
-            return true;
+            // A lone separator is no number.
+            return TrimmedValue.Length > 1 || DecimalSeparatorNotTyped;
         }
 
         /// <summary>
@@ -561,9 +562,10 @@ namespace Braranex.SDK
         {
             if (!v.IsNumeric()) { return false; }
 
-            // Parsed with the current culture, so a comma or dot IsNumeric accepted may be read as
-            // a group separator or throw.
-            double value = double.Parse(v);
+            // A comma or dot is read as the decimal separator, as IsNumeric takes it; a value it
+            // accepted but no number, such as "-+5", is out of any range.
+            double value;
+            if (!double.TryParse(v.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value)) { return false; }
 
             if (value >= rangeStart && value <= rangeEnd)
                 return true;
@@ -600,7 +602,9 @@ namespace Braranex.SDK
         {
             if (!v.IsInteger()) { return false; }
 
-            int value = int.Parse(v);
+            // Digits beyond the Int32 range are out of any range.
+            int value;
+            if (!int.TryParse(v, out value)) { return false; }
 
             if (value < rangeStart || value > rangeEnd)
                 return false;

@@ -376,10 +376,9 @@ namespace Braranex.SDK.CommonsUtils
 			// false.
 			sourceFile_FilePath.CopyTo(destinationFile_FileInfo.FullName, overwrite);
 
-			// Returns false even though the copy succeeded when there are no attributes to apply,
-			// so false does not always mean the copy failed.
+			// With no attributes to apply the copy is done.
 			if (attribMask.IsEmpty() && !resetAttribs)
-				return false;
+				return true;
 
 			SetAttributes(destinationFile_FileInfo.FullName, attribMask, resetAttribs);
 
@@ -512,11 +511,12 @@ namespace Braranex.SDK.CommonsUtils
 		/// <param name="fileContent">Contenuto del file</param>
 		public static void CreateFile(string filePath, byte[] fileContent)
 		{
-			// FileMode.Create truncates an existing file. The stream is not in a using block, so
-			// an exception during Write leaves it open until finalisation.
-			FileStream temporaryFile = new FileStream(filePath, FileMode.Create, FileAccess.Write);
-			temporaryFile.Write(fileContent, 0, fileContent.Length);
-			temporaryFile.Close();
+			// FileMode.Create truncates an existing file. The using block closes the stream even
+			// when Write throws.
+			using (FileStream temporaryFile = new FileStream(filePath, FileMode.Create, FileAccess.Write))
+			{
+				temporaryFile.Write(fileContent, 0, fileContent.Length);
+			}
 		}
 		#endregion
 

@@ -124,12 +124,12 @@ namespace Braranex.SDK.CommonsUtils
 
 			if (copyFields)
 			{
-				// Only public instance fields are returned by GetFields() with no binding flags.
-				FieldInfo[] destinationFields = matchType.GetFields();
+				// Only public instance fields are copied; constants and static fields are left alone.
+				FieldInfo[] destinationFields = matchType.GetFields(BindingFlags.Public | BindingFlags.Instance);
 
 				foreach (FieldInfo destinationField in destinationFields)
 				{
-					FieldInfo[] sourceFields = matchType.GetFields();
+					FieldInfo[] sourceFields = matchType.GetFields(BindingFlags.Public | BindingFlags.Instance);
 
 					foreach (FieldInfo sourceField in sourceFields)
 					{
@@ -185,7 +185,7 @@ namespace Braranex.SDK.CommonsUtils
 		/// <returns>Xml relativo</returns>
 		public static string ConvertToXML(object obj, bool omitXmlDeclaration, Encoding textEncoding)
 		{
-			return ConvertToXML(obj, omitXmlDeclaration, false, Encoding.UTF8, false);
+			return ConvertToXML(obj, omitXmlDeclaration, false, textEncoding, false);
 		}
 
 		/// <summary>
@@ -198,7 +198,7 @@ namespace Braranex.SDK.CommonsUtils
 		/// <returns>Xml relativo</returns>
 		public static string ConvertToXML(object obj, bool omitXmlDeclaration, bool omitRootAttributes, Encoding textEncoding)
 		{
-			return ConvertToXML(obj, omitXmlDeclaration, omitRootAttributes, Encoding.UTF8, false);
+			return ConvertToXML(obj, omitXmlDeclaration, omitRootAttributes, textEncoding, false);
 		}
 
 		/// <summary>
@@ -223,9 +223,8 @@ namespace Braranex.SDK.CommonsUtils
 				XmlWriterSettings settings = new XmlWriterSettings();
 				settings.IndentChars = "\t";
 				settings.Indent = true;
-				// The output always uses UTF-8 and the declaration says utf-8; the textEncoding
-				// parameter is not used for writing.
-				settings.Encoding = Encoding.UTF8;
+				// The output and its declaration use textEncoding.
+				settings.Encoding = textEncoding;
 				settings.OmitXmlDeclaration = omitXmlDeclaration;
 
 				XmlSerializerNamespaces ns = new XmlSerializerNamespaces();
@@ -239,7 +238,7 @@ namespace Braranex.SDK.CommonsUtils
 
 				using (MemoryStream memoryStream = new MemoryStream())
 				{
-					using (StreamWriter textWriter = new StreamWriter(memoryStream, Encoding.UTF8))
+					using (StreamWriter textWriter = new StreamWriter(memoryStream, textEncoding))
 					{
 						using (XmlWriter xmlWriter = XmlWriter.Create(textWriter, settings))
 						{
@@ -249,7 +248,7 @@ namespace Braranex.SDK.CommonsUtils
 							// Rewinding happens while the XmlWriter is still open, so everything
 							// read depends on what has been flushed to the stream at that point.
 							memoryStream.Position = 0;
-							using (StreamReader streamReader = new StreamReader(memoryStream))
+							using (StreamReader streamReader = new StreamReader(memoryStream, textEncoding))
 							{
 								xmlOutput = streamReader.ReadToEnd();
 							}
@@ -340,12 +339,12 @@ namespace Braranex.SDK.CommonsUtils
 			if (objectToLoad == null)
 				throw new ArgumentException("objectToLoad cannot be nothing");
 
-			// The freshly deserialised object's readable properties are copied onto the caller's
-			// instance; fields are not copied, and the reference itself is left unchanged.
+			// The freshly deserialised object's readable properties and public fields are copied
+			// onto the caller's instance; the reference itself is left unchanged.
 			T newObject = ObjectsUtils.GetInstanceFromXML<T>(xml);
 
 			if (objectToLoad != null)
-				ObjectsUtils.CopyMembers(newObject, objectToLoad, typeof(T), true, false);
+				ObjectsUtils.CopyMembers(newObject, objectToLoad, typeof(T), true, true);
 		}
 
 		#endregion

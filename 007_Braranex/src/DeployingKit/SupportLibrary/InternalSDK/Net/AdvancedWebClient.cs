@@ -55,7 +55,7 @@ namespace Braranex.DeployingKit.SupportLibrary.InternalSDK.Net
 			if (!this.AllowedContentType.IsEmpty())
 			{
 				InOutWebRequest.ContentType = this.AllowedContentType;
-				this.Headers.Add("Content-Type", this.AllowedContentType);
+				this.Headers["Content-Type"] = this.AllowedContentType;
 			}
 
 			return InOutWebRequest;
@@ -90,21 +90,22 @@ namespace Braranex.DeployingKit.SupportLibrary.InternalSDK.Net
 			{
 				if (!this.AllowedContentType.Equals(response.ContentType, StringComparison.OrdinalIgnoreCase))
 				{
+					response.Close();
 					throw new WebException("Response content type does not match the allowed content type");
 				}
+			}
 
-				// The address list is checked only when a content type is set; otherwise any final
-				// address passes.
-				if (this.ValidResponseAddresses != null && this.ValidResponseAddresses.Length > 0)
+			// The address list is checked whether or not a content type is set.
+			if (this.ValidResponseAddresses != null && this.ValidResponseAddresses.Length > 0)
+			{
+				// ResponseUri is the address after redirects, so a redirect to an unlisted
+				// address fails the exact-match check.
+				string InResponseUriAddress = response.ResponseUri == null ? string.Empty : response.ResponseUri.ToString();
+
+				if (this.ValidResponseAddresses.Where(x => x.Equals(InResponseUriAddress, StringComparison.OrdinalIgnoreCase)).Count() == 0)
 				{
-					// ResponseUri is the address after redirects, so a redirect to an unlisted
-					// address fails the exact-match check.
-					string InResponseUriAddress = response.ResponseUri == null ? string.Empty : response.ResponseUri.ToString();
-
-					if (this.ValidResponseAddresses.Where(x => x.Equals(InResponseUriAddress, StringComparison.OrdinalIgnoreCase)).Count() == 0)
-					{
-						throw new WebException("Response address is not allowed");
-					}
+					response.Close();
+					throw new WebException("Response address is not allowed");
 				}
 			}
 		}
