@@ -8,6 +8,30 @@ namespace Braranex.Tests.SDK
 {
     public class LoggingTests
     {
+        private class LogItem : ILogItem
+        {
+            public string ContextData { get; set; }
+            public DateTime DateAndTime { get; set; }
+            public LogTypes LogType { get; set; }
+            public string Message { get; set; }
+        }
+
+        [Fact]
+        public void CsvFileLogAppender_KeepsAContextWithASemicolonInOneField()
+        {
+            using (var dir = new TempDir())
+            {
+                var appender = CsvFileLogAppender.GetNew(dir.Path, "app.csv");
+                appender.Settings.WriteContext = true;
+                LoggingService.GetNew(LogVerbosityLevels.Verbose).AddAppender(appender);
+                appender.PersistLog(new LogItem { ContextData = "job 7; step 2", DateAndTime = DateTime.Now, LogType = LogTypes.Info, Message = "done" });
+
+                var lines = File.ReadAllLines(dir.Combine("app.csv"));
+                Assert.EndsWith("[CONTEXT];[MESSAGE]", lines[0]);
+                Assert.EndsWith(";\"job 7; step 2\";done", lines[1]);
+            }
+        }
+
         [Fact]
         public void CsvFileLogAppender_WritesHeaderAndTheEntriesItsVerbosityLetsThrough()
         {

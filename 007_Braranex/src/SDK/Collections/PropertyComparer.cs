@@ -102,7 +102,12 @@ namespace Braranex.SDK.Collections
 					}
 				}
 
-				// Handle nulls gracefully
+				// Handle nulls gracefully: against a value that is not text, such as a number or a
+				// date, a null sorts before it.
+				if (propertyValueX == null && propertyValueY != null && !(propertyValueY is string))
+					return desc ? 1 : -1;
+				if (propertyValueY == null && propertyValueX != null && !(propertyValueX is string))
+					return desc ? -1 : 1;
 				if (propertyValueX == null)
 					propertyValueX = propertyValueX ?? String.Empty;
 				// Null values compare as empty text, so a null and "" tie on this key, and a null

@@ -183,18 +183,18 @@ namespace Braranex.SDK.Logging
                 }
 
                 // If the normal file is still unavailable, falls back to name~1 through name~100
-                // and stops at the first that accepts the line. The method still returns true even
-                // if all 100 fail; false means an exception was thrown.
+                // and stops at the first that accepts the line. The method returns false if all
+                // 100 fail or an exception was thrown.
                 if (!isWrited)
                 {
                     for (int i = 1; i <= 100; i++)
                     {
                         if (this.WriteLogOnFile(this.GetLogFilePath(logInfo, i), logItemInfo))
-                        { break; }
+                        { isWrited = true; break; }
                     }
                 }
                 
-                return true;
+                return isWrited;
             }
             catch (Exception)
             {
@@ -555,7 +555,9 @@ namespace Braranex.SDK.Logging
 
             if (this.Settings.WriteContext)
             {
-                sb.AppendFormat("{0};", log.ContextData);
+                // Context text holding ';', a quote or a line break is quoted as the message is.
+                string context = log.ContextData.NotNull().Replace("\"", "\"\"");
+                sb.AppendFormat(context.IndexOfAny(new[] { ';', '"', '\r', '\n' }) >= 0 ? "\"{0}\";" : "{0};", context);
             }
 
             if (this.Settings.WriteUsername)
@@ -581,9 +583,9 @@ namespace Braranex.SDK.Logging
             // e.g. a"b becomes "a""b" once wrapped.
             cleanedMessage = cleanedMessage.Replace("\"", "\"\"");
 
-            // A message still containing ';' or a line break is wrapped in quotes so it stays one
-            // field. '\r' is removed and '\n' is kept inside the quotes.
-            if (cleanedMessage.IndexOf(';') >= 0 || cleanedMessage.IndexOf("\r") >= 0 || cleanedMessage.IndexOf("\n") >= 0)
+            // A message still containing ';', a quote or a line break is wrapped in quotes so it
+            // stays one field. '\r' is removed and '\n' is kept inside the quotes.
+            if (cleanedMessage.IndexOf(';') >= 0 || cleanedMessage.IndexOf('"') >= 0 || cleanedMessage.IndexOf("\r") >= 0 || cleanedMessage.IndexOf("\n") >= 0)
             {
                 cleanedMessage = cleanedMessage.Replace("\r", "");
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net.NetworkInformation;
 
 
@@ -21,15 +22,15 @@ namespace Braranex.SDK.SystemInformations
 			// Measn Mac address
 			string macAddress = String.Empty;
 
-			// Cicla le interfacce
-			foreach (var niface in nIfaces)
+			// Cicla le interfacce, prima quelle attive che non sono tunnel
+			foreach (var niface in nIfaces.OrderBy(n => n.OperationalStatus != OperationalStatus.Up || n.NetworkInterfaceType == NetworkInterfaceType.Tunnel))
 			{
 				// Se il mac address è già stato recuperato salta al
 				// successivo ciclo
 				if (macAddress != String.Empty) { continue; }
 
-				// Takes the first interface in enumeration order, whatever its type or state. An
-				// interface with an empty address lets the search move on to the next one.
+				// Takes the first active, non-tunnel interface in enumeration order, else the first
+				// other one. An interface with an empty address lets the search move on to the next one.
 				macAddress = niface.GetPhysicalAddress().ToString();
 			}
 

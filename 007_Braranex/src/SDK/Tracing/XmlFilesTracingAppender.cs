@@ -129,7 +129,7 @@ namespace Braranex.SDK.Tracing
 
 		/// <summary>
 		/// Tries the main file up to three times, 50 ms apart, then the alternates '~1' to '~100'.
-		/// It returns true even when every attempt failed.
+		/// It returns false when every attempt failed.
 		/// </summary>
 		public bool PersistTrace(ITraceItem trace)
 		{
@@ -157,13 +157,14 @@ namespace Braranex.SDK.Tracing
 				{
 					if (WriteTraceOnFile(GetTraceFilePath(trace, i), traceString))
 					{
+						itemWrited = true;
 						break;
 					}
 				}
 			}
 
 			// Restituisce l'esito dell'operazione
-			return true;
+			return itemWrited;
 		}
 
 		#endregion

@@ -13,10 +13,10 @@ namespace Braranex.SDK.Validators
 		/// <returns>True se l'indirizzo email è valido</returns>
 		public static Boolean IsValidEmailAddress(string value)
 		{
-			// Null or empty input gives false. The pattern is not anchored, so it matches when any
-			// part of the text looks like an address.
+			// Null or empty input gives false. The pattern is anchored, so the whole text must be
+			// an address.
 			return (value.IsEmpty()) ? false :
-				Regex.IsMatch(value, @"[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?", RegexOptions.IgnoreCase);
+				Regex.IsMatch(value, @"^[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?$", RegexOptions.IgnoreCase);
 		}
 	}
 }

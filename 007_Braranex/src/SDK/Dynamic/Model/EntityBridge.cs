@@ -31,9 +31,12 @@ namespace Braranex.SDK.Dynamic.Model
                         if (string.IsNullOrEmpty(key)) throw new ArgumentNullException("La chiave della lista non può essere ne nulla ne vuota");
 
                         // Assigning to an existing key replaces its accessor, and the replaced one
-                        // is no longer held, so Dispose will not release it.
+                        // is released here, since Dispose will no longer reach it.
                         if (_values.ContainsKey(key))
+                        {
+                              if (_values[key] != value) _values[key].Dispose();
                               _values[key] = value;
+                        }
                         else
                               _values.Add(key, value);
                   }
@@ -112,6 +115,9 @@ namespace Braranex.SDK.Dynamic.Model
 
             public void Dispose()
             {
+                  // A second call finds nothing left to release.
+                  if (_values == null) return;
+
                   foreach (var item in _values.Values)
                   {
                         item.Dispose();
