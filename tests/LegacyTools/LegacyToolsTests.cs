@@ -124,6 +124,14 @@ namespace Braranex.Tests.LegacyTools
         }
 
         [Fact]
+        public void LegacyToolsUtils_GivesAnEmptyInfoWhenTheProcessHasEnded()
+        {
+            var ended = Process.Start(new ProcessStartInfo("/bin/true") { UseShellExecute = false });
+            Assert.True(ended.WaitForExit(5000));
+            Assert.False(LegacyToolsUtils.GetParentProcessInfoFromParentProcess(ended.Id).ProcessIsAvailable);
+        }
+
+        [Fact]
         public void CompatibilityModeUtils_RunsTheEngineWithTheArgumentsAndWaitsForIt()
         {
             using (var dir = new TempDir())

@@ -87,11 +87,11 @@ namespace Braranex.Aves.RemoteTasks.LegacyTools
         }
         public static void ShowInfoMessage(string message)
         {
-            MessageBox.Show(message, BasicMyApp.ApplicationTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+            MessageBox.Show(message, BasicMyApp.ApplicationTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
         }
         public static void ShowErrorMessage(string message)
         {
-            MessageBox.Show(message, BasicMyApp.ApplicationTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+            MessageBox.Show(message, BasicMyApp.ApplicationTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace Braranex.Aves.RemoteTasks.LegacyTools.Utils
 			ProcessStartInfo processInfo = new ProcessStartInfo(appPath, string.Join(" ", args));
 			
 			// Execute and wait for the remote program to finish
-			var proc = System.Diagnostics.Process.Start(processInfo);
+			using (var proc = System.Diagnostics.Process.Start(processInfo))
 			// Waits at most 600000 ms, ten minutes; on timeout the method returns while the
 			// program keeps running, and the exit code is never read.
 			proc.WaitForExit(600000);
@@ -34,7 +34,7 @@ namespace Braranex.Aves.RemoteTasks.LegacyTools.Utils
 			ProcessStartInfo processInfo = new ProcessStartInfo(appPath, string.Join(" ", args));
 
 			// Execute and wait for the remote program to finish
-			var proc = System.Diagnostics.Process.Start(processInfo);
+			using (var proc = System.Diagnostics.Process.Start(processInfo))
 			// Viewing waits at most 300000 ms, five minutes.
 			proc.WaitForExit(300000);
         }
@@ -48,7 +48,7 @@ namespace Braranex.Aves.RemoteTasks.LegacyTools.Utils
 			ProcessStartInfo processInfo = new ProcessStartInfo(appPath, string.Join(" ", args));
 
 			// Execute and wait for the remote program to finish
-			var proc = System.Diagnostics.Process.Start(processInfo);
+			using (var proc = System.Diagnostics.Process.Start(processInfo))
 			proc.WaitForExit(600000);
         }
 
@@ -61,7 +61,7 @@ namespace Braranex.Aves.RemoteTasks.LegacyTools.Utils
 			ProcessStartInfo processInfo = new ProcessStartInfo(appPath, string.Join(" ", args));
 
 			// Execute and wait for the remote program to finish
-			var proc = System.Diagnostics.Process.Start(processInfo);
+			using (var proc = System.Diagnostics.Process.Start(processInfo))
 			// Waits at most 60000 ms, one minute.
 			proc.WaitForExit(60000);
         }
@@ -75,7 +75,7 @@ namespace Braranex.Aves.RemoteTasks.LegacyTools.Utils
 			ProcessStartInfo processInfo = new ProcessStartInfo(appPath, string.Join(" ", args));
 
 			// Execute and wait for the remote program to finish
-			var proc = System.Diagnostics.Process.Start(processInfo);
+			using (var proc = System.Diagnostics.Process.Start(processInfo))
 			proc.WaitForExit(60000);
         }
 	}

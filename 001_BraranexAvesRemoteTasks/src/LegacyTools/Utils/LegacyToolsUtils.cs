@@ -9,7 +9,7 @@ namespace Braranex.Aves.RemoteTasks.LegacyTools.Utils
 	{
 		#region Public methods
 		/// <summary>
-		/// Never throws: any failure while finding the parent falls back to looking up process -1.
+		/// Never throws: any failure while finding the parent gives an empty info.
 		/// </summary>
 		public static LegacyToolParentProcessInfo GetParentProcessInfoFromParentProcess(int currentProcessId)
 		{
@@ -20,9 +20,7 @@ namespace Braranex.Aves.RemoteTasks.LegacyTools.Utils
 			}
 			catch (Exception)
 			{
-                // Process.GetProcessById(-1) throws, so this fallback call can itself raise an
-                // exception to the caller.
-                return LegacyToolsUtils.GetProcessInfo(-1);
+                return LegacyToolsUtils.GetProcessInfo((Process)null);
 			}
 		}
 
