@@ -8,6 +8,7 @@ namespace Braranex.Tests
     /// so that a test can let this calling process end before the installer engine goes on.
     /// "legacy TITLE": initializes BasicMyApp as a legacy tool's program does (it needs an entry
     /// assembly), logs a line and shows its three message boxes, printing each caption as it closes it.
+    /// "hda10": opens the helpdesk dialog as a client program does and prints its result code.
     /// </summary>
     public static class Program
     {
@@ -15,6 +16,7 @@ namespace Braranex.Tests
         public static int Main(string[] args)
         {
             if (args.Length == 2 && args[0] == "legacy") { return legacy(args[1]); }
+            if (args.Length == 1 && args[0] == "hda10") { Console.WriteLine("result " + Braranex.Aves.RemoteTasks.Client.PezziPazzi.HDA10.Execute("user", "password").ResultCode); return 0; }
             if (args.Length != 4 || args[0] != "update") { return 2; }
             UpdateSource source = args[1] == "http" ? new HttpUpdateSource(args[2]) : args[1] == "ftp" ? (UpdateSource)new FtpUpdateSource(args[2]) : new DirectoryUpdateSource(args[2]);
             using (var service = new UpdatingService(source, args[3]))

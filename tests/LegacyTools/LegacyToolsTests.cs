@@ -184,5 +184,15 @@ namespace Braranex.Tests.LegacyTools
             Assert.True(browser.TopMost);
             Assert.Equal(new[] { "BackField", "forwardField", "stopField", "refreshField", "printField" }, wired);
         }
+
+        [Fact]
+        public void HDA10_ReportsADialogThatCannotBeBuiltAsItsResult()
+        {
+            var info = new ProcessStartInfo("mono", "Braranex.Tests.exe hda10") { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
+            info.EnvironmentVariables.Remove("DISPLAY"); // a session without a display: the form cannot be built
+            var program = Process.Start(info);
+            Assert.True(program.WaitForExit(30000));
+            Assert.Equal("result Exception", program.StandardOutput.ReadToEnd().Trim());
+        }
     }
 }

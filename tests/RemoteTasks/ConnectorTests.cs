@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Braranex.Aves.RemoteTasks.Client;
 using Braranex.Aves.RemoteTasks.DTOs;
 using Braranex.Aves.RemoteTasks.ServerConnector;
 using Braranex.Aves.RemoteTasks.ServerConnector.RequestsExceptions;
@@ -25,6 +26,18 @@ namespace Braranex.Tests.RemoteTasks
                 Exception error;
                 Assert.Throws<InvalidAuthenticationTokenException>(() => connector.AppendServerTask(token, new ServerTaskRequest("Basic", 1, 0, "X"), out error));
                 Assert.Throws<UnknownServiceRequestException>(() => connector.ReleaseAuthenticationToken(token));
+            }
+        }
+
+        [Fact]
+        public void AppendServerTask_WithTheServiceUnreachable_ReturnsFalseWithTheError()
+        {
+            var uri = "net.tcp://localhost:50529"; // nothing listens there
+            using (var connector = ExternalServiceConnector.GetNew(AvesRequestsServiceConnectorSettings.GetNew("Tests", "1.0", Braranex.Aves.RemoteTasks.WCF.Utils.GetExternalServiceUri(uri), Braranex.Aves.RemoteTasks.WCF.Utils.GetExternalStreamingServiceUri(uri), null, "SCHEMA", "COMPANY")))
+            {
+                Exception error;
+                Assert.False(connector.AppendServerTask("token", new ServerTaskRequest("Basic", 1, 0, "X"), out error));
+                Assert.NotNull(error);
             }
         }
 

@@ -10,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
 using System.Security;
 using System.ServiceModel;
 using System.Threading;
@@ -115,11 +116,19 @@ namespace Braranex.Aves.RemoteTasks.Client
         if (!checkClipboardAvailability()) //if the clipboard isn't available, exit and wait for the next timer call
           return;
 
-        //otherwise dequeue a remaining item, serialize it an set it in the user shared clipboard
-        ClipboardClientActionRequestDTO request = _pendingClipboardClientActionRequest.Dequeue();
+        //otherwise take the next remaining item, serialize it an set it in the user shared clipboard, then dequeue it
+        ClipboardClientActionRequestDTO request;
+        lock (_pendingClipboardClientActionRequest)
+          request = _pendingClipboardClientActionRequest.Peek();
         String requestSerialized = request.ToXml(true, true);
         Clipboard.SetData("ART.RQ", requestSerialized);
+        lock (_pendingClipboardClientActionRequest)
+          _pendingClipboardClientActionRequest.Dequeue();
       } //try
+      catch (ExternalException)
+      {
+        //the clipboard is held by another process: the item stays queued for the next timer call
+      } //catch ExternalException
       finally
       {
         _pendingClipboardClientActionsCheckInProgress = false;
@@ -259,7 +268,9 @@ namespace Braranex.Aves.RemoteTasks.Client
           uploadTaskAttachmentRequest.TaskID = taskID;
 
           //calls the uploading service operation
-          UploadClientTaskAttachmentResultDTO uploadAttachmentResult = streamingServiceClient.UploadClientTaskAttachment(uploadTaskAttachmentRequest);
+          UploadClientTaskAttachmentResultDTO uploadAttachmentResult;
+          using (uploadTaskAttachmentRequest.FileStream)
+            uploadAttachmentResult = streamingServiceClient.UploadClientTaskAttachment(uploadTaskAttachmentRequest);
 
           //checks the response
           if (uploadAttachmentResult == null || uploadAttachmentResult.Header == null)
@@ -454,12 +465,12 @@ namespace Braranex.Aves.RemoteTasks.Client
           uploadTaskAttachmentRequest.TaskID = taskID;
 
           //calls the uploading service operation
-          UploadServerTaskAttachmentResultDTO uploadAttachmentResult = streamingServiceClient.UploadServerTaskAttachment(uploadTaskAttachmentRequest);
+          UploadServerTaskAttachmentResultDTO uploadAttachmentResult;
+          using (uploadTaskAttachmentRequest)
+            uploadAttachmentResult = streamingServiceClient.UploadServerTaskAttachment(uploadTaskAttachmentRequest);
 
           if (uploadAttachmentResult == null || uploadAttachmentResult.Header == null)
             throw new UnknownServiceRequestException();
-
-          uploadTaskAttachmentRequest.Dispose();
 
           //checks the response
           switch (uploadAttachmentResult.Header.ResultCode)
@@ -515,7 +526,7 @@ namespace Braranex.Aves.RemoteTasks.Client
       catch (Exception ex)
       {
         raisedException = ex;
-        throw new UnknownExternalException(ex);
+        return false; //the caller finds the failure in raisedException
       } //catch Exception
       finally
       {

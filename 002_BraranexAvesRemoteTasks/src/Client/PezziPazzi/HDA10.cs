@@ -14,22 +14,30 @@ namespace Braranex.Aves.RemoteTasks.Client.PezziPazzi
             CultureInfo _culture = CultureInfo.InvariantCulture;
             try
             {
+                Exception _threadEx = null;
                 // The dialog runs on its own thread so that it can be given a single-threaded
                 // apartment, which Windows Forms and COM controls require.
                 Thread _createBrowser = new Thread(() =>
                 {
-                    LimitedBrowser lb = new LimitedBrowser(LimitedBrowserNavigationsTypes.HelpDesk,
-                                            @"http://hda.example/iweb/?hdaUpdated=true","Aves HelpDesk", userName, password)
+                    try
                     {
-                        BackField = { Image = ARTUIResources.Previous.ToBitmap() },
-                        forwardField = { Image = ARTUIResources.Next.ToBitmap() },
-                        stopField = { Image = ARTUIResources.Stop.ToBitmap() },
-                        refreshField = { Image = ARTUIResources.Refresh.ToBitmap() },
-                        printField = { Image = ARTUIResources.Printer.ToBitmap() },
-                        TopMost = true,
-                        WindowState = System.Windows.Forms.FormWindowState.Maximized
-                    };
-                    lb.ShowDialog();
+                        using (LimitedBrowser lb = new LimitedBrowser(LimitedBrowserNavigationsTypes.HelpDesk,
+                                                @"http://hda.example/iweb/?hdaUpdated=true","Aves HelpDesk", userName, password)
+                        {
+                            BackField = { Image = ARTUIResources.Previous.ToBitmap() },
+                            forwardField = { Image = ARTUIResources.Next.ToBitmap() },
+                            stopField = { Image = ARTUIResources.Stop.ToBitmap() },
+                            refreshField = { Image = ARTUIResources.Refresh.ToBitmap() },
+                            printField = { Image = ARTUIResources.Printer.ToBitmap() },
+                            TopMost = true,
+                            WindowState = System.Windows.Forms.FormWindowState.Maximized
+                        })
+                            lb.ShowDialog();
+                    }
+                    catch (Exception _ex)
+                    {
+                        _threadEx = _ex;
+                    }
                 });
 
                 // The apartment state must be set before Start; changing it afterwards throws.
@@ -38,13 +46,15 @@ namespace Braranex.Aves.RemoteTasks.Client.PezziPazzi
                 // Blocks the caller until the dialog closes, so the result is returned only after
                 // the portal window is closed.
                 _createBrowser.Join();
+                if (_threadEx != null)
+                    throw _threadEx;
                 ClientTaskModuleOperationResult _endResult = new ClientTaskModuleOperationResult(null);
                 return _endResult;
             }
             catch (Exception _ex)
             {
-                // Errors raised while creating or starting the thread are reported by their
-                // message.
+                // Errors raised while creating or starting the thread, or while building or
+                // showing the dialog on it, are reported by their message.
                 ClientTaskModuleOperationResult _endResult = new ClientTaskModuleOperationResult(TaskModuleOperationResultCodes.Exception, _ex.Message);
                 return _endResult;
             }
