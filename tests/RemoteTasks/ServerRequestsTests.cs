@@ -109,5 +109,12 @@ namespace Braranex.Tests.RemoteTasks
             Assert.Contains("invalid or not existent", Assert.Throws<RequestValidationException>(() => new UploadFilesRequest("OP") { AttachmentFilesPaths = new[] { missing } }.ToTask()).Message);
             Assert.Contains("cannot be empty", Assert.Throws<RequestValidationException>(() => new ArchiveDeletionRequest("").ToTask()).Message);
         }
+
+        [Fact]
+        public void RequestValidationException_CaughtAsAnException_GivesItsReason()
+        {
+            Exception error = Assert.Throws<RequestValidationException>(() => new DataCaptureRequest("", "/nonexistent/file.pdf").ToTask());
+            Assert.Contains("CaptureKey property", error.Message);
+        }
     }
 }

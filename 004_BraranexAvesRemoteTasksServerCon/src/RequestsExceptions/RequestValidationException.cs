@@ -20,14 +20,14 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector.RequestsExceptions
         /// </summary>
         public RequestValidationException(string invalidityMessage)
         {
-            // The text is kept in a private field because Message below hides the base property;
-            // the base Exception message is left at its default.
+            // The text is kept in a private field that Message below formats for every reader,
+            // including those that catch a plain Exception.
             this._MessageStr = invalidityMessage;
         }
 
         /// <summary>
         /// Gets detailed exception message overloading default message property.
         /// </summary>
-        public new string Message { get { return String.Format("Validation failure for request:{0}{1}", Environment.NewLine, this._MessageStr); } }
+        public override string Message { get { return String.Format("Validation failure for request:{0}{1}", Environment.NewLine, this._MessageStr); } }
     }
 }

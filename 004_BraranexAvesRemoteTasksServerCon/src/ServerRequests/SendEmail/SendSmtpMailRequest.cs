@@ -110,6 +110,12 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector.ServerRequests.SendEmail
 				errorMessage = "SourceAppOperationID property cannot be empty";
 				return false;
 			}
+			
+			if( this.Sender == null )
+			{
+				errorMessage = "Sender property cannot be null";
+				return false;
+			}
 				
 			return true;
 		}
