@@ -124,6 +124,14 @@ namespace Braranex.Tests.LegacyTools
         }
 
         [Fact]
+        public void LegacyToolsUtils_GivesAnEmptyInfoWhenTheProcessHasEnded()
+        {
+            var ended = Process.Start(new ProcessStartInfo("/bin/true") { UseShellExecute = false });
+            Assert.True(ended.WaitForExit(5000));
+            Assert.False(LegacyToolsUtils.GetParentProcessInfoFromParentProcess(ended.Id).ProcessIsAvailable);
+        }
+
+        [Fact]
         public void CompatibilityModeUtils_RunsTheEngineWithTheArgumentsAndWaitsForIt()
         {
             using (var dir = new TempDir())
@@ -175,6 +183,16 @@ namespace Braranex.Tests.LegacyTools
             Assert.Equal("Aves HelpDesk", browser.Text);
             Assert.True(browser.TopMost);
             Assert.Equal(new[] { "BackField", "forwardField", "stopField", "refreshField", "printField" }, wired);
+        }
+
+        [Fact]
+        public void HDA10_ReportsADialogThatCannotBeBuiltAsItsResult()
+        {
+            var info = new ProcessStartInfo("mono", "Braranex.Tests.exe hda10") { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
+            info.EnvironmentVariables.Remove("DISPLAY"); // a session without a display: the form cannot be built
+            var program = Process.Start(info);
+            Assert.True(program.WaitForExit(30000));
+            Assert.Equal("result Exception", program.StandardOutput.ReadToEnd().Trim());
         }
     }
 }
