@@ -247,11 +247,13 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 
         #region Metodi pubblici
         /// <summary>
-        /// Drops references to the loaded modules and the directory; the service cannot be used
-        /// afterwards.
+        /// Unloads the loaded modules' domains and drops the references to them and the directory;
+        /// the service cannot be used afterwards.
         /// </summary>
         public void Dispose()
         {
+            foreach (ModuleInfo mInfo in this._loadedModules.Values)
+                AppDomain.Unload(mInfo.ModuleAppDomain);
             this._loadedModules.Clear();
             this._loadedModules = null;
 
@@ -375,8 +377,9 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
                                         , otherFiles.ToArray()
                                         );
                                     // Results are kept in a SortedList keyed by assembly version,
-                                    // so the last entry holds the highest version found.
-                                    modulesFound.Add(mainAssemblyName.Version, mci);
+                                    // so the last entry holds the highest version found; a later
+                                    // folder (LATEST) with the same version replaces the earlier.
+                                    modulesFound[mainAssemblyName.Version] = mci;
                                 }
                             }
                         }
@@ -394,7 +397,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
                 //Se la ricerca è per versione 0.0
                 //allora restituisco la versione con numero di versione
                 //più grande.
-                if (moduleVersion.Major == 0)
+                else if (moduleVersion.Major == 0)
                     ret = modulesFound.Last().Value;
                 else
                     //Altrimenti cerco la corrispondenza per major ed eventualmente minor version
@@ -737,7 +740,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 
         public string GetInfo()
         {
-            Assembly asm = Assembly.GetExecutingAssembly();
+            Assembly asm = this.GetType().Assembly;
             FileVersionInfo versionInfo = FileVersionInfo.GetVersionInfo(asm.Location);
             return string.Format("{0}-{1}", this.GetType().Name, versionInfo.FileVersion);
         }

@@ -39,9 +39,8 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 		/// <returns></returns>
 		public String GetInfo()
 		{
-			// The version comes from the file holding this base class, not from the derived module
-			// type, while the name part comes from the runtime type.
-			Assembly asm = Assembly.GetExecutingAssembly();
+			// Name and version both come from the runtime type, so the version is the module's own.
+			Assembly asm = GetType().Assembly;
 			FileVersionInfo fvi = FileVersionInfo.GetVersionInfo(asm.Location);
 			return String.Format("{0}-{1}", GetType().Name, fvi.FileVersion);
 		}
@@ -84,14 +83,14 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 			try
 			{
 				cMessage = String.Format(message, messageParameters);
-
-				// The exception text goes on its own line after the formatted message.
-				if (exception != null)
-					cMessage += Environment.NewLine + exception.ToString();
 			}
 			catch
 			{
 			}
+
+			// The exception text goes on its own line after the formatted message.
+			if (exception != null)
+				cMessage += Environment.NewLine + exception.ToString();
 
 			// Added even when formatting failed, so every call leaves exactly one entry.
 			_logs.Add(new RemoteTaskModuleLogItem(GetInfo(), LogTypes.Error, cMessage));

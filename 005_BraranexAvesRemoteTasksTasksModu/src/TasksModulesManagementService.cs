@@ -153,7 +153,9 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 		/// </summary>
 		public void Dispose()
 		{
-			// Only drops references; loaded AppDomains are not unloaded here.
+			// Unloads the loaded modules' AppDomains, then drops the references.
+			foreach (ModuleInfo module in _loadedModules.Values)
+				AppDomain.Unload(module.ModuleAppDomain);
 			_loadedModules.Clear();
 			_loadedModules = null;
 			_modulesDirectory = null;
@@ -399,8 +401,8 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 		public ModuleComponentsInfo GetModuleComponents(string moduleName, Version moduleVersion, bool checkAllVersionNumbers)
 		{
 			
-			// Sorted by assembly version so the last entry is the highest; two folders with the
-			// same assembly version make Add throw, ending in the catch with null.
+			// Sorted by assembly version so the last entry is the highest; of two folders with the
+			// same assembly version the later one (LATEST after the numbered ones) is kept.
 			SortedList<Version, ModuleComponentsInfo> modulesFiles = new SortedList<Version, ModuleComponentsInfo>();
 
 			try
@@ -477,7 +479,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 
 						ModuleComponentsInfo moduleAssembly = new ModuleComponentsInfo( nameInformation, moduleAssemblyFile, otherFiles.ToArray() );
 
-						modulesFiles.Add(nameInformation.Version, moduleAssembly);
+						modulesFiles[nameInformation.Version] = moduleAssembly;
 					}
 
 					if( modulesFiles.Count > 0 )
@@ -490,7 +492,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 					selected = null;
 
                 // Major 0 means "highest available version" whatever the minor.
-                if (moduleVersion.Major == 0)
+                else if (moduleVersion.Major == 0)
                 {
                     selected = modulesFiles.Last().Value;
                 }

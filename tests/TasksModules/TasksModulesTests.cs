@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Braranex.Aves.RemoteTasks.TasksModules;
+using Braranex.Aves.RemoteTasks.TasksModules.Entities;
 using Braranex.SDK.Logging;
 using Xunit;
 
@@ -81,6 +83,41 @@ namespace Braranex.Tests.TasksModules
         }
 
         [Fact]
+        public void CheckModuleAvailability_FindsAModuleWhoseLatestFolderHoldsTheSameVersionAsANumberedOne()
+        {
+            using (var dir = new TempDir())
+            {
+                foreach (var release in new[] { "1_0", "LATEST" })
+                {
+                    Directory.CreateDirectory(dir.Combine("Sample", release));
+                    File.Copy(Path.Combine(ModulesDir, "Sample", "1_0", "Sample.Module.dll"), dir.Combine("Sample", release, "Sample.Module.dll"));
+                }
+
+                using (var service = new TasksModulesManagementService<RemoteServerTaskModuleOperationResult>(null, dir.Path))
+                {
+                    Assert.True(service.CheckModuleAvailability("Sample", new Version(1, 0), false));
+                }
+                using (var service = new TasksModulesManagementServiceCompatibility<ServerTaskModuleOperationResult>(null, dir.Path))
+                {
+                    Assert.True(service.CheckModuleAvailability("Sample", new Version(1, 0), false));
+                }
+            }
+        }
+
+        [Fact]
+        public void Dispose_UnloadsTheAppDomainsOfTheLoadedModules()
+        {
+            var service = new TasksModulesManagementService<RemoteServerTaskModuleOperationResult>(null, ModulesDir);
+            Assert.True(service.TryToLoadModule("Sample", new Version(1, 0), false));
+            var loaded = (System.Collections.IDictionary)service.GetType().GetField("_loadedModules", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(service);
+            AppDomain domain = loaded.Values.Cast<ModuleInfo>().Single().ModuleAppDomain;
+
+            service.Dispose();
+
+            Assert.Throws<AppDomainUnloadedException>(() => domain.FriendlyName);
+        }
+
+        [Fact]
         public void Compatibility_RunsAnOldStyleModule()
         {
             using (var service = new TasksModulesManagementServiceCompatibility<ServerTaskModuleOperationResult>(null, ModulesDir))
@@ -95,6 +132,15 @@ namespace Braranex.Tests.TasksModules
                 Assert.Equal(TaskModuleOperationResultCodes.ModuleOperationNotFound,
                     service.ExecuteModule(Context(), "Sample", new Version(1, 0), "ECHO", new TaskModuleOperationParametersCollection(), parameters, new TaskModuleOperationAttachment[0]).ResultCode);
             }
+        }
+
+        [Fact]
+        public void EMailAddressParse_DropsTheClosingBracketBeforeTrailingBlanks()
+        {
+            EMailAddress address = EMailAddress.Parse("Mario Rossi <mario@example.com> ");
+
+            Assert.Equal("Mario Rossi", address.DisplayName);
+            Assert.Equal("mario@example.com", address.Address);
         }
 
         [Fact]

@@ -68,7 +68,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules.Entities
                 string displayName = value.Substring(0, value.IndexOf("<"));
                 
                 ret._DisplayName = displayName.Trim();
-                ret._Address = value.Substring(value.IndexOf("<") + 1, value.Length - displayName.Length - 1).TrimEnd(">", StringComparison.CurrentCultureIgnoreCase).Trim() ;
+                ret._Address = value.Substring(value.IndexOf("<") + 1, value.Length - displayName.Length - 1).TrimEnd().TrimEnd(">", StringComparison.CurrentCultureIgnoreCase).Trim() ;
             }
             else
             {
