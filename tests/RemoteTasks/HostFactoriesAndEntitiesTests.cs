@@ -69,6 +69,7 @@ namespace Braranex.Tests.RemoteTasks
             Assert.Equal("plain@example.com", EMailAddress.Parse("plain@example.com").ToString());
             Assert.Equal("mario.rossi@example.com", mail.CreateDTO().Address);
             Assert.Null(EMailAddress.Parse(" "));
+            Assert.Equal("mario.rossi@example.com", EMailAddress.Parse("Mario Rossi <mario.rossi@example.com> ").Address);
 
             var fax = FaxAddress.Parse("Office <+39 (02) 1234567>");
             Assert.Equal(new[] { "Office", "39", "02", "1234567" }, new[] { fax.DisplayName, fax.CountryCode, fax.AreaCode, fax.FaxNumber });

@@ -68,8 +68,8 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector.Entities
 				string displayName = value.Substring(0, value.IndexOf("<"));
 				obj._DisplayName = displayName.Trim();
 				// The length is value.Length minus the display part minus 1, which runs to the end
-				// of the string. The trailing '>' is then trimmed off.
-				obj._Address = value.Substring(value.IndexOf("<") + 1, value.Length - displayName.Length - 1).TrimEnd(">", StringComparison.CurrentCultureIgnoreCase).Trim();
+				// of the string. Trailing blanks, then the trailing '>', are trimmed off.
+				obj._Address = value.Substring(value.IndexOf("<") + 1, value.Length - displayName.Length - 1).TrimEnd().TrimEnd(">", StringComparison.CurrentCultureIgnoreCase).Trim();
 			}
 			else
 			{
