@@ -111,6 +111,13 @@ namespace Braranex.Tests.RemoteTasks
         }
 
         [Fact]
+        public void MailRequest_WithoutASender_IsRefusedByItsValidation()
+        {
+            var request = Mail(new SendSmtpMailRequest(new SmtpMailCarrierConfig { SmtpServerHost = "smtp.example.com" }, "OP1"), null, new string[0]);
+            Assert.Contains("Sender property", Assert.Throws<RequestValidationException>(() => request.ToTask()).Message);
+        }
+
+        [Fact]
         public void RequestValidationException_CaughtAsAnException_GivesItsReason()
         {
             Exception error = Assert.Throws<RequestValidationException>(() => new DataCaptureRequest("", "/nonexistent/file.pdf").ToTask());
