@@ -25,16 +25,21 @@ namespace Braranex.Tests
         public static string Large(string text) { return new System.Text.StringBuilder().Insert(0, text + " ", 20000 / (text.Length + 1) + 1).ToString(0, 20000); }
     }
 
-    /// <summary>Serves the files of a folder on localhost, with text/xml for .xml files.</summary>
+    /// <summary>
+    /// Serves the files of a folder on localhost, with text/xml for .xml files; a request that the
+    /// optional answer handles (returning true) gets its response from it instead.
+    /// </summary>
     public sealed class LocalHttpServer : IDisposable
     {
         private readonly HttpListener _listener = new HttpListener();
         private readonly string _root;
+        private readonly Func<HttpListenerContext, bool> _answer;
         public string Url { get; private set; }
 
-        public LocalHttpServer(string root, int port)
+        public LocalHttpServer(string root, int port, Func<HttpListenerContext, bool> answer = null)
         {
             _root = root;
+            _answer = answer;
             Url = "http://localhost:" + port + "/";
             _listener.Prefixes.Add(Url);
             _listener.Start();
@@ -48,7 +53,8 @@ namespace Braranex.Tests
                 HttpListenerContext context;
                 try { context = _listener.GetContext(); } catch (Exception) { return; }
                 var path = System.IO.Path.Combine(_root, Uri.UnescapeDataString(context.Request.Url.AbsolutePath.TrimStart('/')));
-                if (File.Exists(path))
+                if (_answer != null && _answer(context)) { }
+                else if (File.Exists(path))
                 {
                     var data = File.ReadAllBytes(path);
                     context.Response.ContentType = path.EndsWith(".xml") ? "text/xml" : "application/octet-stream";

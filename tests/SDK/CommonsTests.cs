@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.NetworkInformation;
-using System.Threading;
 using Braranex.DeployingKit.SupportLibrary.InternalSDK.Net;
 using Braranex.SDK.Collections;
 using Braranex.SDK.Dynamic.Model;
@@ -30,39 +29,6 @@ namespace Braranex.Tests.SDK
         private static object Call(string typeName, string method, Type[] types, params object[] args)
         {
             return typeof(Commons).Assembly.GetType(typeName).GetMethod(method, types).Invoke(null, args);
-        }
-
-        /// <summary>
-        /// Answers on localhost: /redirect redirects to /other, any other path answers "x" as text/plain.
-        /// </summary>
-        private sealed class TinyHttpServer : IDisposable
-        {
-            private readonly HttpListener _listener = new HttpListener();
-            public string Url { get; private set; }
-
-            public TinyHttpServer(int port)
-            {
-                Url = "http://localhost:" + port + "/";
-                _listener.Prefixes.Add(Url);
-                _listener.Start();
-                new Thread(() =>
-                {
-                    while (_listener.IsListening)
-                    {
-                        HttpListenerContext context;
-                        try { context = _listener.GetContext(); } catch (Exception) { return; }
-                        var path = context.Request.Url.AbsolutePath;
-                        if (path == "/redirect") { context.Response.Redirect(Url + "other"); context.Response.Close(); continue; }
-                        context.Response.ContentType = "text/plain";
-                        var data = System.Text.Encoding.UTF8.GetBytes("x");
-                        context.Response.ContentLength64 = data.Length;
-                        context.Response.OutputStream.Write(data, 0, data.Length);
-                        context.Response.Close();
-                    }
-                }) { IsBackground = true }.Start();
-            }
-
-            public void Dispose() { _listener.Close(); }
         }
 
         [Fact]
@@ -139,9 +105,16 @@ namespace Braranex.Tests.SDK
         [Fact]
         public void AdvancedWebClient_RefusesARedirectToAnUnlistedAddressWithNoContentTypeSet()
         {
-            using (var server = new TinyHttpServer(50331))
+            using (var dir = new TempDir())
+            using (var server = new LocalHttpServer(dir.Path, 50331, context =>
+            {
+                if (context.Request.Url.AbsolutePath != "/redirect") { return false; }
+                context.Response.Redirect("http://localhost:50331/other");
+                return true;
+            }))
             using (var client = new AdvancedWebClient(5000, null, new[] { server.Url + "redirect" }))
             {
+                dir.Write("other", "x");
                 Assert.Throws<WebException>(() => client.DownloadString(server.Url + "redirect"));
             }
         }

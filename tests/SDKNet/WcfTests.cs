@@ -58,26 +58,19 @@ namespace Braranex.Tests.SDKNet
             // The proxy is bypassed for the local server, which asks for authentication.
             var proxy = new ProxySettings(false, true, "http://localhost:50417/", new System.Net.NetworkCredential("proxyUser", "proxyPassword"));
             var authorizations = new System.Collections.Generic.List<string>();
-            using (var listener = new System.Net.HttpListener())
+            using (var dir = new TempDir())
+            using (var server = new LocalHttpServer(dir.Path, 50416, context =>
             {
-                listener.Prefixes.Add("http://localhost:50416/");
-                listener.Start();
-                new System.Threading.Thread(() =>
-                {
-                    try
-                    {
-                        while (true)
-                        {
-                            var context = listener.GetContext();
-                            authorizations.Add(context.Request.Headers["Authorization"]);
-                            if (context.Request.Headers["Authorization"] == null) { context.Response.StatusCode = 401; context.Response.AddHeader("WWW-Authenticate", "Basic realm=\"target\""); }
-                            context.Response.Close();
-                        }
-                    }
-                    catch (Exception) { }
-                }) { IsBackground = true }.Start();
+                authorizations.Add(context.Request.Headers["Authorization"]);
+                if (context.Request.Headers["Authorization"] != null) { return false; }
+                context.Response.StatusCode = 401;
+                context.Response.AddHeader("WWW-Authenticate", "Basic realm=\"target\"");
+                return true;
+            }))
+            {
+                dir.Write("page", "x");
                 Exception error;
-                Assert.False(HttpHelpers.CheckUrlExistence("http://localhost:50416/page", proxy, out error));
+                Assert.False(HttpHelpers.CheckUrlExistence(server.Url + "page", proxy, out error));
             }
             Assert.NotEmpty(authorizations);
             Assert.All(authorizations, Assert.Null);
