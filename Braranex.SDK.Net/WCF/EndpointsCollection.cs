@@ -9,16 +9,16 @@ namespace Braranex.SDK.Net.WCF
     public class EndpointsCollection : IEnumerable<EndpointsCollection.EndPointSettings>
     {
 
-        private Dictionary<string, EndPointSettings> interalDictionary = new Dictionary<string, EndPointSettings>();
+        private Dictionary<string, EndPointSettings> internalDictionary = new Dictionary<string, EndPointSettings>();
 
         public void AddEndpoint(Uri uri, String name, Binding binding)
         {
-            interalDictionary.Add(name, new EndPointSettings(uri, name, binding, null));
+            internalDictionary.Add(name, new EndPointSettings(uri, name, binding, null));
         }
 
         public void AddEndpoint(Uri uri, String name, Binding binding, IEndpointBehavior[] endpointBehaviors)
         {
-            interalDictionary.Add(name, new EndPointSettings(uri, name, binding, endpointBehaviors));
+            internalDictionary.Add(name, new EndPointSettings(uri, name, binding, endpointBehaviors));
         }
 
         public class EndPointSettings
@@ -48,12 +48,12 @@ namespace Braranex.SDK.Net.WCF
 
         public IEnumerator<EndPointSettings> GetEnumerator()
         {
-            return this.interalDictionary.Values.GetEnumerator();
+            return this.internalDictionary.Values.GetEnumerator();
         }
 
         System.Collections.IEnumerator IEnumerable.GetEnumerator()
         {
-            return this.interalDictionary.Values.GetEnumerator();
+            return this.internalDictionary.Values.GetEnumerator();
         }
 
         #endregion IEnumerable Members

@@ -99,8 +99,8 @@ namespace Braranex.SDK.Net.WCF
         {
             Boolean _enableSSL = false;
             
-            Uri httpsUri = new Uri(serviceUri);
-            if (httpsUri.Scheme.ToLower() == "https")
+            Uri uri = new Uri(serviceUri);
+            if (uri.Scheme.ToLower() == "https")
             {
                 _enableSSL = true;
             }
@@ -110,8 +110,8 @@ namespace Braranex.SDK.Net.WCF
             _serviceHostCreationSettings.Endpoints = new EndpointsCollection();
             
             List<IEndpointBehavior> _endpointBehaviors = new List<IEndpointBehavior>();
-            WebHttpBehavior _webHttBehavior = new WebHttpBehavior();
-            _endpointBehaviors.Add(_webHttBehavior);
+            WebHttpBehavior _webHttpBehavior = new WebHttpBehavior();
+            _endpointBehaviors.Add(_webHttpBehavior);
             _serviceHostCreationSettings.Endpoints.AddEndpoint(new Uri(serviceUri), endpointName, 
                                                               BindingFactory.GetWebHttpBinding(_enableSSL),
                                                               _endpointBehaviors.ToArray());
