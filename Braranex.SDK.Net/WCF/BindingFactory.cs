@@ -15,8 +15,8 @@ namespace Braranex.SDK.Net.WCF
             _webHttpBinding.OpenTimeout = new TimeSpan(0, 1, 0);
             _webHttpBinding.SendTimeout = new TimeSpan(0, 10, 0);
             _webHttpBinding.MaxBufferSize = int.MaxValue;
-            _webHttpBinding.MaxBufferPoolSize = 2147483647;
-            _webHttpBinding.MaxReceivedMessageSize = 2147483647;
+            _webHttpBinding.MaxBufferPoolSize = int.MaxValue;
+            _webHttpBinding.MaxReceivedMessageSize = int.MaxValue;
             _webHttpBinding.HostNameComparisonMode = HostNameComparisonMode.StrongWildcard;
 
             if (enableSSL)
@@ -43,8 +43,8 @@ namespace Braranex.SDK.Net.WCF
             _basicHttpBinding.OpenTimeout = new TimeSpan(0, 1, 0);
             _basicHttpBinding.SendTimeout = new TimeSpan(0, 10, 0);
             _basicHttpBinding.MaxBufferSize = int.MaxValue;
-            _basicHttpBinding.MaxBufferPoolSize = 2147483647;
-            _basicHttpBinding.MaxReceivedMessageSize = 2147483647;
+            _basicHttpBinding.MaxBufferPoolSize = int.MaxValue;
+            _basicHttpBinding.MaxReceivedMessageSize = int.MaxValue;
             _basicHttpBinding.HostNameComparisonMode = HostNameComparisonMode.StrongWildcard;
             if (streamed)
             {
@@ -64,8 +64,8 @@ namespace Braranex.SDK.Net.WCF
                 ReceiveTimeout = new TimeSpan(0, 10, 0),
                 OpenTimeout = new TimeSpan(0, 1, 0),
                 SendTimeout = new TimeSpan(0, 10, 0),
-                MaxBufferPoolSize = 2147483647,
-                MaxReceivedMessageSize = 2147483647,
+                MaxBufferPoolSize = int.MaxValue,
+                MaxReceivedMessageSize = int.MaxValue,
                 HostNameComparisonMode = HostNameComparisonMode.StrongWildcard,
                 Security =
                 {
@@ -82,8 +82,8 @@ namespace Braranex.SDK.Net.WCF
                 ReceiveTimeout     = new TimeSpan(0, 10, 0),
                 OpenTimeout    = new TimeSpan(0, 1, 0),
                 SendTimeout    = new TimeSpan(0, 10, 0),
-                MaxBufferPoolSize    = 2147483647,
-                MaxReceivedMessageSize = 2147483647, 
+                MaxBufferPoolSize    = int.MaxValue,
+                MaxReceivedMessageSize = int.MaxValue, 
                 HostNameComparisonMode = HostNameComparisonMode.StrongWildcard,
 
                 Security =
@@ -107,8 +107,8 @@ namespace Braranex.SDK.Net.WCF
             NetTcpBinding _netTcpBinding = new NetTcpBinding();
             _netTcpBinding.HostNameComparisonMode = HostNameComparisonMode.StrongWildcard;
             _netTcpBinding.MaxBufferSize = int.MaxValue;
-            _netTcpBinding.MaxBufferPoolSize = 2147483647;
-            _netTcpBinding.MaxReceivedMessageSize = 2147483647;
+            _netTcpBinding.MaxBufferPoolSize = int.MaxValue;
+            _netTcpBinding.MaxReceivedMessageSize = int.MaxValue;
             _netTcpBinding.ReaderQuotas = XmlDictionaryReaderQuotas.Max;
             _netTcpBinding.ReceiveTimeout = new TimeSpan(0, 10, 0);
             _netTcpBinding.OpenTimeout = new TimeSpan(0, 1, 0);
@@ -146,8 +146,8 @@ namespace Braranex.SDK.Net.WCF
             _netNamedPipeBinding.OpenTimeout = new TimeSpan(0, 1, 0);
             _netNamedPipeBinding.SendTimeout = new TimeSpan(0, 10, 0);
             _netNamedPipeBinding.MaxBufferSize = int.MaxValue;
-            _netNamedPipeBinding.MaxBufferPoolSize = 2147483647;
-            _netNamedPipeBinding.MaxReceivedMessageSize = 2147483647;
+            _netNamedPipeBinding.MaxBufferPoolSize = int.MaxValue;
+            _netNamedPipeBinding.MaxReceivedMessageSize = int.MaxValue;
             _netNamedPipeBinding.HostNameComparisonMode = HostNameComparisonMode.StrongWildcard;
             if (streamed)
             {
