@@ -60,7 +60,7 @@ namespace Braranex.SDK.Net
                 raisedException = e;
                 return false;
             }
-            #endregion Private Methods
         }
+        #endregion Private Methods
     }
 }
