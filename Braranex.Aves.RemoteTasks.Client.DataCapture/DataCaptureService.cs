@@ -20,8 +20,6 @@ namespace Braranex.Aves.RemoteTasks.Client.DataCapture
     using Braranex.Aves.RemoteTasks.ServerConnector.ServerRequests.DataCapture;
     using System.IO;
 
-    using FilesUtils = global::Braranex.SDK.CommonsUtils.FilesUtils;
-
     #endregion
 
     /// <summary>
