@@ -36,7 +36,7 @@ namespace Braranex.Aves.RemoteTasks.Client.DataCapture
 
         private DataCaptureSettings _settings;
 
-        private Dictionary<FileSystemWatcher, MonitoringData> _watcher;
+        private Dictionary<FileSystemWatcher, MonitoringData> _watchers;
 
         private ConcurrentQueue<RequestInfo> _queue;
 
@@ -343,7 +343,7 @@ namespace Braranex.Aves.RemoteTasks.Client.DataCapture
             if (this._isStarted) this.Stop();
 
             this._queue = new ConcurrentQueue<RequestInfo>();
-            this._watcher = new Dictionary<FileSystemWatcher, MonitoringData>();
+            this._watchers = new Dictionary<FileSystemWatcher, MonitoringData>();
 
             try
             {
@@ -384,18 +384,18 @@ namespace Braranex.Aves.RemoteTasks.Client.DataCapture
 
                                 // Added before events are enabled, so the handlers can always find
                                 // their watcher in the map.
-                                _watcher.Add(watcher, monitoringData);
+                                _watchers.Add(watcher, monitoringData);
 
                                 watcher.Created += (s, e) =>
                                 {
-                                    var monitData = _watcher[s as FileSystemWatcher];
+                                    var monitData = _watchers[s as FileSystemWatcher];
                                     _queue.Enqueue(new RequestInfo(monitData, e.FullPath));
                                 };
 
                                 watcher.Renamed += (s, e) =>
                                 {
                                     var watching = s as FileSystemWatcher;
-                                    var monitData = _watcher[watching];
+                                    var monitData = _watchers[watching];
                                     // Queues a renamed file only if its new name still matches the
                                     // watcher's filter. Renaming to another extension therefore
                                     // does not trigger an upload.
@@ -443,15 +443,15 @@ namespace Braranex.Aves.RemoteTasks.Client.DataCapture
 
                 this._queue = null;
 
-                if (this._watcher != null)
+                if (this._watchers != null)
                 {
-                    foreach (var f in this._watcher.Keys)
+                    foreach (var f in this._watchers.Keys)
                     {
                         f.Dispose();
                     }
 
-                    this._watcher.Clear();
-                    this._watcher = null;
+                    this._watchers.Clear();
+                    this._watchers = null;
                 }
             }
             return true;
