@@ -173,7 +173,7 @@ namespace Braranex.Aves.RemoteTasks.Client.DataCapture
         {
             try
             {
-                var settService =
+                var connectorSettings =
                     AvesRequestsServiceConnectorSettings.GetNew(
                         "Aves.ART.Client.DataCapture",
                         Assembly.GetExecutingAssembly().GetName().Version.ToString(),
@@ -183,7 +183,7 @@ namespace Braranex.Aves.RemoteTasks.Client.DataCapture
                         string.Empty,
                         string.Empty);
 
-                using (var remoteService = ExternalServiceConnector.GetNew(settService))
+                using (var remoteService = ExternalServiceConnector.GetNew(connectorSettings))
                 {
                     bool sent = false;
                     int sendCount = 0;
@@ -445,9 +445,9 @@ namespace Braranex.Aves.RemoteTasks.Client.DataCapture
 
                 if (this._watchers != null)
                 {
-                    foreach (var f in this._watchers.Keys)
+                    foreach (var watcher in this._watchers.Keys)
                     {
-                        f.Dispose();
+                        watcher.Dispose();
                     }
 
                     this._watchers.Clear();
