@@ -28,9 +28,7 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector
                 tmpBinding.ReceiveTimeout = settings.ReceiveTimeout;
             }
 
-            var tmpClient = CreateDuplexHostClient<IInternalRequestsServiceWithCallback>(settings.ServiceUri, tmpBinding, settings.Context);
-
-            return tmpClient;
+            return CreateDuplexHostClient<IInternalRequestsServiceWithCallback>(settings.ServiceUri, tmpBinding, settings.Context);
         }
 
         public static IInternalStreamingRequestsService CreateInternalStreamingRequestsClient(ClientHostFactorySettings settings, String selfHostingID)
@@ -51,9 +49,7 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector
                 tmpBinding.ReceiveTimeout = settings.ReceiveTimeout;
             }
 
-            var tmpClient = CreateHostClient<IInternalStreamingRequestsService>(settings.StreamingServiceUri, tmpBinding);
-
-            return tmpClient;
+            return CreateHostClient<IInternalStreamingRequestsService>(settings.StreamingServiceUri, tmpBinding);
         }
 
         public static IExternalRequestsService CreateExternalServiceClient(ClientHostFactorySettings settings)
@@ -79,9 +75,7 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector
                 throw new Exception("Unsupported hosting protocol for ART External Service");
             }
 
-            var tmpClient = CreateDuplexHostClient<IExternalRequestsService>(settings.ServiceUri, tmpBinding, settings.Context);
-
-            return tmpClient;
+            return CreateDuplexHostClient<IExternalRequestsService>(settings.ServiceUri, tmpBinding, settings.Context);
         }
 
         public static IExternalStreamingRequestsService CreateExternalStreamingServiceClient(ClientHostFactorySettings settings)
@@ -95,8 +89,7 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector
                 tmpBinding = BindingFactory.GetTcpBinding(true, null);
                 tmpBinding.SendTimeout = settings.SendTimeout;
                 tmpBinding.ReceiveTimeout = settings.ReceiveTimeout;
-                var tmpTcpClient = CreateHostClient<IExternalStreamingRequestsService>(settings.StreamingServiceUri, tmpBinding);
-                return tmpTcpClient;
+                return CreateHostClient<IExternalStreamingRequestsService>(settings.StreamingServiceUri, tmpBinding);
             }
             else if (settings.StreamingServiceUri.StartsWith("http://", StringComparison.OrdinalIgnoreCase))
             {
@@ -109,9 +102,7 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector
                 throw new Exception("Unsupported hosting protocol for ART External Service");
             }
 
-            var tmpClient = CreateHostClient<IExternalStreamingRequestsService>(settings.StreamingServiceUri, tmpBinding);
-
-            return tmpClient;
+            return CreateHostClient<IExternalStreamingRequestsService>(settings.StreamingServiceUri, tmpBinding);
         }
 
         #endregion
@@ -122,16 +113,14 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector
         {
             serviceUri = serviceUri.TrimEnd().TrimEnd('/');
             ChannelFactory<T> factory = new ChannelFactory<T>(binding, new EndpointAddress(serviceUri));
-            T proxy = factory.CreateChannel();
-            return proxy;
+            return factory.CreateChannel();
         }
 
         static T CreateDuplexHostClient<T>(String serviceUri, Binding binding, InstanceContext ctx)
         {
             serviceUri = serviceUri.TrimEnd().TrimEnd('/');
             DuplexChannelFactory<T> factory = new DuplexChannelFactory<T>(ctx, binding, new EndpointAddress(serviceUri));
-            T proxy = factory.CreateChannel();
-            return proxy;
+            return factory.CreateChannel();
         }
 
         #endregion

@@ -40,8 +40,7 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector.Entities
 		/// </summary>
 		public MailAddress ToMailAddress()
 		{
-			MailAddress x = new MailAddress(this.Address, this.DisplayName);
-			return x;
+			return new MailAddress(this.Address, this.DisplayName);
 		}
 
 		public override string ToString()
