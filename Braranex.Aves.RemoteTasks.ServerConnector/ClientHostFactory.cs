@@ -139,7 +139,7 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector
                 tmpBinding.SendTimeout = new TimeSpan(0, 10, 0);
                 tmpBinding.MaxBufferSize = Int32.MaxValue;
                 tmpBinding.MaxBufferPoolSize = 0;
-                tmpBinding.MaxReceivedMessageSize = 2147483647;
+                tmpBinding.MaxReceivedMessageSize = Int32.MaxValue;
 
                 tmpBinding.HostNameComparisonMode = HostNameComparisonMode.StrongWildcard;
 
@@ -161,7 +161,7 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector
                 tmpBinding.SendTimeout = new TimeSpan(0, 10, 0);
 
                 tmpBinding.MaxBufferPoolSize = 0;
-                tmpBinding.MaxReceivedMessageSize = 2147483647;
+                tmpBinding.MaxReceivedMessageSize = Int32.MaxValue;
 
                 tmpBinding.HostNameComparisonMode = HostNameComparisonMode.StrongWildcard;
 
@@ -185,7 +185,7 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector
 
                 tmpBinding.MaxBufferSize = Int32.MaxValue;
                 tmpBinding.MaxBufferPoolSize = 0;
-                tmpBinding.MaxReceivedMessageSize = 2147483647;
+                tmpBinding.MaxReceivedMessageSize = Int32.MaxValue;
                 tmpBinding.ReaderQuotas = XmlDictionaryReaderQuotas.Max;
 
                 tmpBinding.ReceiveTimeout = new TimeSpan(0, 10, 0);
@@ -228,7 +228,7 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector
 
                 tmpBinding.MaxBufferSize = Int32.MaxValue;
                 tmpBinding.MaxBufferPoolSize = 0;
-                tmpBinding.MaxReceivedMessageSize = 2147483647;
+                tmpBinding.MaxReceivedMessageSize = Int32.MaxValue;
 
                 tmpBinding.HostNameComparisonMode = HostNameComparisonMode.StrongWildcard;
 
