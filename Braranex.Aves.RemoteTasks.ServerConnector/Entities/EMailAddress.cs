@@ -72,7 +72,7 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector.Entities
 			}
 			else
 			{
-				obj._Address = value.ToString();
+				obj._Address = value;
 			}
 			return obj;
 		}
