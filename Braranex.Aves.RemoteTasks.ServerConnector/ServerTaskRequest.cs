@@ -34,8 +34,8 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector
 				if (task.Attachments != null)
 				{
 					// Attachments are added one by one onto the list the base class already holds.
-					foreach (string attahment in task.Attachments)
-						moduleOperationTask.Attachments.Add(attahment);
+					foreach (string attachment in task.Attachments)
+						moduleOperationTask.Attachments.Add(attachment);
 				}
 
 				return moduleOperationTask;

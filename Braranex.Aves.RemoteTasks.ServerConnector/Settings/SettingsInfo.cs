@@ -31,14 +31,14 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector.Settings
 			/// Used when the settings file has no ServiceUri element, since the field keeps this
 			/// initial value.
 			/// </summary>
-			private const string DEFAULT__SERVICE_URI = "net.tcp://localhost:55001";
+			private const string DEFAULT_SERVICE_URI = "net.tcp://localhost:55001";
 
 			[XmlElement("ServiceUri", IsNullable=false)]
 			public string ServiceUri
 			{
 				get { return _ServiceUri; }
 				set { _ServiceUri = value; }
-			} private string _ServiceUri = DEFAULT__SERVICE_URI;
+			} private string _ServiceUri = DEFAULT_SERVICE_URI;
 		}
 
 		#endregion
