@@ -27,7 +27,7 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector.ClientRequests.Archiviation
 		/// A null config throws at construction. ToTask checks Config again because the property is
 		/// settable.
 		/// </summary>
-		public ArchiviationRequest(IArchiviationConfig config, string archiviationDirectoryPath, string archiveName, bool useManagedSystem)
+		public ArchiviationRequest(IArchiviationConfig config, string archiviationDirectoryPath, string archiveName, bool useSafeArchiviationLoader)
 		{
 			if (config == null)
 				throw new ArgumentException("Config parameter cannot be empty");
@@ -35,7 +35,7 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector.ClientRequests.Archiviation
 
 			this.ArchiviationDirectoryPath = archiviationDirectoryPath;
 			this.ArchiveName = archiveName;
-			this.UseSafeArchiviationLoader = useManagedSystem;
+			this.UseSafeArchiviationLoader = useSafeArchiviationLoader;
 		}
 
 		/// <summary>

@@ -52,8 +52,8 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector.ServerRequests.Publishing
 
             // Every publish request uses the same server operation; only the configuration values
             // differ.
-            var toTask = TasksModulesReferences.Server.BasicModule.PublishOperation;
-            var task = new ServerTaskRequest(toTask);
+            var operationId = TasksModulesReferences.Server.BasicModule.PublishOperation;
+            var task = new ServerTaskRequest(operationId);
 
             // Unlike the fax request, this sets configuration values one by one instead of calling
             // ToModuleOperationParameters, so the key names here must be kept in step with
