@@ -40,8 +40,7 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector.Entities
 		/// </summary>
 		public MailAddress ToMailAddress()
 		{
-			MailAddress x = new MailAddress(this.Address, this.DisplayName);
-			return x;
+			return new MailAddress(this.Address, this.DisplayName);
 		}
 
 		public override string ToString()
@@ -73,7 +72,7 @@ namespace Braranex.Aves.RemoteTasks.ServerConnector.Entities
 			}
 			else
 			{
-				obj._Address = value.ToString();
+				obj._Address = value;
 			}
 			return obj;
 		}
