@@ -415,9 +415,7 @@ namespace Braranex.SDK
             // -1 marks null so it can be told apart from an empty string.
             if (v == null) { return -1; }
 
-            Int32 OutResult = v.Length;
-
-            return OutResult;
+            return v.Length;
         }
 
         public static bool IsEmpty(this string v)
@@ -435,8 +433,7 @@ namespace Braranex.SDK
             {
                 DateTime OutDateTime;
 
-                bool IsSuccess = DateTime.TryParseExact(v, format, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out OutDateTime);
-                return IsSuccess;
+                return DateTime.TryParseExact(v, format, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out OutDateTime);
             }
             catch
             {

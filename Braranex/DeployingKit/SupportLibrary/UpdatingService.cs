@@ -593,7 +593,6 @@ namespace Braranex.DeployingKit.SupportLibrary
                 }
                 else if (source is DirectoryUpdateSource)
                 {
-                    DirectoryUpdateSource httpSource = (DirectoryUpdateSource)source;
                     if (!File.Exists(packageUri.LocalPath)) { return false; }
                     result = true;
                 }
@@ -642,7 +641,6 @@ namespace Braranex.DeployingKit.SupportLibrary
                 }
                 else if (source is DirectoryUpdateSource)
                 {
-                    DirectoryUpdateSource dirSource = (DirectoryUpdateSource)source;
                     if (File.Exists(packageUri.LocalPath))
                     {
                         File.Copy(packageUri.LocalPath, localPackagePath, true);

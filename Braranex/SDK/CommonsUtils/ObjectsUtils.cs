@@ -62,9 +62,6 @@ namespace Braranex.SDK.CommonsUtils
 			if (destinationObj == null)
 				throw new ArgumentNullException("Destination cannot be null.");
 
-			Type sourceType = sourceObj.GetType();
-			Type destinationType = destinationObj.GetType();
-
 			// Type compatibility is checked inside the recursive helper, not here.
 			copyMembersRecoursively(sourceObj, destinationObj, matchType, copyProperties, copyFields);
 		}

@@ -251,8 +251,6 @@ namespace Braranex.SDK.Logging
                 // writer. That failure is what the retry loop handles.
                 using (FileStream fileStream = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read))
                 {
-                    StreamReader sr = new StreamReader(fileStream);
-
                     fileStream.Seek(0, SeekOrigin.End);
 
                     StreamWriter sw = new StreamWriter(fileStream, Encoding.UTF8);

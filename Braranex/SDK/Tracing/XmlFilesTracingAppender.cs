@@ -221,8 +221,6 @@ namespace Braranex.SDK.Tracing
 
 				using (FileStream fs = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read))
 				{
-					StreamReader sr = new StreamReader(fs);
-
 					// Muove il puntatore a fine linea
 					fs.Seek(0, SeekOrigin.End);
 					StreamWriter sw = new StreamWriter(fs, Encoding.UTF8);

@@ -20,9 +20,7 @@ namespace Braranex.DeployingKit.SupportLibrary.Constants
                 // folder is read only once.
                 if (_TempInstallationDataDirPath == null)
                 {
-                    string OutPath = PathsUtils.CombineWinPath(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"Braranex\Updates\Unpack");
-
-                    _TempInstallationDataDirPath = OutPath;
+                    _TempInstallationDataDirPath = PathsUtils.CombineWinPath(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"Braranex\Updates\Unpack");
                 }
 
                 return _TempInstallationDataDirPath;

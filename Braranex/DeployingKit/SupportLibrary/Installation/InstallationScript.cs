@@ -87,7 +87,6 @@ namespace Braranex.DeployingKit.SupportLibrary.Installation
             if (xmlData.IsEmpty())
                 return new InstallationScript();
 
-            InstallationScript scriptData = new InstallationScript();
             return ObjectsUtils.GetInstanceFromXML<InstallationScript>(xmlData);
         }
 	
@@ -100,7 +99,6 @@ namespace Braranex.DeployingKit.SupportLibrary.Installation
 			if (filePath.IsEmpty() || !File.Exists(filePath))
 				throw new ArgumentException("File path must be a valid path");
 
-			InstallationScript scriptData = new InstallationScript();
 			// The file is read as UTF-8, which matches the encoding used by ToXml; malformed XML
 			// throws InvalidOperationException from XmlSerializer.
 			return ObjectsUtils.GetInstanceFromXML<InstallationScript>(File.ReadAllText(filePath, Encoding.UTF8));

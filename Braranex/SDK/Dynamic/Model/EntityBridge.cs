@@ -98,8 +98,7 @@ namespace Braranex.SDK.Dynamic.Model
                         propertyDescriptorList.Add(new EntityBridgePropertyDescription(key));
                   }
 
-                  var epdc = new PropertyDescriptorCollection((PropertyDescriptor[])propertyDescriptorList.ToArray());
-                  return epdc;
+                  return new PropertyDescriptorCollection((PropertyDescriptor[])propertyDescriptorList.ToArray());
             }
 
             public PropertyDescriptorCollection GetProperties()

@@ -84,8 +84,6 @@ namespace Braranex.DeployingKit.SupportLibrary.InternalSDK.Net
 		{
 			// Case-insensitive match against the whole header; a header with a charset suffix
 			// fails.
-			string InReceivedContentType = response.Headers["content-type"];
-
 			if (!this.AllowedContentType.IsEmpty())
 			{
 				if (!this.AllowedContentType.Equals(response.ContentType, StringComparison.OrdinalIgnoreCase))
