@@ -42,7 +42,7 @@ namespace Braranex.SDK.Tracing
 		public bool Initialized { get { return _Initialized; } }
 
 		protected ITracingService parentTracingService = null;
-		protected UInt64 currentFileSize = (UInt64)0;
+		protected UInt64 currentFileSize = 0;
 		protected XmlFilesTracingAppenderSettings _Settings;
 		public XmlFilesTracingAppenderSettings Settings { get { return _Settings; } }
 
@@ -306,14 +306,14 @@ namespace Braranex.SDK.Tracing
 		/// </summary>
 		public static UInt64 GetFileSizeInBytes(UInt64 FileSize, FileSizeFormats FileSizeFormat)
 		{
-			if (FileSize <= 0) { return (UInt64)(0); }
+			if (FileSize <= 0) { return 0; }
 
 			switch (FileSizeFormat)
 			{
 				case FileSizeFormats.B:
 					return FileSize;
 				case FileSizeFormats.Kb:
-					return (UInt64)(FileSize * 1024);
+					return FileSize * 1024;
 				case FileSizeFormats.Mb:
 					return FileSize * (UInt64)Math.Pow(1024, 2);
 				case FileSizeFormats.Gb:

@@ -98,12 +98,12 @@ namespace Braranex.SDK.Dynamic.Model
                         propertyDescriptorList.Add(new EntityBridgePropertyDescription(key));
                   }
 
-                  return new PropertyDescriptorCollection((PropertyDescriptor[])propertyDescriptorList.ToArray());
+                  return new PropertyDescriptorCollection(propertyDescriptorList.ToArray());
             }
 
             public PropertyDescriptorCollection GetProperties()
             {
-                  return GetProperties((Attribute[])null);
+                  return GetProperties(null);
             }
 
             public object GetPropertyOwner(PropertyDescriptor pd)
