@@ -153,7 +153,7 @@ namespace Braranex.DeployingKit.SupportLibrary
 			d.Refresh();
 			if (d.Exists == false) { return false; }
 
-			FileInfo toDeleteFileTag = new FileInfo(Braranex.SDK.CommonsUtils.PathsUtils.CombineWinPath(d.FullName, "~TODELETE"));
+			FileInfo toDeleteFileTag = new FileInfo(Braranex.SDK.CommonsUtils.PathsUtils.CombineWinPath(d.FullName, Braranex.DeployingKit.SupportLibrary.Constants.Installer.DIR_DELETION_MARKER_FILE_NAME));
 			return toDeleteFileTag.Exists;
 		}
 	} 

@@ -313,7 +313,7 @@ namespace Braranex.DeployingKit.SupportLibrary.Installation
 
                 if (tempInstallationDataDir.Exists)
                 {
-                    var deletionMarkerFilePath = PathsUtils.CombineWinPath(tempInstallationDataDir.FullName, "~TODELETE");
+                    var deletionMarkerFilePath = PathsUtils.CombineWinPath(tempInstallationDataDir.FullName, Constants.Installer.DIR_DELETION_MARKER_FILE_NAME);
                     // A hidden, empty "~TODELETE" file marks the package folder for deletion. It
                     // is written only once, even if cleanup runs again.
                     if (!File.Exists(deletionMarkerFilePath))
@@ -378,21 +378,21 @@ namespace Braranex.DeployingKit.SupportLibrary.Installation
             // Token order matters. "?COMMON_PROGRAM_FILES?" is replaced before its "_X86?"
             // variant, which does not contain that exact text, so both resolve correctly. The same
             // holds for "?DESKTOP?" and "?DESKTOP_DIRECTORY?".
-            resultPath = resultPath.Replace("?DESTINATION_DIR_PATH?", _Settings.DestinationPath);
-            resultPath = resultPath.Replace("?PACKAGE_DIR?", _Settings.SourcePackageDirectoryPath);
+            resultPath = resultPath.Replace(Constants.Installer.PathMarkers.DESTINATION_DIR, _Settings.DestinationPath);
+            resultPath = resultPath.Replace(Constants.Installer.PathMarkers.PACKAGE_DIR, _Settings.SourcePackageDirectoryPath);
 
-            resultPath = resultPath.Replace("?APPLICATION_DATA?", Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData));
-            resultPath = resultPath.Replace("?COMMON_APPLICATION_DATA?", Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData));
-            resultPath = resultPath.Replace("?COMMON_PROGRAM_FILES?", Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles));
-            resultPath = resultPath.Replace("?COMMON_PROGRAM_FILES_X86?", Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFilesX86));
-            resultPath = resultPath.Replace("?COMMON_START_MENU?", Environment.GetFolderPath(Environment.SpecialFolder.CommonStartMenu));
-            resultPath = resultPath.Replace("?DESKTOP?", Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
-            resultPath = resultPath.Replace("?DESKTOP_DIRECTORY?", Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
-            resultPath = resultPath.Replace("?SYSTEM?", Environment.GetFolderPath(Environment.SpecialFolder.System));
-            resultPath = resultPath.Replace("?SYSTEM_X86?", Environment.GetFolderPath(Environment.SpecialFolder.SystemX86));
-            resultPath = resultPath.Replace("?WINDOWS?", Environment.GetFolderPath(Environment.SpecialFolder.Windows));
-            resultPath = resultPath.Replace("?START_MENU?", Environment.GetFolderPath(Environment.SpecialFolder.StartMenu));
-            resultPath = resultPath.Replace("?LOCAL_APPLICATION_DATA?", Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
+            resultPath = resultPath.Replace(Constants.Installer.PathMarkers.APPLICATION_DATA, Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData));
+            resultPath = resultPath.Replace(Constants.Installer.PathMarkers.COMMON_APPLICATION_DATA, Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData));
+            resultPath = resultPath.Replace(Constants.Installer.PathMarkers.COMMON_PROGRAM_FILES, Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles));
+            resultPath = resultPath.Replace(Constants.Installer.PathMarkers.COMMON_PROGRAM_FILES_X86, Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFilesX86));
+            resultPath = resultPath.Replace(Constants.Installer.PathMarkers.COMMON_START_MENU, Environment.GetFolderPath(Environment.SpecialFolder.CommonStartMenu));
+            resultPath = resultPath.Replace(Constants.Installer.PathMarkers.DESKTOP, Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
+            resultPath = resultPath.Replace(Constants.Installer.PathMarkers.DESKTOP_DIRECTORY, Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
+            resultPath = resultPath.Replace(Constants.Installer.PathMarkers.SYSTEM, Environment.GetFolderPath(Environment.SpecialFolder.System));
+            resultPath = resultPath.Replace(Constants.Installer.PathMarkers.SYSTEM_X86, Environment.GetFolderPath(Environment.SpecialFolder.SystemX86));
+            resultPath = resultPath.Replace(Constants.Installer.PathMarkers.WINDOWS, Environment.GetFolderPath(Environment.SpecialFolder.Windows));
+            resultPath = resultPath.Replace(Constants.Installer.PathMarkers.START_MENU, Environment.GetFolderPath(Environment.SpecialFolder.StartMenu));
+            resultPath = resultPath.Replace(Constants.Installer.PathMarkers.LOCAL_APPLICATION_DATA, Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
 
             // Any leftover relative result, for example a path with an unknown token, is also
             // anchored at the destination folder.
