@@ -255,10 +255,10 @@ namespace Braranex.SDK
 
             // Piece count rounded up, 7/3 = 2.33 becomes 3, so a leftover tail is added after the
             // loop.
-            double InvertsionsCount = (double)v.Length / (double)charsCount;
-            if (InvertsionsCount > Math.Truncate(InvertsionsCount))
+            double PiecesCount = (double)v.Length / (double)charsCount;
+            if (PiecesCount > Math.Truncate(PiecesCount))
             {
-                InvertsionsCount = Math.Truncate(InvertsionsCount) + 1;
+                PiecesCount = Math.Truncate(PiecesCount) + 1;
             }
 
             for (int i = 0; i <= v.Length; i += charsCount)
@@ -269,7 +269,7 @@ namespace Braranex.SDK
                 }
             }
 
-            if (OutValues.Count < InvertsionsCount)
+            if (OutValues.Count < PiecesCount)
             {
                 OutValues.Add(v.Substring(OutValues.Count * charsCount, v.Length - OutValues.Count * charsCount));
             }

@@ -577,11 +577,11 @@ namespace Braranex.DeployingKit.SupportLibrary
                 }
                 else if (source is FtpUpdateSource)
                 {
-                    FtpUpdateSource httpSource = (FtpUpdateSource)source;
+                    FtpUpdateSource ftpSource = (FtpUpdateSource)source;
                     WebRequest webRequest = WebRequest.Create(packageUri.AbsoluteUri);
 
-                    if (httpSource.Credentials != null) { webRequest.Credentials = httpSource.Credentials; }
-                    if (httpSource.Proxy != null) { webRequest.Proxy = httpSource.Proxy; }
+                    if (ftpSource.Credentials != null) { webRequest.Credentials = ftpSource.Credentials; }
+                    if (ftpSource.Proxy != null) { webRequest.Proxy = ftpSource.Proxy; }
 
                     webRequest.Method = "SIZE";
 
@@ -728,13 +728,13 @@ namespace Braranex.DeployingKit.SupportLibrary
 
                 #region Copy the updater file into the update package folder
 
-                DirectoryInfo ai = new DirectoryInfo(_DestinationDirPath);
+                DirectoryInfo destinationDir = new DirectoryInfo(_DestinationDirPath);
                 FileInfo scriptInfo = new FileInfo(PathsUtils.CombineWinPath(new string[] { packageDirPath, "package", "installScript.xml" }));
 
                 DirectoryInfo dataDirInfo = new DirectoryInfo(PathsUtils.CombineWinPath(new string[] { packageDirPath, "package", "Data" }));
                 if (!scriptInfo.Exists || !dataDirInfo.Exists) { throw new Exceptions.InvalidInstallationPackageException("The downloaded package is invalid or corrupted"); }
 
-                var updaterApplicationFile = ai.GetFiles("DeployingKit.InstallerEngine.exe", SearchOption.AllDirectories).FirstOrDefault();
+                var updaterApplicationFile = destinationDir.GetFiles("DeployingKit.InstallerEngine.exe", SearchOption.AllDirectories).FirstOrDefault();
                 var updaterApplicationPackageFile = dataDirInfo.GetFiles("DeployingKit.InstallerEngine.exe", SearchOption.AllDirectories).FirstOrDefault();
                 if (updaterApplicationPackageFile != null) { updaterApplicationPackageFile.CopyTo(PathsUtils.CombineWinPath(new string[] { packageDirPath, "DeployingKit.InstallerEngine.exe" }), true); }
                 else if (updaterApplicationFile != null) { updaterApplicationFile.CopyTo(PathsUtils.CombineWinPath(new string[] { packageDirPath, "DeployingKit.InstallerEngine.exe" }), true); }
@@ -748,7 +748,7 @@ namespace Braranex.DeployingKit.SupportLibrary
                 StringBuilder argumentsBuilder = new StringBuilder();
                 if (enableLogging) { argumentsBuilder.AppendFormat("-l").Append(" "); }
                 argumentsBuilder.AppendFormat("-s=\"{0}\"", packageDirPath).Append(" ");
-                argumentsBuilder.AppendFormat("-d=\"{0}\"", ai).Append(" ");
+                argumentsBuilder.AppendFormat("-d=\"{0}\"", destinationDir).Append(" ");
                 argumentsBuilder.AppendFormat("-pid={0}", Process.GetCurrentProcess().Id.ToString()).Append(" ");
                 argumentsBuilder.AppendFormat("-pn=\"{0}\"", Process.GetCurrentProcess().ProcessName).Append(" ");
                 Process.Start(new ProcessStartInfo(updaterPath, argumentsBuilder.ToString()));

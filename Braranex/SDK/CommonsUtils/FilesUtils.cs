@@ -341,12 +341,12 @@ namespace Braranex.SDK.CommonsUtils
 
 			// The destination file keeps the source file name; only the folder is chosen by the
 			// caller.
-			FileInfo sourceFile_FilePath = new FileInfo(sourceFile);
+			FileInfo sourceFile_FileInfo = new FileInfo(sourceFile);
 			DirectoryInfo destinationDir_DirectoryInfo = new DirectoryInfo(destinationDir);
-			FileInfo destinationFile_FileInfo = new FileInfo(PathsUtils.CombineWinPath(destinationDir, sourceFile_FilePath.Name));
+			FileInfo destinationFile_FileInfo = new FileInfo(PathsUtils.CombineWinPath(destinationDir, sourceFile_FileInfo.Name));
 
 
-			if (!sourceFile_FilePath.Exists)
+			if (!sourceFile_FileInfo.Exists)
 				return false;
 
 			if (!destinationDir_DirectoryInfo.Exists && !createDestination)
@@ -374,7 +374,7 @@ namespace Braranex.SDK.CommonsUtils
 
 			// Copy failures propagate as exceptions; only the precondition checks above return
 			// false.
-			sourceFile_FilePath.CopyTo(destinationFile_FileInfo.FullName, overwrite);
+			sourceFile_FileInfo.CopyTo(destinationFile_FileInfo.FullName, overwrite);
 
 			// With no attributes to apply the copy is done.
 			if (attribMask.IsEmpty() && !resetAttribs)

@@ -163,13 +163,13 @@ namespace Braranex.SDK.Logging
             {
                 bool isWrited = false;
 
-                int tyIndex = 1;
+                int tryIndex = 1;
 
                 string logItemInfo = this.GenerateLog(logInfo);
 
                 // Tries the normal file up to 3 times, 50 ms apart, in case another writer is
                 // holding it briefly.
-                while ((!isWrited) && (tyIndex <= 3))
+                while ((!isWrited) && (tryIndex <= 3))
                 {
                     if (this.WriteLogOnFile(this.GetLogFilePath(logInfo), logItemInfo))
                     {
@@ -177,7 +177,7 @@ namespace Braranex.SDK.Logging
                     }
                     else
                     {
-                        tyIndex++;
+                        tryIndex++;
                         Thread.Sleep(50);
                     }
                 }
