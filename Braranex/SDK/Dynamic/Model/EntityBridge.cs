@@ -98,13 +98,12 @@ namespace Braranex.SDK.Dynamic.Model
                         propertyDescriptorList.Add(new EntityBridgePropertyDescription(key));
                   }
 
-                  var epdc = new PropertyDescriptorCollection((PropertyDescriptor[])propertyDescriptorList.ToArray());
-                  return epdc;
+                  return new PropertyDescriptorCollection(propertyDescriptorList.ToArray());
             }
 
             public PropertyDescriptorCollection GetProperties()
             {
-                  return GetProperties((Attribute[])null);
+                  return GetProperties(null);
             }
 
             public object GetPropertyOwner(PropertyDescriptor pd)
