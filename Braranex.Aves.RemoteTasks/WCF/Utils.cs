@@ -22,7 +22,7 @@ namespace Braranex.Aves.RemoteTasks.WCF
 				customHostName = Environment.MachineName;
 			}
 
-			return string.Format("net.pipe://{0}/Aves/{1}/{2}", customHostName, selfHostingId, "art.internal/v1");
+			return string.Format("net.pipe://{0}/Aves/{1}/{2}", customHostName, selfHostingId, Constants.ServiceSuffix.V1.UriSuffix.INTERNAL_SERVICE_V1_URI_SUFFIX);
 		}
 		public static string GetInternalStreamingServiceSelfHostingUri(string selfHostingId, string customHostName)
 		{
@@ -31,7 +31,7 @@ namespace Braranex.Aves.RemoteTasks.WCF
 				customHostName = Environment.MachineName;
 			}
 
-			return string.Format("net.pipe://{0}/Aves/{1}/{2}", customHostName, selfHostingId, "art.internal_streamed/v1");
+			return string.Format("net.pipe://{0}/Aves/{1}/{2}", customHostName, selfHostingId, Constants.ServiceSuffix.V1.UriSuffix.INTERNAL_STREAMED_SERVICE_V1_URI_SUFFIX);
 		}
 		public static string GetExternalServiceSelfHostingUri(string selfHostingId, string customHostName)
 		{
@@ -40,7 +40,7 @@ namespace Braranex.Aves.RemoteTasks.WCF
 				customHostName = Environment.MachineName;
 			}
 
-			return string.Format("http://{0}:55000/Aves/{1}/{2}", customHostName, selfHostingId, "art.external/v1");
+			return string.Format("http://{0}:55000/Aves/{1}/{2}", customHostName, selfHostingId, Constants.ServiceSuffix.V1.UriSuffix.EXTERNAL_SERVICE_V1_URI_SUFFIX);
 		}
 		public static string GetExternalStreamingServiceSelfHostingUri(string selfHostingId, string customHostName)
 		{
@@ -49,24 +49,24 @@ namespace Braranex.Aves.RemoteTasks.WCF
 				customHostName = Environment.MachineName;
 			}
 
-			return string.Format("http://{0}:55000/Aves/{1}/{2}", customHostName, selfHostingId, "art.external_streamed/v1");
+			return string.Format("http://{0}:55000/Aves/{1}/{2}", customHostName, selfHostingId, Constants.ServiceSuffix.V1.UriSuffix.EXTERNAL_STREAMED_SERVICE_V1_URI_SUFFIX);
 		}
 
 		public static string GetInternalServiceUri(string baseUri)
 		{
-            return PathsUtils.CombineUrl(baseUri, "art.internal/v1");            
+            return PathsUtils.CombineUrl(baseUri, Constants.ServiceSuffix.V1.UriSuffix.INTERNAL_SERVICE_V1_URI_SUFFIX);            
 		}
 		public static string GetInternalStreamingServiceUri(string baseUri)
 		{
-			return PathsUtils.CombineUrl(baseUri, "art.internal_streamed/v1");
+			return PathsUtils.CombineUrl(baseUri, Constants.ServiceSuffix.V1.UriSuffix.INTERNAL_STREAMED_SERVICE_V1_URI_SUFFIX);
 		}
 		public static string GetExternalServiceUri(string baseUri)
 		{
-			return PathsUtils.CombineUrl(baseUri, "art.external/v1");            
+			return PathsUtils.CombineUrl(baseUri, Constants.ServiceSuffix.V1.UriSuffix.EXTERNAL_SERVICE_V1_URI_SUFFIX);            
 		}
 		public static string GetExternalStreamingServiceUri(string baseUri)
 		{
-			return PathsUtils.CombineUrl(baseUri, "art.external_streamed/v1");
+			return PathsUtils.CombineUrl(baseUri, Constants.ServiceSuffix.V1.UriSuffix.EXTERNAL_STREAMED_SERVICE_V1_URI_SUFFIX);
 		}
 		#endregion
 	}

@@ -51,11 +51,11 @@ namespace Braranex.Aves.RemoteTasks.LegacyTools.WCF.V1
 			try
 			{
 				// 1.  Crea il canale Service Contract
-				string serviceEndPointName = "LegacyTools_V1_" + parentProcessInfo.AvesConnectionID;
+				string serviceEndPointName = Constants.LEGACY_TOOLS_SERVICE_V1_ENDPOINT_PREFIX + parentProcessInfo.AvesConnectionID;
 
 				// Named Pipe
 				Binding binding = BraraNexSDK.BindingFactory.GetNamedPipeBinding(false);
-                string serviceUri = PathsUtils.CombineUrl("net.pipe://localhost/Aves/LegacyTools/v1/", parentProcessInfo.AvesConnectionID, "");
+                string serviceUri = PathsUtils.CombineUrl(Constants.LEGACY_TOOLS_SERVICE_V1_URI_PREFIX, parentProcessInfo.AvesConnectionID, Constants.LEGACY_TOOLS_SERVICE_V1_URI_SUFFIX);
                 DuplexChannelFactory<ILegacyToolsService> channelFactory;
                 var tmp = CreateDuplexHostClient<ILegacyToolsService>(serviceUri, serviceEndPointName, binding, context, out channelFactory);
                 // The factory is stored only after the channel has been created, so a failed
