@@ -146,8 +146,7 @@ namespace Braranex.Aves.RemoteTasks.WCF
 			serviceUri = serviceUri.TrimEnd(new char[] { '/' });
 			// The factory is not kept anywhere, so it cannot be closed apart from the channel.
 			ChannelFactory<T> factory = new ChannelFactory<T>(binding, new EndpointAddress(serviceUri));
-			T ret = factory.CreateChannel();
-			return ret;
+			return factory.CreateChannel();
 		}
 
 		private static T CreateDuplexHostClient<T>(string serviceUri, Binding binding, InstanceContext ctx)
@@ -155,8 +154,7 @@ namespace Braranex.Aves.RemoteTasks.WCF
 			serviceUri = serviceUri.TrimEnd(new char[] { });
 			serviceUri = serviceUri.TrimEnd(new char[] { '/' });			
 			DuplexChannelFactory<T> factory = new DuplexChannelFactory<T>(ctx, binding, new EndpointAddress(serviceUri));
-			T ret = factory.CreateChannel();
-			return ret;
+			return factory.CreateChannel();
 		}
 		#endregion
 	}

@@ -57,12 +57,10 @@ namespace Braranex.Aves.RemoteTasks.LegacyTools.WCF.V1
 				Binding binding = BraraNexSDK.BindingFactory.GetNamedPipeBinding(false);
                 string serviceUri = PathsUtils.CombineUrl(Constants.LEGACY_TOOLS_SERVICE_V1_URI_PREFIX, parentProcessInfo.AvesConnectionID, Constants.LEGACY_TOOLS_SERVICE_V1_URI_SUFFIX);
                 DuplexChannelFactory<ILegacyToolsService> channelFactory;
-                var tmp = CreateDuplexHostClient<ILegacyToolsService>(serviceUri, serviceEndPointName, binding, context, out channelFactory);
+                ret = CreateDuplexHostClient<ILegacyToolsService>(serviceUri, serviceEndPointName, binding, context, out channelFactory);
                 // The factory is stored only after the channel has been created, so a failed
                 // creation leaves nothing to abort.
                 this.channelFactories.Add(channelFactory);
-
-				ret = tmp;
 			}
 			catch (Exception)
 			{
