@@ -20,7 +20,7 @@ namespace Braranex.Aves.RemoteTasks.LegacyTools.Utils
 			}
 			catch (Exception)
 			{
-                return LegacyToolsUtils.GetProcessInfo((Process)null);
+                return LegacyToolsUtils.GetProcessInfo(null);
 			}
 		}
 
