@@ -440,8 +440,8 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
                     // is created.
                     if(checkAllVersionNumbers)
                     {
-                        var existence = this._loadedModules[modKey];
-                        return !(existence.ModuleVersion.CompareTo(moduleVersion) != 0);
+                        var loadedModule = this._loadedModules[modKey];
+                        return !(loadedModule.ModuleVersion.CompareTo(moduleVersion) != 0);
                     }
                     else
                     return true;
@@ -469,7 +469,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
                 // The new domain's base directory is that of this assembly, so the proxy type can
                 // be resolved there; the module itself is loaded by full path.
                 domainSetup.ApplicationBase = new FileInfo(Assembly.GetExecutingAssembly().Location).Directory.FullName;
-                PermissionSet permissionSetDomain = GetsPermissionSetForAppDomain(moduleName);
+                PermissionSet permissionSetDomain = GetPermissionSetForAppDomain(moduleName);
                 // The new domain receives the current domain's evidence and the permission set
                 // returned for the module.
                 adomain = AppDomain.CreateDomain(appName, AppDomain.CurrentDomain.Evidence, domainSetup, permissionSetDomain);
@@ -614,7 +614,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
         /// <summary>
         /// Restituisce il pacchetto dei permessi da assegnare al dominio di applicazione del modulo.
         /// </summary>
-        private PermissionSet GetsPermissionSetForAppDomain(string moduleName)
+        private PermissionSet GetPermissionSetForAppDomain(string moduleName)
         {
             // Returns an unrestricted permission set for every module, whatever the name.
             PermissionSet ps = new PermissionSet(PermissionState.Unrestricted);
@@ -794,10 +794,10 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
         public TaskModuleOperationParametersCollection Parameters { get; set; }
         public TaskModuleOperationResult() { }
 
-        public TaskModuleOperationResult(TaskModuleOperationResultCodes resultCode, string erroMessage)
+        public TaskModuleOperationResult(TaskModuleOperationResultCodes resultCode, string errorMessage)
         {
             this.ResultCode = resultCode;
-            this.ErrorMessage = erroMessage;
+            this.ErrorMessage = errorMessage;
         }
     }
 
@@ -920,13 +920,13 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 
         public RemoteClientTaskModuleOperationResult(IEnumerable<ILogItem> taskModuleLogsItems
             , TaskModuleOperationResultCodes resultCode
-            , string erroMessage) : this(taskModuleLogsItems, resultCode, erroMessage, null) { }
+            , string errorMessage) : this(taskModuleLogsItems, resultCode, errorMessage, null) { }
 
         public RemoteClientTaskModuleOperationResult(IEnumerable<ILogItem> taskModuleLogsItems
             , TaskModuleOperationResultCodes resultCode
-            , string erroMessage
+            , string errorMessage
             , TaskModuleOperationResultResponseTask responseTask)
-            : base(taskModuleLogsItems, resultCode, erroMessage)
+            : base(taskModuleLogsItems, resultCode, errorMessage)
         {
             this.ResponseTask = responseTask;
         }

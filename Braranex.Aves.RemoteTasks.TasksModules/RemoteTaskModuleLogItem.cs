@@ -51,9 +51,9 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 		/// </summary>
 		/// <param name="logType"></param>
 		/// <param name="message"></param>
-		public RemoteTaskModuleLogItem(String ContextData, LogTypes logType, String message)
+		public RemoteTaskModuleLogItem(String contextData, LogTypes logType, String message)
 		{
-			this._contextData = ContextData;
+			this._contextData = contextData;
 			// Takes the local time of the domain creating the entry; use the other constructor to
 			// keep an existing timestamp.
 			this._dateAndTime = DateTime.Now;
@@ -66,11 +66,11 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 		/// </summary>
 		/// <param name="logType"></param>
 		/// <param name="message"></param>
-		public RemoteTaskModuleLogItem(String ContextData, DateTime logDate, LogTypes logType, String message)
+		public RemoteTaskModuleLogItem(String contextData, DateTime logDate, LogTypes logType, String message)
 		{
 			// This overload keeps the given date, so entries can be rebuilt with their original
 			// time.
-			this._contextData = ContextData;
+			this._contextData = contextData;
 			this._dateAndTime = logDate;
 			this._logType = logType;
 			this._message = message;

@@ -48,13 +48,13 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 		/// </summary>
 		/// <param name="taskModuleLogsItems">lista dei log di esecuzione del modulo</param>
 		/// <param name="resultCode">codice identificativo del risultato</param>
-		/// <param name="erroMessage">eventuale messaggio di errore</param>
-		public RemoteTaskModuleOperationResult(IEnumerable<ILogItem> taskModuleLogsItems, TaskModuleOperationResultCodes resultCode, String erroMessage)
+		/// <param name="errorMessage">eventuale messaggio di errore</param>
+		public RemoteTaskModuleOperationResult(IEnumerable<ILogItem> taskModuleLogsItems, TaskModuleOperationResultCodes resultCode, String errorMessage)
 		{
 			// A null log list becomes an empty list, so TaskModuleLogsItems never returns null.
 			_taskModuleLogsItems = taskModuleLogsItems.NotNull(new List<ILogItem>());
 			ResultCode = resultCode;
-			ErrorMessage = erroMessage;
+			ErrorMessage = errorMessage;
 		}
 
 	}

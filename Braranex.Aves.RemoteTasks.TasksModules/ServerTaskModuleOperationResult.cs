@@ -16,10 +16,10 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
         {
 
         }
-        public ServerTaskModuleOperationResult(TaskModuleOperationResultCodes resultCode, string erroMessage)
+        public ServerTaskModuleOperationResult(TaskModuleOperationResultCodes resultCode, string errorMessage)
         {
             ResultCode = resultCode;
-            ErrorMessage = erroMessage;
+            ErrorMessage = errorMessage;
         }
     }
 }

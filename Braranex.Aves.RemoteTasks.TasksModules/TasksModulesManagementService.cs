@@ -273,7 +273,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 				// resolves there; the module file is reached by full path.
 				setup.ApplicationBase = new FileInfo(Assembly.GetExecutingAssembly().Location).Directory.FullName;
 
-				PermissionSet permissions = GetsPermissionSetForAppDomain(moduleName);
+				PermissionSet permissions = GetPermissionSetForAppDomain(moduleName);
 
 				workDomain = AppDomain.CreateDomain(domainName, AppDomain.CurrentDomain.Evidence, setup,
 					permissions);
@@ -329,7 +329,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 
 		}
 
-		private PermissionSet GetsPermissionSetForAppDomain( String moduleName )
+		private PermissionSet GetPermissionSetForAppDomain( String moduleName )
 		{
 			PermissionSet permissions = null;
 			permissions = new PermissionSet(PermissionState.Unrestricted);
@@ -379,11 +379,11 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 
 				// A new operation instance is created in the module's domain for every call, so
 				// its collected logs start empty each time.
-				object moduleProcessHandle = module.ModuleAppDomain.CreateInstanceFromAndUnwrap(module.ModuleAssemblyFilePath, operation.ClassType);
+				object operationInstance = module.ModuleAppDomain.CreateInstanceFromAndUnwrap(module.ModuleAssemblyFilePath, operation.ClassType);
 
 
 				IRemoteTaskModuleOperationResult result =
-					(IRemoteTaskModuleOperationResult)((IRemoteTaskModuleOperation<TTaskExecutionResponse>)moduleProcessHandle).Execute(context, config, parameters, attachments);
+					(IRemoteTaskModuleOperationResult)((IRemoteTaskModuleOperation<TTaskExecutionResponse>)operationInstance).Execute(context, config, parameters, attachments);
 
 
 				return result;
