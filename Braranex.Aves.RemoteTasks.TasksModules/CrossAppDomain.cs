@@ -85,7 +85,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
                     foreach(Type it in t.GetInterfaces())
                         if (it.FullName.Equals(comparisonInterfaceType.FullName))
                         {
-                            foreach (CustomAttributeData customAttributeData in ((MemberInfo)t).GetCustomAttributesData())
+                            foreach (CustomAttributeData customAttributeData in t.GetCustomAttributesData())
                             {
                                 CustomAttributeData cdata = customAttributeData;
                                 // The attribute is matched by the full name of its declaring type,
@@ -537,7 +537,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
             {
                 //Verific che il nome del modulo non sia vuoto o composto da spazi
                 if (moduleName.IsEmpty())
-                    return (ITaskModuleOperationResult)(TTaskExecutionResponse)
+                    return (TTaskExecutionResponse)
                         Activator.CreateInstance(typeof(TTaskExecutionResponse), TaskModuleOperationResultCodes.ModuleNotValid, "Nome del modulo non valido");
 
                 //Se il modulo non è stato caricato provo a caricarlo
@@ -546,7 +546,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
                     //Se non è riuscito a caricarlo restituisco errore
                     bool res = this.TryToLoadModule(moduleName, moduleVersion, false);
                     if (!res)
-                        return (ITaskModuleOperationResult)(TTaskExecutionResponse)Activator.CreateInstance(typeof(TTaskExecutionResponse), TaskModuleOperationResultCodes.ModuleNotFound, "Modulo non disponibile");
+                        return (TTaskExecutionResponse)Activator.CreateInstance(typeof(TTaskExecutionResponse), TaskModuleOperationResultCodes.ModuleNotFound, "Modulo non disponibile");
                 }
 
                 //Ricavo l'istanza dello assembly del modulo
@@ -554,13 +554,13 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 
                 //Se l'operazione non è disponibile restituisco un errore
                 if (!mInfo.Operations.ContainsKey(operationName))
-                    return (ITaskModuleOperationResult)(TTaskExecutionResponse)Activator.CreateInstance(typeof(TTaskExecutionResponse), TaskModuleOperationResultCodes.ModuleOperationNotFound, "Operazione non disponibile nel modulo");
+                    return (TTaskExecutionResponse)Activator.CreateInstance(typeof(TTaskExecutionResponse), TaskModuleOperationResultCodes.ModuleOperationNotFound, "Operazione non disponibile nel modulo");
 
                 ModuleOperationInfo moi = mInfo.Operations[operationName];
                 
                 //Eseguo l'operazione
                 object instance = mInfo.ModuleAppDomain.CreateInstanceFromAndUnwrap(mInfo.ModuleAssemblyFilePath, moi.ClassType);
-                ITaskModuleOperationResult ret = (ITaskModuleOperationResult)((ITaskModuleOperation<TTaskExecutionResponse>)instance).Execute(context, config, parameters, attachments);
+                ITaskModuleOperationResult ret = ((ITaskModuleOperation<TTaskExecutionResponse>)instance).Execute(context, config, parameters, attachments);
 
                 return ret;
             }
@@ -568,7 +568,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
             {
                 // Unexpected exceptions are returned as UnknownError carrying the whole exception
                 // text, stack included.
-                return (ITaskModuleOperationResult)(TTaskExecutionResponse)Activator.CreateInstance(typeof(TTaskExecutionResponse),TaskModuleOperationResultCodes.UnknownError, ex.ToString());
+                return (TTaskExecutionResponse)Activator.CreateInstance(typeof(TTaskExecutionResponse),TaskModuleOperationResultCodes.UnknownError, ex.ToString());
             }
         }
         #endregion

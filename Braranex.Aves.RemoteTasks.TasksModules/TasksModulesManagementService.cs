@@ -383,7 +383,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 
 
 				IRemoteTaskModuleOperationResult result =
-					(IRemoteTaskModuleOperationResult)((IRemoteTaskModuleOperation<TTaskExecutionResponse>)operationInstance).Execute(context, config, parameters, attachments);
+					((IRemoteTaskModuleOperation<TTaskExecutionResponse>)operationInstance).Execute(context, config, parameters, attachments);
 
 
 				return result;

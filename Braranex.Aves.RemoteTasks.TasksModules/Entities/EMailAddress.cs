@@ -73,7 +73,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules.Entities
             else
             {
                 // The raw value is stored without trimming, unlike the bracketed branch.
-                ret._Address = value.ToString();
+                ret._Address = value;
             }
 
             return ret;
