@@ -51,7 +51,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
                 {
                     try
                     {
-                        Assembly refAsm = Assembly.ReflectionOnlyLoad(refAsmName.FullName);
+                        Assembly.ReflectionOnlyLoad(refAsmName.FullName);
                     }
                     catch { }
                 }
@@ -85,9 +85,8 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
                     foreach(Type it in t.GetInterfaces())
                         if (it.FullName.Equals(comparisonInterfaceType.FullName))
                         {
-                            foreach (CustomAttributeData customAttributeData in t.GetCustomAttributesData())
+                            foreach (CustomAttributeData cdata in t.GetCustomAttributesData())
                             {
-                                CustomAttributeData cdata = customAttributeData;
                                 // The attribute is matched by the full name of its declaring type,
                                 // since reflection-only attributes cannot be instantiated and must
                                 // be read through CustomAttributeData.
@@ -319,10 +318,6 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
             SortedList<Version, ModuleComponentsInfo> modulesFound = new SortedList<Version, ModuleComponentsInfo>();
             try
             {
-                //Ricavo i tipi necessari per l'ispezione
-                Type typI = typeof(ITaskModuleOperation<>);
-                Type typD = typeof(TaskModuleOperationAttribute);
-
                 //Accedo alla directory principale dei moduli
                 DirectoryInfo mods = this._modulesDirectory;
                 //Itero la ricerca di ogni directory con il nome del modulo corrente
@@ -447,10 +442,6 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
                     return true;
                 }
 
-                //Ricavo i tipi necessari per l'ispezione
-                Type typI = typeof(ITaskModuleOperation<>);
-                Type typD = typeof(TaskModuleOperationAttribute);
-
                 //Ricavo i componenti del modulo se reperibili
                 ModuleComponentsInfo mci = this.GetModuleComponents(moduleName, moduleVersion, checkAllVersionNumbers);
                 //Se i componenti non sono presenti restituisco false
@@ -560,9 +551,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
                 
                 //Eseguo l'operazione
                 object instance = mInfo.ModuleAppDomain.CreateInstanceFromAndUnwrap(mInfo.ModuleAssemblyFilePath, moi.ClassType);
-                ITaskModuleOperationResult ret = ((ITaskModuleOperation<TTaskExecutionResponse>)instance).Execute(context, config, parameters, attachments);
-
-                return ret;
+                return ((ITaskModuleOperation<TTaskExecutionResponse>)instance).Execute(context, config, parameters, attachments);
             }
             catch (Exception ex)
             {
@@ -617,8 +606,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
         private PermissionSet GetPermissionSetForAppDomain(string moduleName)
         {
             // Returns an unrestricted permission set for every module, whatever the name.
-            PermissionSet ps = new PermissionSet(PermissionState.Unrestricted);
-            return ps;
+            return new PermissionSet(PermissionState.Unrestricted);
         }
         #endregion
     }

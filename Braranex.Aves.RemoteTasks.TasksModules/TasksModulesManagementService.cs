@@ -254,9 +254,6 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 					return (loadedModule.ModuleVersion.CompareTo(moduleVersion) == 0);
 				}
 
-				Type validModuleOperationInterface = typeof(ITaskModuleOperation<>);
-				Type validModuleAttributeType = typeof(TaskModuleOperationAttribute);
-
 				ModuleComponentsInfo selected = GetModuleComponents(moduleName, moduleVersion, checkAllVersionNumbers);
 
 				if (selected == null)
@@ -331,10 +328,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 
 		private PermissionSet GetPermissionSetForAppDomain( String moduleName )
 		{
-			PermissionSet permissions = null;
-			permissions = new PermissionSet(PermissionState.Unrestricted);
-
-			return permissions;
+			return new PermissionSet(PermissionState.Unrestricted);
 		}
 
 
@@ -382,11 +376,8 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 				object operationInstance = module.ModuleAppDomain.CreateInstanceFromAndUnwrap(module.ModuleAssemblyFilePath, operation.ClassType);
 
 
-				IRemoteTaskModuleOperationResult result =
+				return
 					((IRemoteTaskModuleOperation<TTaskExecutionResponse>)operationInstance).Execute(context, config, parameters, attachments);
-
-
-				return result;
 
 			}
 			catch (Exception ex)
@@ -407,9 +398,6 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 
 			try
 			{
-
-				Type validModuleOperationInterface = typeof(ITaskModuleOperation<>);
-				Type validModuleAttributeType = typeof(TaskModuleOperationAttribute);
 
 				// Cerca tutti i file
 				foreach (DirectoryInfo moduleDirectory in this._modulesDirectory.GetDirectories())
