@@ -254,9 +254,6 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 					return (loadedModule.ModuleVersion.CompareTo(moduleVersion) == 0);
 				}
 
-				Type validModuleOperationInterface = typeof(ITaskModuleOperation<>);
-				Type validModuleAttributeType = typeof(TaskModuleOperationAttribute);
-
 				ModuleComponentsInfo selected = GetModuleComponents(moduleName, moduleVersion, checkAllVersionNumbers);
 
 				if (selected == null)
@@ -273,7 +270,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 				// resolves there; the module file is reached by full path.
 				setup.ApplicationBase = new FileInfo(Assembly.GetExecutingAssembly().Location).Directory.FullName;
 
-				PermissionSet permissions = GetsPermissionSetForAppDomain(moduleName);
+				PermissionSet permissions = GetPermissionSetForAppDomain(moduleName);
 
 				workDomain = AppDomain.CreateDomain(domainName, AppDomain.CurrentDomain.Evidence, setup,
 					permissions);
@@ -329,12 +326,9 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 
 		}
 
-		private PermissionSet GetsPermissionSetForAppDomain( String moduleName )
+		private PermissionSet GetPermissionSetForAppDomain( String moduleName )
 		{
-			PermissionSet permissions = null;
-			permissions = new PermissionSet(PermissionState.Unrestricted);
-
-			return permissions;
+			return new PermissionSet(PermissionState.Unrestricted);
 		}
 
 
@@ -379,14 +373,11 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 
 				// A new operation instance is created in the module's domain for every call, so
 				// its collected logs start empty each time.
-				object moduleProcessHandle = module.ModuleAppDomain.CreateInstanceFromAndUnwrap(module.ModuleAssemblyFilePath, operation.ClassType);
+				object operationInstance = module.ModuleAppDomain.CreateInstanceFromAndUnwrap(module.ModuleAssemblyFilePath, operation.ClassType);
 
 
-				IRemoteTaskModuleOperationResult result =
-					(IRemoteTaskModuleOperationResult)((IRemoteTaskModuleOperation<TTaskExecutionResponse>)moduleProcessHandle).Execute(context, config, parameters, attachments);
-
-
-				return result;
+				return
+					((IRemoteTaskModuleOperation<TTaskExecutionResponse>)operationInstance).Execute(context, config, parameters, attachments);
 
 			}
 			catch (Exception ex)
@@ -407,9 +398,6 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 
 			try
 			{
-
-				Type validModuleOperationInterface = typeof(ITaskModuleOperation<>);
-				Type validModuleAttributeType = typeof(TaskModuleOperationAttribute);
 
 				// Cerca tutti i file
 				foreach (DirectoryInfo moduleDirectory in this._modulesDirectory.GetDirectories())

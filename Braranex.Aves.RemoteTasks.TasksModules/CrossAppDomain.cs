@@ -51,7 +51,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
                 {
                     try
                     {
-                        Assembly refAsm = Assembly.ReflectionOnlyLoad(refAsmName.FullName);
+                        Assembly.ReflectionOnlyLoad(refAsmName.FullName);
                     }
                     catch { }
                 }
@@ -85,9 +85,8 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
                     foreach(Type it in t.GetInterfaces())
                         if (it.FullName.Equals(comparisonInterfaceType.FullName))
                         {
-                            foreach (CustomAttributeData customAttributeData in ((MemberInfo)t).GetCustomAttributesData())
+                            foreach (CustomAttributeData cdata in t.GetCustomAttributesData())
                             {
-                                CustomAttributeData cdata = customAttributeData;
                                 // The attribute is matched by the full name of its declaring type,
                                 // since reflection-only attributes cannot be instantiated and must
                                 // be read through CustomAttributeData.
@@ -319,10 +318,6 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
             SortedList<Version, ModuleComponentsInfo> modulesFound = new SortedList<Version, ModuleComponentsInfo>();
             try
             {
-                //Ricavo i tipi necessari per l'ispezione
-                Type typI = typeof(ITaskModuleOperation<>);
-                Type typD = typeof(TaskModuleOperationAttribute);
-
                 //Accedo alla directory principale dei moduli
                 DirectoryInfo mods = this._modulesDirectory;
                 //Itero la ricerca di ogni directory con il nome del modulo corrente
@@ -440,16 +435,12 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
                     // is created.
                     if(checkAllVersionNumbers)
                     {
-                        var existence = this._loadedModules[modKey];
-                        return !(existence.ModuleVersion.CompareTo(moduleVersion) != 0);
+                        var loadedModule = this._loadedModules[modKey];
+                        return !(loadedModule.ModuleVersion.CompareTo(moduleVersion) != 0);
                     }
                     else
                     return true;
                 }
-
-                //Ricavo i tipi necessari per l'ispezione
-                Type typI = typeof(ITaskModuleOperation<>);
-                Type typD = typeof(TaskModuleOperationAttribute);
 
                 //Ricavo i componenti del modulo se reperibili
                 ModuleComponentsInfo mci = this.GetModuleComponents(moduleName, moduleVersion, checkAllVersionNumbers);
@@ -469,7 +460,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
                 // The new domain's base directory is that of this assembly, so the proxy type can
                 // be resolved there; the module itself is loaded by full path.
                 domainSetup.ApplicationBase = new FileInfo(Assembly.GetExecutingAssembly().Location).Directory.FullName;
-                PermissionSet permissionSetDomain = GetsPermissionSetForAppDomain(moduleName);
+                PermissionSet permissionSetDomain = GetPermissionSetForAppDomain(moduleName);
                 // The new domain receives the current domain's evidence and the permission set
                 // returned for the module.
                 adomain = AppDomain.CreateDomain(appName, AppDomain.CurrentDomain.Evidence, domainSetup, permissionSetDomain);
@@ -537,7 +528,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
             {
                 //Verific che il nome del modulo non sia vuoto o composto da spazi
                 if (moduleName.IsEmpty())
-                    return (ITaskModuleOperationResult)(TTaskExecutionResponse)
+                    return (TTaskExecutionResponse)
                         Activator.CreateInstance(typeof(TTaskExecutionResponse), TaskModuleOperationResultCodes.ModuleNotValid, "Nome del modulo non valido");
 
                 //Se il modulo non è stato caricato provo a caricarlo
@@ -546,7 +537,7 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
                     //Se non è riuscito a caricarlo restituisco errore
                     bool res = this.TryToLoadModule(moduleName, moduleVersion, false);
                     if (!res)
-                        return (ITaskModuleOperationResult)(TTaskExecutionResponse)Activator.CreateInstance(typeof(TTaskExecutionResponse), TaskModuleOperationResultCodes.ModuleNotFound, "Modulo non disponibile");
+                        return (TTaskExecutionResponse)Activator.CreateInstance(typeof(TTaskExecutionResponse), TaskModuleOperationResultCodes.ModuleNotFound, "Modulo non disponibile");
                 }
 
                 //Ricavo l'istanza dello assembly del modulo
@@ -554,21 +545,19 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 
                 //Se l'operazione non è disponibile restituisco un errore
                 if (!mInfo.Operations.ContainsKey(operationName))
-                    return (ITaskModuleOperationResult)(TTaskExecutionResponse)Activator.CreateInstance(typeof(TTaskExecutionResponse), TaskModuleOperationResultCodes.ModuleOperationNotFound, "Operazione non disponibile nel modulo");
+                    return (TTaskExecutionResponse)Activator.CreateInstance(typeof(TTaskExecutionResponse), TaskModuleOperationResultCodes.ModuleOperationNotFound, "Operazione non disponibile nel modulo");
 
                 ModuleOperationInfo moi = mInfo.Operations[operationName];
                 
                 //Eseguo l'operazione
                 object instance = mInfo.ModuleAppDomain.CreateInstanceFromAndUnwrap(mInfo.ModuleAssemblyFilePath, moi.ClassType);
-                ITaskModuleOperationResult ret = (ITaskModuleOperationResult)((ITaskModuleOperation<TTaskExecutionResponse>)instance).Execute(context, config, parameters, attachments);
-
-                return ret;
+                return ((ITaskModuleOperation<TTaskExecutionResponse>)instance).Execute(context, config, parameters, attachments);
             }
             catch (Exception ex)
             {
                 // Unexpected exceptions are returned as UnknownError carrying the whole exception
                 // text, stack included.
-                return (ITaskModuleOperationResult)(TTaskExecutionResponse)Activator.CreateInstance(typeof(TTaskExecutionResponse),TaskModuleOperationResultCodes.UnknownError, ex.ToString());
+                return (TTaskExecutionResponse)Activator.CreateInstance(typeof(TTaskExecutionResponse),TaskModuleOperationResultCodes.UnknownError, ex.ToString());
             }
         }
         #endregion
@@ -614,11 +603,10 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
         /// <summary>
         /// Restituisce il pacchetto dei permessi da assegnare al dominio di applicazione del modulo.
         /// </summary>
-        private PermissionSet GetsPermissionSetForAppDomain(string moduleName)
+        private PermissionSet GetPermissionSetForAppDomain(string moduleName)
         {
             // Returns an unrestricted permission set for every module, whatever the name.
-            PermissionSet ps = new PermissionSet(PermissionState.Unrestricted);
-            return ps;
+            return new PermissionSet(PermissionState.Unrestricted);
         }
         #endregion
     }
@@ -794,10 +782,10 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
         public TaskModuleOperationParametersCollection Parameters { get; set; }
         public TaskModuleOperationResult() { }
 
-        public TaskModuleOperationResult(TaskModuleOperationResultCodes resultCode, string erroMessage)
+        public TaskModuleOperationResult(TaskModuleOperationResultCodes resultCode, string errorMessage)
         {
             this.ResultCode = resultCode;
-            this.ErrorMessage = erroMessage;
+            this.ErrorMessage = errorMessage;
         }
     }
 
@@ -920,13 +908,13 @@ namespace Braranex.Aves.RemoteTasks.TasksModules
 
         public RemoteClientTaskModuleOperationResult(IEnumerable<ILogItem> taskModuleLogsItems
             , TaskModuleOperationResultCodes resultCode
-            , string erroMessage) : this(taskModuleLogsItems, resultCode, erroMessage, null) { }
+            , string errorMessage) : this(taskModuleLogsItems, resultCode, errorMessage, null) { }
 
         public RemoteClientTaskModuleOperationResult(IEnumerable<ILogItem> taskModuleLogsItems
             , TaskModuleOperationResultCodes resultCode
-            , string erroMessage
+            , string errorMessage
             , TaskModuleOperationResultResponseTask responseTask)
-            : base(taskModuleLogsItems, resultCode, erroMessage)
+            : base(taskModuleLogsItems, resultCode, errorMessage)
         {
             this.ResponseTask = responseTask;
         }
