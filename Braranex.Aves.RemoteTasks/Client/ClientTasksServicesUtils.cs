@@ -2,6 +2,7 @@ namespace Braranex.Aves.RemoteTasks.Client
 {
     using System;
     using System.Windows.Forms;
+    using Braranex.Aves.RemoteTasks.SharedConstants;
 
     public static class ClientTasksServicesUtils
     {
@@ -16,7 +17,7 @@ namespace Braranex.Aves.RemoteTasks.Client
                 string clipContet = "empty";
                 // Overwrites only the custom entry with the marker text, leaving other clipboard
                 // formats untouched.
-                Clipboard.SetData("ART.RQ", clipContet);
+                Clipboard.SetData(Generic.CLIPBOARD_CLIENT_REQUEST_FORMAT, clipContet);
             }
             catch (Exception)
             { }

@@ -3,6 +3,7 @@ using Braranex.Aves.RemoteTasks.DTOs.Requests;
 using Braranex.Aves.RemoteTasks.DTOs.Results;
 using Braranex.Aves.RemoteTasks.ServerConnector;
 using Braranex.Aves.RemoteTasks.ServerConnector.RequestsExceptions;
+using Braranex.Aves.RemoteTasks.SharedConstants;
 using Braranex.Aves.RemoteTasks.WCF.Contracts;
 using Braranex.SDK;
 using Braranex.SDK.Security;
@@ -79,10 +80,10 @@ namespace Braranex.Aves.RemoteTasks.Client
     {
       try
       {
-        if (!Clipboard.ContainsData("ART.RQ"))
+        if (!Clipboard.ContainsData(Generic.CLIPBOARD_CLIENT_REQUEST_FORMAT))
           return true;
 
-        Object content = Clipboard.GetData("ART.RQ");
+        Object content = Clipboard.GetData(Generic.CLIPBOARD_CLIENT_REQUEST_FORMAT);
 
         if (content == null || content.ToString() == "empty")
           return true;
@@ -121,7 +122,7 @@ namespace Braranex.Aves.RemoteTasks.Client
         lock (_pendingClipboardClientActionRequest)
           request = _pendingClipboardClientActionRequest.Peek();
         String requestSerialized = request.ToXml(true, true);
-        Clipboard.SetData("ART.RQ", requestSerialized);
+        Clipboard.SetData(Generic.CLIPBOARD_CLIENT_REQUEST_FORMAT, requestSerialized);
         lock (_pendingClipboardClientActionRequest)
           _pendingClipboardClientActionRequest.Dequeue();
       } //try
@@ -264,7 +265,7 @@ namespace Braranex.Aves.RemoteTasks.Client
           uploadTaskAttachmentRequest.AuthorizationToken = authorizationToken;
           uploadTaskAttachmentRequest.FileName = fi.Name;
           uploadTaskAttachmentRequest.FileLength = fi.Length;
-          uploadTaskAttachmentRequest.FileStream = new FileStream(fi.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 10240, false);
+          uploadTaskAttachmentRequest.FileStream = new FileStream(fi.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, StreamingTransfer.STREAM_BUFFER_SIZE, false);
           uploadTaskAttachmentRequest.TaskID = taskID;
 
           //calls the uploading service operation
@@ -461,7 +462,7 @@ namespace Braranex.Aves.RemoteTasks.Client
           uploadTaskAttachmentRequest.AuthorizationToken = authorizationToken;
           uploadTaskAttachmentRequest.FileName = fi.Name;
           uploadTaskAttachmentRequest.FileLength = fi.Length;
-          uploadTaskAttachmentRequest.FileStream = new FileStream(fi.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 10240, false);
+          uploadTaskAttachmentRequest.FileStream = new FileStream(fi.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, StreamingTransfer.STREAM_BUFFER_SIZE, false);
           uploadTaskAttachmentRequest.TaskID = taskID;
 
           //calls the uploading service operation
