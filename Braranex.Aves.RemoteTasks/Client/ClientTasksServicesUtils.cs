@@ -14,10 +14,9 @@ namespace Braranex.Aves.RemoteTasks.Client
             // Failures, such as the clipboard being held by another process, are silently ignored.
             try
             {
-                string clipContet = "empty";
                 // Overwrites only the custom entry with the marker text, leaving other clipboard
                 // formats untouched.
-                Clipboard.SetData(Generic.CLIPBOARD_CLIENT_REQUEST_FORMAT, clipContet);
+                Clipboard.SetData(Generic.CLIPBOARD_CLIENT_REQUEST_FORMAT, "empty");
             }
             catch (Exception)
             { }
