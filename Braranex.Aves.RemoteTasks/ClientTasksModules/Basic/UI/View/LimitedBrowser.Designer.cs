@@ -13,7 +13,7 @@ namespace Braranex.Aves.RemoteTasks.ClientTasksModules.Basic.UI.View
         public System.Windows.Forms.ToolStripButton forwardField;
         public System.Windows.Forms.ToolStripButton stopField;
         public System.Windows.Forms.ToolStripButton refreshField;
-        public System.Windows.Forms.ToolStripButton _Toolbar1_Button5;
+        public System.Windows.Forms.ToolStripButton homeField;
         public System.Windows.Forms.ToolStripButton printField;
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace Braranex.Aves.RemoteTasks.ClientTasksModules.Basic.UI.View
             this.forwardField = new System.Windows.Forms.ToolStripButton();
             this.stopField = new System.Windows.Forms.ToolStripButton();
             this.refreshField = new System.Windows.Forms.ToolStripButton();
-            this._Toolbar1_Button5 = new System.Windows.Forms.ToolStripButton();
+            this.homeField = new System.Windows.Forms.ToolStripButton();
             this.printField = new System.Windows.Forms.ToolStripButton();
             this.Toolbar1.SuspendLayout();
             this.SuspendLayout();
@@ -61,7 +61,7 @@ namespace Braranex.Aves.RemoteTasks.ClientTasksModules.Basic.UI.View
             this.forwardField,
             this.stopField,
             this.refreshField,
-            this._Toolbar1_Button5,
+            this.homeField,
             this.printField});
             this.Toolbar1.Location = new System.Drawing.Point(0, 0);
             this.Toolbar1.Name = "Toolbar1";
@@ -100,12 +100,12 @@ namespace Braranex.Aves.RemoteTasks.ClientTasksModules.Basic.UI.View
             this.refreshField.ToolTipText = "Ricarica la pagina";
             this.refreshField.Click += new System.EventHandler(this.refreshField_Click);
 
-            this._Toolbar1_Button5.AutoSize = false;
-            this._Toolbar1_Button5.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
-            this._Toolbar1_Button5.Name = "_Toolbar1_Button5";
-            this._Toolbar1_Button5.Size = new System.Drawing.Size(0, 39);
-            this._Toolbar1_Button5.Text = "Home             ";
-            this._Toolbar1_Button5.ToolTipText = "Vai alla home page";
+            this.homeField.AutoSize = false;
+            this.homeField.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
+            this.homeField.Name = "homeField";
+            this.homeField.Size = new System.Drawing.Size(0, 39);
+            this.homeField.Text = "Home             ";
+            this.homeField.ToolTipText = "Vai alla home page";
 
             this.printField.AutoSize = false;
             this.printField.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
